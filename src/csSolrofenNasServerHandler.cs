@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class csSolrofenNasServerHandler : MonoBehaviour
+{
+    public csSolrofenNasServerHandler()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class csTutoAdvice : MonoBehaviour
+{
+    public csDefaultButtonListener mButton;
+}
