@@ -140,7 +140,7 @@ public class csCashItemInfoManager : MonoBehaviour
             if (dcount < 0)
                 dcount = 0;
 
-            result += dcount;
+            result -= dcount;
 
             if (result < 0)
                 result = 0;
@@ -162,7 +162,7 @@ public class csCashItemInfoManager : MonoBehaviour
         if (floatdcount < 0.0f)
             floatdcount = 0.0f;
 
-        floatresult += floatdcount;
+        floatresult -= floatdcount;
 
         if (floatresult < 0.0f)
             floatresult = 0.0f;

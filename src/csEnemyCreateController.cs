@@ -4157,8 +4157,8 @@ public class csEnemyCreateController : csEventReceiver
 			// 피도 회복.
 			for(int i=0 ; i<mHeroObj.Count ; ++i)
 			{
-				csHeroBase temp = mHeroObj[i].GetComponent<csHeroBase>();
-				temp.ResetInfo();		
+				csHeroBase hero = mHeroObj[i].GetComponent<csHeroBase>();
+				hero.ResetInfo();		
 			}
 			
 			// 데빌 보스 타임리밋

@@ -1,0 +1,81 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Start and result popup of the wave battles (ui/TowerPanel, TreePanel, GoldTopPanel). The prefab
+/// names its own saved keys: mStageKey (e.g. "WaveStage") and mEnterCountKey (e.g.
+/// "WaveEnterCount").
+/// </summary>
+public class csTowerPopupController : csPopupBase
+{
+    public string mStageKey = "WaveStage";
+    public string mEnterCountKey = "WaveEnterCount";
+
+    public GameObject mStartObj;
+    public GameObject mClearObj;
+
+    public UILabel mStageLabel;
+    public UILabel mCountLabel;
+    public UILabel mClearStageLabel;
+
+    private int mCount;
+
+    /// <summary>
+    /// Shows the wave reached and the entries left today (3 a day).
+    /// </summary>
+    public void ShowStartPopup()
+    {
+        mStartObj.SetActive(true);
+        mClearObj.SetActive(false);
+
+        mStageLabel.text = Stage();
+
+        string count = csPlayerSecure.GetInstance().GetString(mEnterCountKey).Replace("Count_", string.Empty);
+        if (count == string.Empty)
+        {
+            count = "3";
+        }
+        mCount = int.Parse(count);
+        mCountLabel.text = count + "/3";
+    }
+
+    /// <summary>
+    /// Shows the wave the run ended on. The tree and gold-top flags tell which tower it was; the
+    /// prefab already matches it.
+    /// </summary>
+    public void ShowClearPopup(bool _christmasTree, bool _goldTopTree)
+    {
+        mStartObj.SetActive(false);
+        mClearObj.SetActive(true);
+
+        mClearStageLabel.text = Stage();
+    }
+
+    string Stage()
+    {
+        string stage = csPlayerSecure.GetInstance().GetString(mStageKey).Replace("Wave_", string.Empty);
+        if (stage == string.Empty)
+        {
+            stage = "1";
+        }
+        return stage;
+    }
+
+    /// <summary>
+    /// Uses one of today's entries and starts the wave battle.
+    /// </summary>
+    public void ButtonActionEnter()
+    {
+        if (mCount > 0)
+        {
+            csPlayerSecure.GetInstance().SetString(mEnterCountKey, "Count_" + (mCount - 1).ToString());
+
+            ButtonActionClose();
+            mMainController.mEnemyCreateController.EnterCastleBattle();
+        }
+        else
+        {
+            mMainController.ShowSysMessage(LO.UILabelString("Text_1_604"), 3.0f);
+        }
+    }
+}
