@@ -10,18 +10,6 @@ public class csSolrofenInAppManager : MonoBehaviour
 {
 	public static csSolrofenInAppManager _instance = null;
 
-	/// <summary>
-	/// Whether the ad service has a video ready. No ad service runs here, so none is ever ready
-	/// unless a test sets this.
-	/// </summary>
-	public bool mUnityAdReady = false;
-
-	/// <summary>
-	/// Ads shown and AdBrix retention events sent, in order.
-	/// </summary>
-	public int mUnityAdShowCount = 0;
-	public List<string> mRetentionEventList = new List<string>();
-
 	void Awake()
 	{
 		DontDestroyOnLoad(transform.gameObject);
@@ -87,23 +75,26 @@ public class csSolrofenInAppManager : MonoBehaviour
 
 	public bool GetEnableReadyUnityAD()
 	{
-		return mUnityAdReady;
+		return Ads.AdService.IsReady();
 	}
 
 	/// <summary>
-	/// Only an ad that was ready is shown; its end hands on to the main controller's reward.
+	/// An ad watched to its end hands on to the main controller's reward.
 	/// </summary>
 	public void ShowUnityAD()
 	{
-		if (mUnityAdReady == false)
+		Ads.AdService.Show(UnityADResult);
+	}
+
+	void UnityADResult(bool _watched)
+	{
+		if (_watched == false)
 		{
-			Debug.Log("Unity Ads not ready");
+			Debug.Log("Unity Ads not watched");
 			return;
 		}
 
-		mUnityAdShowCount++;
 		Debug.Log("Unity Ads shown === " + csPlayerSecure.GetInstance().GetString("UnityAddState"));
-
 		GameObject mainObj = GameObject.Find("MainController");
 		mainObj.GetComponent<csMainGameController>().UnityAddEnd();
 	}
@@ -111,6 +102,5 @@ public class csSolrofenInAppManager : MonoBehaviour
 	public void AdBrixState_retention(string _eventName)
 	{
 		Debug.Log("AdBrix retention === " + _eventName);
-		mRetentionEventList.Add(_eventName);
 	}
 }

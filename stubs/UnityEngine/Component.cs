@@ -6,7 +6,10 @@ namespace UnityEngine
         GameObject mGameObject;
         internal bool mAwoken, mStarted, mEnabledCalled;
 
-        internal void Attach(GameObject go) { mGameObject = go; name = go.name; }
+        internal void Attach(GameObject go) { mGameObject = go; }
+
+        // A component's name is its GameObject's name.
+        public override string name { get { return mGameObject == null ? "" : mGameObject.name; } set { mGameObject.name = value; } }
 
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return mGameObject.transform; } }

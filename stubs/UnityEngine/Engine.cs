@@ -138,7 +138,7 @@ namespace UnityEngine
 
         static void Collect(GameObject go, List<Component> list)
         {
-            if (!go.activeInHierarchy) return;
+            if (!go.mActiveSelf || go.mDestroyed || go.mIsPrefab) return;
             foreach (Component c in go.mComponents) if (!c.mDestroyed) list.Add(c);
             foreach (Transform child in go.transform.mChildren) Collect(child.gameObject, list);
         }
@@ -262,9 +262,15 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
+        static readonly Dictionary<Object, List<Timer>> sByOwner = new Dictionary<Object, List<Timer>>(ReferenceEqualityComparer.Instance);
+
         internal static void Schedule(Object owner, string name, float delay, Action action)
         {
-            sTimers.Add(new Timer { due = sTime + delay, seq = ++sSeq, owner = owner, name = name, action = action });
+            Timer t = new Timer { due = sTime + delay, seq = ++sSeq, owner = owner, name = name, action = action };
+            sTimers.Add(t);
+            if ((object)owner == null) return;
+            if (!sByOwner.TryGetValue(owner, out List<Timer> list)) sByOwner[owner] = list = new List<Timer>();
+            list.Add(t);
         }
 
         internal static void ScheduleInvoke(MonoBehaviour owner, string name, float delay)
@@ -279,20 +285,29 @@ namespace UnityEngine
 
         internal static bool IsInvoking(Object owner, string name)
         {
-            foreach (Timer t in sTimers) if (t.owner == (object)owner && t.name == name) return true;
+            if (!sByOwner.TryGetValue(owner, out List<Timer> list)) return false;
+            foreach (Timer t in list) if (t.name == name) return true;
             return false;
         }
 
         // name null: every timer of that owner.
         internal static void CancelInvoke(Object owner, string name)
         {
-            foreach (Timer t in sTimers)
-                if (t.owner == (object)owner && (name == null || t.name == name)) t.cancelled = true;
-            sTimers.RemoveAll(t => t.cancelled);
+            if (!sByOwner.TryGetValue(owner, out List<Timer> list)) return;
+            foreach (Timer t in list) if (name == null || t.name == name) t.cancelled = true;
+            list.RemoveAll(t => t.cancelled);
+        }
+
+        static void DropTimers(Object owner)
+        {
+            if (!sByOwner.TryGetValue(owner, out List<Timer> list)) return;
+            foreach (Timer t in list) t.cancelled = true;
+            sByOwner.Remove(owner);
         }
 
         static void RunTimers()
         {
+            sTimers.RemoveAll(t => t.cancelled);
             long limit = sSeq;
             List<Timer> due = sTimers.FindAll(t => t.due <= sTime + 1e-6 && t.seq <= limit);
             due.Sort((a, b) => a.due != b.due ? a.due.CompareTo(b.due) : a.seq.CompareTo(b.seq));
@@ -300,10 +315,11 @@ namespace UnityEngine
             {
                 if (t.cancelled) continue;
                 t.cancelled = true;
-                sTimers.Remove(t);
+                if ((object)t.owner != null && sByOwner.TryGetValue(t.owner, out List<Timer> list)) list.Remove(t);
                 if (t.owner is Object o && o.mDestroyed) continue;
                 try { t.action(); } catch (Exception ex) { Report(ex); }
             }
+            sTimers.RemoveAll(t => t.cancelled);
         }
 
         // ---- coroutines ----
@@ -365,13 +381,15 @@ namespace UnityEngine
                 if (!c.mStarted && Runs(c)) { c.mStarted = true; Send(c, "Start"); }
             Physics2D.Step();
             foreach (Component c in LiveComponents())
-                if (c.mStarted && Runs(c)) Send(c, "Update");
+                if (c.mStarted && HasMessage(c, "Update") && Runs(c)) Send(c, "Update");
             RunTimers();
             RunRoutines();
             foreach (Component c in LiveComponents())
-                if (c.mStarted && Runs(c)) Send(c, "LateUpdate");
+                if (c.mStarted && HasMessage(c, "LateUpdate") && Runs(c)) Send(c, "LateUpdate");
             EndOfFrame();
         }
+
+        static bool HasMessage(Component c, string name) { return c is MonoBehaviour && FindMethod(c.GetType(), name, 0) != null; }
 
         static bool Runs(Component c) { return !c.mDestroyed && c.IsEnabled && c.mAwoken && c.gameObject.activeInHierarchy; }
 
@@ -441,7 +459,7 @@ namespace UnityEngine
         static void MarkDestroyed(Component c)
         {
             c.mDestroyed = true;
-            sTimers.RemoveAll(t => t.owner == (object)c);
+            DropTimers(c);
             sRoutines.RemoveAll(r => r.owner == (object)c);
         }
 
@@ -499,6 +517,7 @@ namespace UnityEngine
             foreach (GameObject root in sRoots.ToArray()) DestroyGameObject(root, false);
             sRoots.Clear();
             sTimers.Clear();
+            sByOwner.Clear();
             sRoutines.Clear();
             sDestroyQueue.Clear();
             sPendingScene = null;

@@ -127,7 +127,7 @@ namespace UnityEngine
                 for (int i = 1; i < roots.Count; i++) Engine.sRoots.Remove(roots[i]);
                 root = roots[0];
                 root.name = root.name + "(Clone)";
-                foreach (Component c in root.mComponents) c.name = root.name;
+                root.mLayout = this;
             }
             finally { Engine.Resume(); }
             Engine.Activate(root);
@@ -301,7 +301,11 @@ namespace UnityEngine
             {
                 if (ft == typeof(Object) || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) return;
                 if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                    f.SetValue(c, ObjectOn(Child(go, f.Name) ?? NewChild(go, f.Name), ft, true));
+                {
+                    // No child named like the field: a component of that type on the object itself, as a scene would wire it.
+                    Component own = ft == typeof(Transform) || ft == typeof(GameObject) || Child(go, f.Name) != null ? null : go.GetComponent(ft);
+                    f.SetValue(c, own != null ? own : ObjectOn(Child(go, f.Name) ?? NewChild(go, f.Name), ft, true));
+                }
                 else if (!ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
                 {
                     Object placeholder = (Object)Activator.CreateInstance(ft);

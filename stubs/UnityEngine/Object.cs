@@ -8,7 +8,7 @@ namespace UnityEngine
         internal bool mDestroyed;
         string mName = "";
 
-        public string name { get { return mName; } set { mName = value ?? ""; } }
+        public virtual string name { get { return mName; } set { mName = value ?? ""; } }
 
         static bool IsNull(Object o) { return (object)o == null || o.mDestroyed; }
 

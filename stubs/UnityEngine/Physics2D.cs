@@ -111,11 +111,21 @@ namespace UnityEngine
             List<Collider2D> cols = ActiveColliders();
             HashSet<(int, int)> now = new HashSet<(int, int)>();
             List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
-            for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+            // Sweep along x: only colliders whose x ranges meet are tested.
+            int n = cols.Count;
+            float[] minX = new float[n], maxX = new float[n], minY = new float[n], maxY = new float[n];
+            for (int i = 0; i < n; i++) cols[i].Bounds(out minX[i], out minY[i], out maxX[i], out maxY[i]);
+            int[] order = new int[n];
+            for (int i = 0; i < n; i++) order[i] = i;
+            Array.Sort(order, (p, q) => minX[p] != minX[q] ? minX[p].CompareTo(minX[q]) : p.CompareTo(q));
+            for (int oi = 0; oi < n; oi++)
+                for (int oj = oi + 1; oj < n && minX[order[oj]] <= maxX[order[oi]]; oj++)
                 {
-                    Collider2D a = cols[i], b = cols[j];
-                    if (a.gameObject == b.gameObject || !Overlap(a, b)) continue;
+                    int i = order[oi], j = order[oj];
+                    if (minY[i] > maxY[j] || minY[j] > maxY[i]) continue;
+                    Collider2D a = cols[Math.Min(i, j)], b = cols[Math.Max(i, j)];
+                    if (a.gameObject == b.gameObject) continue;
+                    if ((a is CircleCollider2D || b is CircleCollider2D) && !Overlap(a, b)) continue;
                     var key = a.mId < b.mId ? (a.mId, b.mId) : (b.mId, a.mId);
                     now.Add(key);
                     if (!sTouching.Contains(key)) entered.Add((a, b));
@@ -131,6 +141,7 @@ namespace UnityEngine
             }
         }
 
+        // Boxes (and points) have already passed the bounds test; this settles the cases with a circle.
         static bool Overlap(Collider2D a, Collider2D b)
         {
             if (a is CircleCollider2D ca && b is CircleCollider2D cb)
@@ -139,11 +150,7 @@ namespace UnityEngine
                 float r = ca.radius + cb.radius;
                 return (p.x - q.x) * (p.x - q.x) + (p.y - q.y) * (p.y - q.y) <= r * r;
             }
-            if (a is CircleCollider2D) return CircleBox((CircleCollider2D)a, b);
-            if (b is CircleCollider2D) return CircleBox((CircleCollider2D)b, a);
-            a.Bounds(out float a0, out float a1, out float a2, out float a3);
-            b.Bounds(out float b0, out float b1, out float b2, out float b3);
-            return a0 <= b2 && b0 <= a2 && a1 <= b3 && b1 <= a3;
+            return a is CircleCollider2D ? CircleBox((CircleCollider2D)a, b) : CircleBox((CircleCollider2D)b, a);
         }
 
         static bool CircleBox(CircleCollider2D c, Collider2D box)
