@@ -1,13 +1,16 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
-/// Click forwarder on an NGUI button: a click calls mListener.Listener(mTag, null, transform).
+/// Click forwarder on an NGUI button: a click calls mListener.Listener(mTag, info, transform), where
+/// info is null, or holds "RESULT" = mResult when the button is one of a row (its index or key).
 /// </summary>
 public class csDefaultButtonListener : MonoBehaviour
 {
     public csEventReceiver mListener;
     public string mTag = string.Empty;
+    public string mResult = string.Empty;
 
     /// <summary>
     /// NGUI's click message.
@@ -19,6 +22,13 @@ public class csDefaultButtonListener : MonoBehaviour
 
     public void ButtonAction()
     {
-        mListener.Listener(mTag, null, transform);
+        Dictionary<string, string> info = null;
+        if (mResult != string.Empty)
+        {
+            info = new Dictionary<string, string>();
+            info.Add("RESULT", mResult);
+        }
+
+        mListener.Listener(mTag, info, transform);
     }
 }

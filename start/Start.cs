@@ -2,6 +2,7 @@
 // scene holds, starts the stand-in game server on this machine, loads SceneIntro and hands the loop
 // to the engine stand-in's console (commands on standard input, answers on standard output).
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public static class Start
@@ -46,6 +47,7 @@ MainController csMainGameController
 
 	static void Main(string[] _args)
 	{
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		GameServer.Server server = new GameServer.Server();
 		string url = server.Start(0);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);

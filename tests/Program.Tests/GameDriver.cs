@@ -1,6 +1,7 @@
 // Drives the game the way the start does: the start's scene list, the stand-in game server on
 // this machine, a fresh save folder, SceneIntro, then console commands.
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -17,6 +18,7 @@ public sealed class GameDriver : IDisposable
 	{
 		if (sServer == null)
 		{
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 			sServer = new GameServer.Server();
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", sServer.Start(0));
 			Start.RegisterScenes();
