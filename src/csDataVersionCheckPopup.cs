@@ -7,12 +7,11 @@ using System.Collections.Generic;
 /// </summary>
 public class csDataVersionCheckPopup : MonoBehaviour
 {
-    public GameObject mPopupObj;
     public UILabel mDateLabel;
 
     public void ShowPoup(string _lastUpdate)
     {
         mDateLabel.text = _lastUpdate;
-        mPopupObj.SetActive(true);
+        transform.gameObject.SetActive(true);
     }
 }

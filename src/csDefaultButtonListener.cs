@@ -30,5 +30,16 @@ public class csDefaultButtonListener : MonoBehaviour
         }
 
         mListener.Listener(mTag, info, transform);
+
+        // A yes/no button of a confirm popup (csSlotBuyPopup) also closes that popup once its
+        // answer is sent; the listeners never close it themselves.
+        for (Transform parent = transform.parent; parent != null; parent = parent.parent)
+        {
+            if (parent.GetComponent<csSlotBuyPopup>() != null)
+            {
+                Destroy(parent.gameObject);
+                break;
+            }
+        }
     }
 }

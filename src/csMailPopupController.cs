@@ -26,7 +26,7 @@ public class csMailPopupController : csPopupBase
 
 	/// <summary>
 	/// Mail list as returned by the server controller. Each entry is read by the keys "Pid",
-	/// "Type", "STATE", "Desc", "Count" and "Message".
+	/// "item", "STATE", "Desc", "Count" and "message".
 	/// </summary>
 	public List<Dictionary<string, string>> mMailDataContailner = new List<Dictionary<string, string>>();
 	public List<GameObject> mItemList = new List<GameObject>();
@@ -293,9 +293,9 @@ public class csMailPopupController : csPopupBase
 	{
 		mSelectMail = _info;
 		mReadPopupObj.SetActive(true);
-		mMessageLabel.text = _info["Message"];	//TEXT메세지
+		mMessageLabel.text = _info["message"];	//TEXT메세지
 
-		string _type = _info["Type"];
+		string _type = _info["item"];
 		//버튼 수령 상태 에 따라 라벨 변경
 		mGetButton.normalSprite = "Ui_Button_List_Popup_able";
 		if (_info["STATE"] == "GETITEM")
@@ -557,7 +557,7 @@ public class csMailPopupController : csPopupBase
 	{
 		if(this.CheckNetwork())
 		{
-			if(mSelectMail["STATE"] != "GETITEM" && mSelectMail["Type"] != "NOTICE" && mGetButtonState)
+			if(mSelectMail["STATE"] != "GETITEM" && mSelectMail["item"] != "NOTICE" && mGetButtonState)
 			{
 				// Takes off any "key_" prefix so the "key_" + Pid calls below add it exactly once.
 				if (mSelectMail["Pid"].Contains("key_"))
@@ -566,7 +566,7 @@ public class csMailPopupController : csPopupBase
 				}
 
 				csBGMManager.PlayEffect("Sound_0_03_boxopen_itemget");		//열쇠 재화 획득 사운드
-				string _type = mSelectMail["Type"];
+				string _type = mSelectMail["item"];
 				if (_type == "Gold" || _type == "Gem" || _type == "Honor" || _type == "RainBow" || _type == "DarkGem")
 				{
 					//재화
@@ -1246,7 +1246,7 @@ public class csMailPopupController : csPopupBase
 		{
 			if(container[i]["STATE"] == "GETITEM")
 			{
-				mMailDataContailner = mMailServerController.DeleteMail("key_" + container[i]["pid"]);
+				mMailDataContailner = mMailServerController.DeleteMail("key_" + container[i]["Pid"]);
 			}
 		}
 

@@ -125,6 +125,11 @@ public class csMainGameController : csEventReceiver
                 ButtonActionEventPopup();
             }
         }
+        else if (mTutorialListener != null)
+        {
+            // First run on the battle field: the tutorial starts with the scene.
+            mTutorialListener.Listener("TutorialStart");
+        }
     }
 
     //=============================
@@ -938,6 +943,40 @@ public class csMainGameController : csEventReceiver
     {
         mHouseController.mSceneMoveState = true;
         mHouseController.mDragonMoveState = false;
+
+        mSceneMoveAnim.gameObject.SetActive(true);
+        mSceneMoveAnim.SetTrigger("On");
+    }
+
+    /// <summary>
+    /// House: the same scene move to the dragon raid, for one dungeon ticket, at the raid level
+    /// chosen last (level 1 the first time).
+    /// </summary>
+    public void ButtonActionDragonMove()
+    {
+        string ticket = csPlayerSecure.GetInstance().GetString("DungeonTicketCount").Replace("Count_", string.Empty);
+        if (ticket == string.Empty)
+        {
+            ticket = "0";
+        }
+
+        int ticketCount = int.Parse(ticket);
+        if (ticketCount < 1)
+        {
+            ShowSysMessage(LO.UILabelString("Text_1_563"), 3f);
+            return;
+        }
+
+        csPlayerSecure.GetInstance().SetString("DungeonTicketCount", "Count_" + (ticketCount - 1).ToString());
+        csPlayerSecure.GetInstance().SetString("HouseState", "N");
+        csPlayerSecure.GetInstance().SetString("DragonState", "Y");
+        if (csPlayerSecure.GetInstance().GetString("DragonDungeonLevel") == string.Empty)
+        {
+            csPlayerSecure.GetInstance().SetString("DragonDungeonLevel", "Level_1");
+        }
+
+        mHouseController.mSceneMoveState = true;
+        mHouseController.mDragonMoveState = true;
 
         mSceneMoveAnim.gameObject.SetActive(true);
         mSceneMoveAnim.SetTrigger("On");

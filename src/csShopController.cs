@@ -3,13 +3,14 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Tabbed gem shop. Its pages (events and packages, chests, stat items, pets, charge rewards) are
-/// child objects in mTabObjList and point back to this shop.
+/// child objects in mTabObjList and point back to this shop. The charge page is the cash store.
 /// </summary>
 public class csShopController : csPopupBase
 {
     public csEventPopupController mEventPopupController;
     public csPetBasePopupController mPetController;
     public csChargeBaseController mChargeController;
+    public csCashStorePopupController mCashStoreController;
 
     public List<GameObject> mTabObjList = new List<GameObject>();
 
@@ -25,6 +26,7 @@ public class csShopController : csPopupBase
     /// </summary>
     public void ShowShop(int _index)
     {
+        mCashStoreController.mMainController = mMainController;
         RefreshCharge(false);
         ButtonActionTab(_index);
     }

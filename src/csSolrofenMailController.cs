@@ -69,7 +69,7 @@ public class csSolrofenMailController : MonoBehaviour
                 {
                     Dictionary<string, string> TempInfo = new Dictionary<string, string>();
                     string Pid = serverJson.GetField("result").list[i].GetField("MAIL_UNIQ_NO").ToString().Replace("\"", string.Empty);
-                    TempInfo.Add("pid", Pid);
+                    TempInfo.Add("Pid", Pid);
                     string Title = serverJson.GetField("result").list[i].GetField("TITLE").ToString().Replace("\"", string.Empty );
                     Title = csStringUtill.DecodeEncodedNonAsciiCharacters(Title);
                     string Msg = serverJson.GetField("result").list[i].GetField("MESSAGE").ToString().Replace("\"", string.Empty);
@@ -77,8 +77,8 @@ public class csSolrofenMailController : MonoBehaviour
                     TempInfo.Add("title", Title);
                     TempInfo.Add("message", Msg);
                     TempInfo.Add("item", serverJson.GetField("result").list[i].GetField("ITEM").ToString().Replace("\"", string.Empty));
-                    TempInfo.Add("desc", serverJson.GetField("result").list[i].GetField("DESC").ToString().Replace("\"", string.Empty));
-                    TempInfo.Add("count", serverJson.GetField("result").list[i].GetField("COUNT").ToString().Replace("\"", string.Empty));
+                    TempInfo.Add("Desc", serverJson.GetField("result").list[i].GetField("DESC").ToString().Replace("\"", string.Empty));
+                    TempInfo.Add("Count", serverJson.GetField("result").list[i].GetField("COUNT").ToString().Replace("\"", string.Empty));
                     MailInfo.Add("key_" + Pid, TempInfo);
                 }
 
@@ -183,7 +183,7 @@ public class csSolrofenMailController : MonoBehaviour
                     {
                         if (_data[_key]["item"] == "Hero")
                         {
-                            if (_data[_key]["desc"] != "BigThree")
+                            if (_data[_key]["Desc"] != "BigThree")
                             {
                                 container.Add(_data[_key]);
                             }
@@ -209,8 +209,8 @@ public class csSolrofenMailController : MonoBehaviour
 
     private static int CompareClass(Dictionary<string, string> _c1, Dictionary<string, string> _c2)
     {
-        string pid_1 = _c1["pid"].Replace("key_", string.Empty);
-        string pid_2 = _c2["pid"].Replace("key_", string.Empty);
+        string pid_1 = _c1["Pid"].Replace("key_", string.Empty);
+        string pid_2 = _c2["Pid"].Replace("key_", string.Empty);
 
         var pidInt1 = int.Parse(pid_1);
         var pidInt2 = int.Parse(pid_2);
@@ -379,7 +379,7 @@ public class csSolrofenMailController : MonoBehaviour
         Valvivel.JSON.JSONObject _jsonObj = new Valvivel.JSON.JSONObject();
         for (int i = 0; i < _container.Count; i++)
         {
-            _jsonObj.AddField("key_" + _container[i]["pid"], new Valvivel.JSON.JSONObject(_container[i]));
+            _jsonObj.AddField("key_" + _container[i]["Pid"], new Valvivel.JSON.JSONObject(_container[i]));
         }
         Debug.Log("UpdateMailState : " + _jsonObj.ToString());
         csPlayerSecure.GetInstance().SetString("UserLocalMailReadState", _jsonObj.ToString());
@@ -391,21 +391,21 @@ public class csSolrofenMailController : MonoBehaviour
         string pid = CreateLocalMailPid();
         AddLocalMail(new Dictionary<string, string>()
 									{
-										{"pid",pid},
+										{"Pid",pid},
 										{"title",_title},
 										{"message",_message},
 										{"item",_item},
-										{"desc",_desc},
-										{"count",_count}
+										{"Desc",_desc},
+										{"Count",_count}
 									});
     }
 
     static void AddLocalMail(Dictionary<string, string> _container)
     {
         Dictionary<string, Dictionary<string, string>> containerDic = new Dictionary<string, Dictionary<string, string>>();
-        containerDic[_container["pid"]] = _container;
+        containerDic[_container["Pid"]] = _container;
         Valvivel.JSON.JSONObject containerJson = new Valvivel.JSON.JSONObject();
-        containerJson.AddField("key_" + _container["pid"], new Valvivel.JSON.JSONObject(_container));
+        containerJson.AddField("key_" + _container["Pid"], new Valvivel.JSON.JSONObject(_container));
         Dictionary<string, Dictionary<string, string>> updatedContainer = SyncronizeMailData(containerJson, false);
 
     }

@@ -79,7 +79,7 @@ namespace GameServer
                         return new { status = "1", data = new { QUEST_NO = Week.ToString(), QUEST = Enumerable.Range(0, 13).OrderBy(i => draw.Next()).Take(7).Select(i => i.ToString()).ToArray() } };
                     }
                 case "/check/gameVersion":
-                    return ForcedUpdate ? new { status = "-2", message = "A new version is out. Please update the game." } : new { status = "1", message = "" };
+                    return ForcedUpdate || !Version.TryParse(r["version"], out Version sent) || sent < Version.Parse(MinGameVersion) ? new { status = "-2", message = "A new version is out. Please update the game." } : new { status = "1", message = "" };
                 case "/util/time":
                     return new { DATE = Day(Now) };
                 case "/pet/getPets":

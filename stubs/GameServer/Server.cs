@@ -1,11 +1,14 @@
-// Stand-in for the game's HTTP server: answers every path the game calls (gaps/data-and-server.md section 5) on 127.0.0.1, from state kept in memory.
+// Stand-in for the game's HTTP server: answers every path the game calls (gaps/data-and-server.md section 5) on 127.0.0.1, from its own state
+// (kept in a file, see State.cs).
 //
 // API (namespace GameServer, class Server):
-//   string Start(int port = 0)   listens on http://127.0.0.1:<port>/ (0 = a free port) and returns that base URL.
+//   string Start(int port = 0)   reads the state file (GAME_SERVER_DATA, else PERSISTENT_DATA_PATH, else ./serverdata),
+//                                listens on http://127.0.0.1:<port>/ (0 = a free port) and returns that base URL.
 //   void Stop()                  stops listening (also Dispose()).
 //   string BaseUrl               the base URL while running.
 //   bool DataVersionGate         /check/checkVersion answers -3 with LAST_UPDATE = today (default false: 1).
 //   bool ForcedUpdate            /check/gameVersion answers -2 (default false: 1).
+//   string MinGameVersion        /check/gameVersion answers -2 to an older version (default "1.0.0", the game's CURRENT_GAME_VERSION).
 //   TimeSpan ClockOffset         added to the real UTC clock for every date and time the server gives.
 //   AddCoupon(couponNumber, couponType, rewardType, rewardDesc, rewardValue)   a coupon /coupon/check knows.
 //   AddMail(userId, title, message, item, desc, count)                         a mail /mail/load lists for that user.
@@ -37,12 +40,14 @@ namespace GameServer
         public string BaseUrl { get; private set; }
         public bool DataVersionGate { get; set; }
         public bool ForcedUpdate { get; set; }
+        public string MinGameVersion { get; set; } = "1.0.0";
         public TimeSpan ClockOffset { get; set; }
 
         public IReadOnlyList<string> Requests { get { lock (mLock) return mRequests.ToArray(); } }
 
         public string Start(int port = 0)
         {
+            LoadState();
             for (int attempt = 0; ; attempt++)
             {
                 int p = port != 0 ? port : FreePort();
@@ -110,6 +115,7 @@ namespace GameServer
             {
                 mRequests.Add(http.HttpMethod + " " + path + " " + (body != "" ? body : http.Url.Query.TrimStart('?')));
                 reply = Handle(path, request);
+                SaveState();
             }
 
             HttpListenerResponse response = context.Response;
@@ -125,27 +131,27 @@ namespace GameServer
 
         public void AddCoupon(string couponNumber, string couponType, string rewardType, string rewardDesc, string rewardValue)
         {
-            lock (mLock) mCoupons[couponNumber] = new Coupon { Number = couponNumber, Type = couponType, RewardType = rewardType, Desc = rewardDesc, Value = rewardValue };
+            lock (mLock) { mCoupons[couponNumber] = new Coupon { Number = couponNumber, Type = couponType, RewardType = rewardType, Desc = rewardDesc, Value = rewardValue }; SaveState(); }
         }
 
         public void AddMail(string userId, string title, string message, string item, string desc, string count)
         {
-            lock (mLock) UserOf(userId).Mail.Add(new Mail { No = mNextMailNo++, Title = title, Message = message, Item = item, Desc = desc, Count = count });
+            lock (mLock) { UserOf(userId).Mail.Add(new Mail { No = mNextMailNo++, Title = title, Message = message, Item = item, Desc = desc, Count = count }); SaveState(); }
         }
 
         public void AddRestoreReward(string userId, string couponNumber, string couponType, string rewardType, string rewardDesc, string rewardValue)
         {
-            lock (mLock) UserOf(userId).Restores.Enqueue(new Coupon { Number = couponNumber, Type = couponType, RewardType = rewardType, Desc = rewardDesc, Value = rewardValue });
+            lock (mLock) { UserOf(userId).Restores.Enqueue(new Coupon { Number = couponNumber, Type = couponType, RewardType = rewardType, Desc = rewardDesc, Value = rewardValue }); SaveState(); }
         }
 
         public void SetHeroEvent(string heroKey, string startDate, string endDate)
         {
-            lock (mLock) mHeroEvent = new[] { heroKey, startDate, endDate };
+            lock (mLock) { mHeroEvent = new[] { heroKey, startDate, endDate }; SaveState(); }
         }
 
         public void AddGameEvent(string eventKey, string endDate)
         {
-            lock (mLock) mGameEvents.Add(new[] { eventKey, endDate });
+            lock (mLock) { mGameEvents.Add(new[] { eventKey, endDate }); SaveState(); }
         }
     }
 }

@@ -16,6 +16,9 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
 
+        // The default state's clip plays each time the object becomes active: the layout lists its events under "OnEnable".
+        void OnEnable() { SetTrigger("OnEnable"); }
+
         public void SetTrigger(string name)
         {
             if (!mEvents.TryGetValue(name, out var events)) return;

@@ -22,6 +22,7 @@ namespace UnityEngine
 
         readonly string mName;
         readonly List<Node> mNodes = new List<Node>();
+        readonly List<(Component, FieldInfo, string, string)> mRefs = new List<(Component, FieldInfo, string, string)>();
 
         Layout(string name) { mName = name; }
 
@@ -174,9 +175,19 @@ namespace UnityEngine
                     foreach (var e in n.events) anim.mEvents[e.Key] = e.Value;
                 }
             }
+            HashSet<(Component, FieldInfo)> unset = new HashSet<(Component, FieldInfo)>();
+            foreach (var (target, f, value, path) in mRefs)
+            {
+                // "null": the field was left empty in the inspector, so wiring does not fill it.
+                if (value == "null") { unset.Add((target, f)); continue; }
+                // A reference field names another object of the layout by its path: the object, or its component of the field's type.
+                if (!byPath.TryGetValue(value, out GameObject other)) { Debug.Error("Layout " + mName + ": no object '" + value + "' for " + f.Name + " at " + path); continue; }
+                f.SetValue(target, f.FieldType == typeof(GameObject) ? other : (object)other.GetComponent(f.FieldType));
+            }
+            mRefs.Clear();
             List<GameObject> all = new List<GameObject>();
             foreach (GameObject root in roots) AddTree(root, all);
-            Wire(all);
+            Wire(all, unset);
             return roots;
         }
 
@@ -199,6 +210,7 @@ namespace UnityEngine
                 try
                 {
                     FieldInfo f = k.GetField(member, flags);
+                    if (f != null && typeof(Object).IsAssignableFrom(f.FieldType)) { mRefs.Add((target, f, value, path)); return; }
                     if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
                     PropertyInfo p = k.GetProperty(member, flags);
                     if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType)); return; }
@@ -216,6 +228,13 @@ namespace UnityEngine
         {
             if (type == typeof(string)) return value;
             if (type.IsEnum) return Enum.Parse(type, value, true);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                // A serialized list of plain values, comma-separated (List<bool> mState=false,false,false).
+                IList list = (IList)Activator.CreateInstance(type);
+                foreach (string item in value.Split(',')) list.Add(Convert(item, type.GetGenericArguments()[0]));
+                return list;
+            }
             return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
@@ -256,7 +275,7 @@ namespace UnityEngine
 
         // ---- wiring, as the engine's scene file would have set the fields ----
 
-        static void Wire(List<GameObject> all)
+        static void Wire(List<GameObject> all, HashSet<(Component, FieldInfo)> unset)
         {
             List<Component> comps = new List<Component>();
             foreach (GameObject go in all) comps.AddRange(go.mComponents);
@@ -268,6 +287,7 @@ namespace UnityEngine
                     {
                         if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                         if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                        if (unset.Contains((c, f))) continue;
                         WireField(c, f, comps);
                     }
             }

@@ -19,6 +19,7 @@ public sealed class GameDriver : IDisposable
 		if (sServer == null)
 		{
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+			Environment.SetEnvironmentVariable("GAME_SERVER_DATA", Path.Combine(Path.GetTempPath(), "program-tests-server-" + Guid.NewGuid().ToString("N")));
 			sServer = new GameServer.Server();
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", sServer.Start(0));
 			Start.RegisterScenes();
