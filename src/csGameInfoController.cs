@@ -151,9 +151,12 @@ public class csGameInfoController : MonoBehaviour
         return mItemContainer[_type][_index][_key];
     }
 
+    /// <summary>
+    /// Stores a copy of the entry, so the caller may go on using (or clearing) its dictionary.
+    /// </summary>
     public void AddItemInfo(string _type, Dictionary<string, string> _info, bool _server)
     {
-        mItemContainer[_type].Add(_info);
+        mItemContainer[_type].Add(new Dictionary<string, string>(_info));
         SaveItemData(_type, _server);
     }
 

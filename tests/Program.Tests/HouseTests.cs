@@ -1,0 +1,245 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class HouseTests
+{
+	const string Heroes = "MainController/Tap/mHeroObj/Heroes";
+	const string Anchor = "MainController/mAnchor_Center";
+	const string Message = "MainController/mSysMessageController";
+
+	static string Get(string _key)
+	{
+		return csPlayerSecure.GetInstance().GetString(_key);
+	}
+
+	static void Set(string _key, string _value)
+	{
+		csPlayerSecure.GetInstance().SetString(_key, _value);
+	}
+
+	/// <summary>
+	/// First launch (the first-install data), the tutorial's end, then _state (key, value pairs), and
+	/// the next launch: tap to start, into SceneHouse.
+	/// </summary>
+	static GameDriver ReturningPlayer(params string[] _state)
+	{
+		GameDriver game = new GameDriver();
+		game.Run("wait 2\ncall IntroController/mLanguageObj ButtonActionEn\ncall IntroController/mLanguageObj ButtonActionOk\nwait 5");
+		Set("TutorialSate", "Y");
+		for (int i = 0; i + 1 < _state.Length; i += 2)
+		{
+			Set(_state[i], _state[i + 1]);
+		}
+		Relaunch(game);
+		return game;
+	}
+
+	static void Relaunch(GameDriver _game)
+	{
+		Host.Reset();
+		Host.Start("SceneIntro");
+		_game.Run("wait 5\ncall IntroController ButtonActionStart\nwait 1");
+	}
+
+	[Fact]
+	public void S1_FirstStoryShowsTheComicAndTypesItsLinesThenMovesToBattle()
+	{
+		using (GameDriver game = new GameDriver())
+		{
+			string shown = game.Run("wait 2\ncall IntroController/mLanguageObj ButtonActionEn\ncall IntroController/mLanguageObj ButtonActionOk\nwait 5\n" +
+				"call IntroController ButtonActionStart\nwait 3\nscene\nshow StoryController\nwait 17\nshow StoryController\nwait 4\nshow StoryController");
+			Assert.Contains("SceneStory", shown);
+			Assert.Contains("StoryController/mComicBookObj_1", shown);
+			Assert.Contains("mActNameLabel \"Chapter 1: Grassland\"", shown);
+			Assert.Contains("mRightTalkLabel \"The road to the Grassland is open.\"", shown);
+			Assert.Contains("mRightTalkLabel \"Then go", shown);
+			Assert.Contains("mLeftTalkLabel \"We are ready.\"", shown);
+			Assert.Equal("SceneBattle\n", game.Run("wait 8\nscene").Replace("\r", ""));
+			Assert.Equal("Number_1", Get("MapNumber"));
+		}
+	}
+
+	[Fact]
+	public void LaterStorySkipsTheComicAndMovesTheMapOn()
+	{
+		using (GameDriver game = ReturningPlayer("StorySceneNumber", "Number_3", "MapNumber", "Number_3"))
+		{
+			Host.Start("SceneStory");
+			string shown = game.Run("wait 4\nshow StoryController");
+			Assert.DoesNotContain("mComicBookObj", shown);
+			Assert.Contains("Chapter 3", shown);
+			game.Run("wait 15");
+			Assert.Equal("Number_2", Get("AgoMapNumber"));
+			Assert.Equal("Number_1", Get("StageNumber"));
+			Assert.Equal("SceneBattle\n", game.Run("scene").Replace("\r", ""));
+		}
+	}
+
+	[Fact]
+	public void H1_HeroDraggedUpRestsInTheHouseUntilItIsFull()
+	{
+		using (GameDriver game = ReturningPlayer("HouseMaxHeroCount", "Count_1"))
+		{
+			string shown = game.Run("drag " + Heroes + "/mListButton_0 640 400\npress " + Heroes + "/mListButton_0 false\nwait 1\n" +
+				"show " + Heroes + "/mCountLabel\nshow HouseHeroBase(Clone)\n" +
+				"drag " + Heroes + "/mListButton_0 0 10\npress " + Heroes + "/mListButton_0 false\nshow " + Message);
+			Assert.Contains("mCountLabel \"(1/4)\"", shown);
+			Assert.Contains("HouseHeroBase(Clone)", shown);
+			Assert.Contains("\"The house is full.\"", shown);
+			Assert.Equal("Count_1", Get("HouseHeroCount"));
+			Assert.Contains("<Key>Hero_30</Key>", Get("HouseHeroInfo"));
+
+			Relaunch(game);
+			Assert.Contains("HouseHeroBase(Clone)", game.Run("show HouseHeroBase(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void H2_LeavingTheHouseGoesToTheDragonRaidForATicketElseToTheBattleField()
+	{
+		using (GameDriver game = ReturningPlayer("DungeonTicketCount", "Count_0"))
+		{
+			string shown = game.Run("call MainController ButtonActionDragonMove\nshow " + Message + "\nwait 2\nscene");
+			Assert.Contains("\"You need a dungeon ticket.\"", shown);
+			Assert.EndsWith("SceneHouse\n", shown.Replace("\r", ""));
+
+			Assert.Equal("SceneBattle\n", game.Run("call MainController ButtonActionBattleMove\nwait 2\nscene").Replace("\r", ""));
+			Assert.Equal("N", Get("HouseState"));
+
+			Set("DungeonTicketCount", "Count_2");
+			Relaunch(game);
+			Assert.Equal("SceneDragon\n", game.Run("call MainController ButtonActionDragonMove\nwait 2\nscene").Replace("\r", ""));
+			Assert.Equal("Count_1", Get("DungeonTicketCount"));
+			Assert.Equal("Y", Get("DragonState"));
+		}
+	}
+
+	[Fact]
+	public void H3_HouseReportsEarnedAchievementsAndOpensTheBoardsOnceSignedIn()
+	{
+		GooglePlayGames.PlayGamesPlatform.Achievements.Clear();
+		using (GameDriver game = ReturningPlayer("YearSalary", "Cash_150000000", "MapClearState_1", "Y"))
+		{
+			Assert.Contains("YOUR_ACHIEVEMENT_ID_1", GooglePlayGames.PlayGamesPlatform.Achievements.Keys);
+			Assert.Contains("YOUR_ACHIEVEMENT_ID_2", GooglePlayGames.PlayGamesPlatform.Achievements.Keys);
+			Assert.Contains("YOUR_ACHIEVEMENT_ID_4", GooglePlayGames.PlayGamesPlatform.Achievements.Keys);
+			Assert.DoesNotContain("YOUR_ACHIEVEMENT_ID_3", GooglePlayGames.PlayGamesPlatform.Achievements.Keys);
+
+			// Signed out: a press signs in (the first attempt fails here) instead of opening the board.
+			GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+			GooglePlayGames.PlayGamesPlatform.SignInSucceeds = false;
+			int boards = GooglePlayGames.PlayGamesPlatform.LeaderboardUICalls;
+			int achievements = GooglePlayGames.PlayGamesPlatform.AchievementsUICalls;
+			try
+			{
+				game.Run("call HouseController ButtonactionLeaderBoard");
+				GooglePlayGames.PlayGamesPlatform.SignInSucceeds = true;
+				game.Run("call HouseController ButtonactionLeaderBoard");
+				Assert.Equal(boards, GooglePlayGames.PlayGamesPlatform.LeaderboardUICalls);
+			}
+			finally
+			{
+				GooglePlayGames.PlayGamesPlatform.SignInSucceeds = true;
+			}
+			game.Run("call HouseController ButtonactionLeaderBoard\ncall HouseController ButtonActionAchievements");
+			Assert.Equal(boards + 1, GooglePlayGames.PlayGamesPlatform.LeaderboardUICalls);
+			Assert.Equal(achievements + 1, GooglePlayGames.PlayGamesPlatform.AchievementsUICalls);
+		}
+	}
+
+	const string StoredHeroes = "<root>" +
+		"<item><Key>Hero_48</Key><Level>5</Level><HeroCount>0</HeroCount><HeroUpGradeCount>1</HeroUpGradeCount><Class>S</Class><ImageIndex>1</ImageIndex><DieTimeAddCount>0</DieTimeAddCount><HeroLockState>UnLock</HeroLockState></item>" +
+		"<item><Key>Hero_21</Key><Level>3</Level><HeroCount>0</HeroCount><HeroUpGradeCount>0</HeroUpGradeCount><Class>B</Class><ImageIndex>2</ImageIndex><DieTimeAddCount>0</DieTimeAddCount><HeroLockState>UnLock</HeroLockState></item></root>";
+
+	[Fact]
+	public void H4_StoredHeroIsDispatchedRecalledAndAnotherMovedToTheParty()
+	{
+		using (GameDriver game = ReturningPlayer("HousePopupInfo", StoredHeroes))
+		{
+			string p = Anchor + "/HeroHousePanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionHeroHouse\ncall " + p + "/mList_0 ButtonActionDispatch\n" +
+				"call " + p + "/mTimeButton_1 ButtonAction\nshow " + p + "/mDisGoldLabel\ncall " + p + "/mDispatchObj/mStartButton ButtonAction\n" +
+				"call " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\nwait 2\nshow " + p + "/mList_0\nshow " + p + "/mDispatchCountLabel\n" +
+				"call " + p + "/mList_0 ButtonActionDispatch\nshow " + Message + "\ncall " + p + "/mList_3 ButtonActionSlotOpen\nshow " + Message);
+			Assert.Contains("mDisGoldLabel \"1200\"", shown);
+			Assert.Contains("mDispatchTimeLabel \"02:59:58\"", shown);
+			Assert.Contains("mDispatchCountLabel \"Dispatch (1/10)\"", shown);
+			Assert.Contains("\"Still on dispatch.\"", shown);
+			Assert.Contains("\"Not enough gems.\"", shown);
+
+			shown = game.Run("call " + p + "/mList_0 ButtonActionMoveToSlot\ncall " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\n" +
+				"call " + p + "/mList_0 ButtonActionMoveToSlot\nshow " + p + "/mTitleCount\ncall " + p + " ButtonActionClose\n" +
+				"call MainController/Tap ButtonActionTapItem\ncall MainController/Tap ButtonActionTapHero\nshow " + Heroes + "/mCountLabel");
+			Assert.Contains("mTitleCount \"House (0/3)\"", shown);
+			Assert.Contains("mCountLabel \"(4/4)\"", shown);
+			Assert.Equal("Count_0", Get("DispatchCount"));
+			Assert.DoesNotContain("Hero_", Get("HousePopupInfo"));
+		}
+	}
+
+	[Fact]
+	public void FinishedDispatchPaysItsGoldWhenCollected()
+	{
+		long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 20000;
+		string stored = "<root><item><Key>Hero_21</Key><Level>3</Level><HeroCount>0</HeroCount><HeroUpGradeCount>0</HeroUpGradeCount><Class>B</Class><ImageIndex>2</ImageIndex><DieTimeAddCount>0</DieTimeAddCount>" +
+			"<DispatchStartTime>" + start + "</DispatchStartTime><DispatchIngTime>0</DispatchIngTime><DispatchEndTime>3600</DispatchEndTime><DispatchSelectTime>1</DispatchSelectTime><DispatchState>Y</DispatchState></item></root>";
+		using (GameDriver game = ReturningPlayer("HousePopupInfo", stored, "DispatchCount", "Count_1"))
+		{
+			string p = Anchor + "/HeroHousePanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionHeroHouse\nwait 2\nshow " + p + "/mList_0/mDispatchLabel\ncall " + p + "/mList_0 ButtonActionDispatch\nshow " + p + "/mResultGoldLabel");
+			Assert.Contains("mDispatchLabel \"Done\"", shown);
+			Assert.Contains("mResultGoldLabel \"200\"", shown);
+			Assert.Equal("Cash_200", Get("CurrentGold"));
+			Assert.Equal("Count_0", Get("DispatchCount"));
+		}
+	}
+
+	[Fact]
+	public void H5_ItemGoesToHouseStorageAndBackAndARowCostsGems()
+	{
+		using (GameDriver game = ReturningPlayer())
+		{
+			string s = Anchor + "/HouseItemPanel(Clone)";
+			string shown = game.Run("call HouseController ButtonActionTestItemAdd\ncall MainController/Tap ButtonActionTapItem\n" +
+				"call MainController/Tap/mItemObj/Items/mListButton_0 ShowItemInfo\ncall " + Anchor + "/ItemInfo_Panel(Clone) ButtonActionToHouse\n" +
+				"call MainController ButtonActionHouseInventory\nshow " + s + "/mItemList_0\nshow " + s + "/mCountLabel\n" +
+				"call " + s + " ButtonActionSlotOpen\nshow " + Message);
+			Assert.Contains("mItemSprite sprite=Icon_Item_05", shown);
+			Assert.Contains("\"Storage ( 1/7 )\"", shown);
+			Assert.Contains("\"Not enough gems.\"", shown);
+
+			Set("CurrentGem", "Cash_100");
+			shown = game.Run("call " + s + " ButtonActionSlotOpen\nshow " + s + "/mCountLabel\n" +
+				"call " + s + "/mItemList_0 ButtonActionShowInfoPopup\ncall " + Anchor + "/ItemInfo_Panel(Clone) ButtonActionToHouse\n" +
+				"show " + s + "/mCountLabel\nshow MainController/Tap/mListCountLabel_1");
+			Assert.Contains("\"Storage ( 1/14 )\"", shown);
+			Assert.Contains("\"Storage ( 0/14 )\"", shown);
+			Assert.Contains("mListCountLabel_1 \"(1/4)\"", shown);
+			Assert.Equal("Cash_60", Get("CurrentGem"));
+		}
+	}
+
+	[Fact]
+	public void H10_TestPanelAddsAHeroAndSetsDebugValues()
+	{
+		using (GameDriver game = ReturningPlayer())
+		{
+			string shown = game.Run("call HouseController/mTestHeroIndexLabel set_text 48\ncall HouseController/mTestHeroLevelLabel set_text 7\n" +
+				"call HouseController ButtonActionTestHeroAdd\ncall HouseController ButtonActionTestHeroAdd\ncall MainController/Tap ButtonActionTapItem\ncall MainController/Tap ButtonActionTapHero\n" +
+				"show " + Heroes + "\n" +
+				"call HouseController/mTestMapNumber set_text 2\ncall HouseController/mTestMapStage set_text 25\ncall HouseController ButtonActionTestMapClear\n" +
+				"call HouseController/mTestEventKey set_text EVENT_LUCKYBOX\ncall HouseController ButtonActionTestEvent\n" +
+				"call HouseController ButtonActionTestYearSalary\ncall HouseController ButtonActionTestDarkGem");
+			Assert.Contains("mCountLabel \"(3/4)\"", shown);
+			Assert.Contains("mInfoNameLabel \"Hero 48\"", shown);
+			Assert.Contains("mInfoLevelLabel \"7\"", shown);
+			Assert.Equal("Y", Get("Map_2_25_State"));
+			Assert.Equal("Y", Get("MapClearState_2"));
+			Assert.Equal("Y", Get("EVENT_LUCKYBOX"));
+			Assert.Equal("N", Get("EVENT_VALENTINE"));
+			Assert.Equal("150000000", Get("YearSalary"));
+			Assert.Equal("Cash_500", Get("CurrentDarkGem"));
+		}
+	}
+}
