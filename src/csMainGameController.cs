@@ -257,6 +257,17 @@ public class csMainGameController : csEventReceiver
         {
             mDragonController.mHeroList.Remove(_hero);
         }
+
+        // The hero's bar goes with it, and its slot shows it back (resting, waiting or dead).
+        csHeroBase hero = _hero.GetComponent<csHeroBase>();
+        if (hero.mProgressController != null)
+        {
+            Destroy(hero.mProgressController.gameObject);
+        }
+        if (mHeroButtonController != null)
+        {
+            mHeroButtonController.RefreshList(true);
+        }
     }
 
     /// <summary>

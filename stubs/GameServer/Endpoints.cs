@@ -59,9 +59,12 @@ namespace GameServer
                 // ---- intro chain ----
                 case "/check/checkVersion":
                     return DataVersionGate ? new { status = "-3", LAST_UPDATE = Day(Now) } : Status("1");
-                case "/check/heroEvent":
-                    if (mHeroEvent == null) return Status("0");
-                    return new { status = "1", result = new { HERO_KEY = mHeroEvent[0], EVENT_START = mHeroEvent[1], EVENT_END = mHeroEvent[2] } };
+                case "/check/heroEvent":  // the hero set by SetHeroEvent, else a new SS hero every week
+                    {
+                        DateTime monday = new DateTime(2016, 1, 4).AddDays(7 * (Week - 1));
+                        string[] e = mHeroEvent ?? new[] { "Hero_" + (59 + Week % 27), Day(monday), Day(monday.AddDays(6)) };
+                        return new { status = "1", result = new { HERO_KEY = e[0], EVENT_START = e[1], EVENT_END = e[2] } };
+                    }
                 case "/check/gameEvent":
                     return new { status = mGameEvents.Count > 0 ? "1" : "0", result = mGameEvents.Select(e => new { EVENT_KEY = e[0], EVENT_END = e[1] }) };
                 case "/user/nickGet":

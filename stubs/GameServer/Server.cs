@@ -14,8 +14,9 @@
 //   AddMail(userId, title, message, item, desc, count)                         a mail /mail/load lists for that user.
 //   AddRestoreReward(userId, couponNumber, couponType, rewardType, rewardDesc, rewardValue)
 //                                a reward CheckTargetMail.php hands that user once.
-//   SetHeroEvent(heroKey, startDate, endDate)   the event hero /check/heroEvent answers (none by default).
+//   SetHeroEvent(heroKey, startDate, endDate)   the event hero /check/heroEvent answers (by default, and after a null key: a new SS hero every week).
 //   AddGameEvent(eventKey, endDate)             an event /check/gameEvent lists (none by default).
+//   RemoveGameEvent(eventKey)                   the event ends: /check/gameEvent no longer lists it.
 //   IReadOnlyList<string> Requests              every request so far, "METHOD /path field=value&...".
 // All hosts the game names arrive here (the engine's WWW rewrites them); the host part is ignored.
 using System;
@@ -146,12 +147,17 @@ namespace GameServer
 
         public void SetHeroEvent(string heroKey, string startDate, string endDate)
         {
-            lock (mLock) { mHeroEvent = new[] { heroKey, startDate, endDate }; SaveState(); }
+            lock (mLock) { mHeroEvent = heroKey == null ? null : new[] { heroKey, startDate, endDate }; SaveState(); }
         }
 
         public void AddGameEvent(string eventKey, string endDate)
         {
             lock (mLock) { mGameEvents.Add(new[] { eventKey, endDate }); SaveState(); }
+        }
+
+        public void RemoveGameEvent(string eventKey)
+        {
+            lock (mLock) { mGameEvents.RemoveAll(e => e[0] == eventKey); SaveState(); }
         }
     }
 }

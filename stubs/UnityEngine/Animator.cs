@@ -22,6 +22,8 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             if (!mEvents.TryGetValue(name, out var events)) return;
+            // The death state has no way out: its clip plays to its end whatever is triggered after it.
+            if (mState == "Die") return;
             // A new clip cuts the previous one short, with the events it had still to fire.
             Engine.CancelInvoke(this, null);
             mState = name;

@@ -156,6 +156,30 @@ public class HeroItemTests
 	}
 
 	[Fact]
+	public void ChestsOpenedForAnAdUseTheDaysTenWhetherOrNotAnAdIsReady()
+	{
+		string boxes = Box("Box_1_2", "B", "box_C").Replace("</root>", "") + Box("Box_1_1", "C", "box_D").Replace("<root>", "");
+		using (GameDriver game = ReturningPlayer("BoxInfo", boxes))
+		{
+			int adsShown = Ads.AdService.ShownCount;
+			string open = "call " + Items + "/mListButton_0 BoxOpen\ncall " + Items + "/mListButton_0 ButtonActionUnityOpen\nshow " + Anchor + "/SlotExtendPanel(Clone)/mTextLabel\n" +
+				"call " + Yes + "\nwait 0.1\nshow " + Anchor + "\ncall " + Anchor + "/ChestOpenPanel(Clone) ButtonActionBoxOpen\nwait 1.5\n" +
+				"call " + Anchor + "/ChestOpenPanel(Clone) ButtonActionYes\nwait 0.1\n";
+			Ads.AdService.SetReadyForTest(true);
+			string shown = game.Run("call MainController/Tap ButtonActionTapItem\n" + open);
+			Ads.AdService.SetReadyForTest(false);
+			shown += game.Run(open);
+			Assert.Contains("(10/10)\"", shown);
+			Assert.Contains("(9/10)\"", shown);
+			Assert.Contains("ChestOpenPanel(Clone)/mBoxTopSprite sprite=box_C_2", shown);
+			Assert.Contains("ChestOpenPanel(Clone)/mBoxTopSprite sprite=box_D_2", shown);
+			Assert.Equal("Count_8", Get("UnityAddBoxOpenCount"));
+			Assert.Equal(adsShown + 1, Ads.AdService.ShownCount);
+			Assert.Equal("<root />", Get("BoxInfo"));
+		}
+	}
+
+	[Fact]
 	public void M5_AnItemLevelsUpForGoldThenSellsForHonor()
 	{
 		using (GameDriver game = ReturningPlayer("CurrentGold", "Cash_150", "ItemInfo", "<root><item><Key>Item_Type_01</Key><Level>1</Level></item></root>"))

@@ -46,7 +46,7 @@ public class ShopTests
 			Assert.Contains("mBuyLabel_0 \"Equipped\"", shown);
 			Assert.Contains("mBuyLabel_0 \"Equip\"", shown);
 			Assert.Contains("mBuyLabel_1 \"Equipped\"", shown);
-			Assert.Contains("mGemLabel \"300\"", shown);
+			Assert.Equal("Cash_300", Get("CurrentGem"));
 			Assert.Contains("PetBase(Clone)", shown);
 			Assert.Contains(game.Server.Requests, r => r.StartsWith("POST /pet/initPet") && r.Contains("key=1") && r.Contains("dayPlus=7"));
 			Assert.Contains(game.Server.Requests, r => r.StartsWith("POST /pet/initPet") && r.Contains("key=2") && r.Contains("dayPlus=7"));
