@@ -88,6 +88,21 @@ public class csMainGameController : csEventReceiver
     {
         csTimerCheckedUtill.GetInstance().mMainController = this;
 
+        // Heroes still on a field when the last scene ended rest in their slots again.
+        List<Dictionary<string, string>> heroList = csPlayerInfoManager.GetInstance().GetHeroInfo();
+        for (int i = 0; i < heroList.Count; i++)
+        {
+            if (heroList[i]["BattleState"] == "Battle")
+            {
+                csPlayerInfoManager.GetInstance().SetHeroInfo(i, "BattleState", "Refresh");
+            }
+        }
+        csPlayerSecure.GetInstance().SetString("BattleHeroCount", "Count_0");
+        if (mHeroButtonController != null)
+        {
+            mHeroButtonController.RefreshList();
+        }
+
         RefreshCharge();
 
         if (csPlayerSecure.GetInstance().GetString("HeroSpeedUpState") == "Y")

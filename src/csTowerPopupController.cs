@@ -62,6 +62,21 @@ public class csTowerPopupController : csPopupBase
     }
 
     /// <summary>
+    /// Closing the result view leaves the tower for the map it was entered from.
+    /// </summary>
+    public override void ButtonActionClose()
+    {
+        bool result = mClearObj.activeSelf;
+
+        base.ButtonActionClose();
+
+        if (result)
+        {
+            mMainController.mEnemyCreateController.WaveMapEnd();
+        }
+    }
+
+    /// <summary>
     /// Uses one of today's entries and starts the wave battle.
     /// </summary>
     public void ButtonActionEnter()

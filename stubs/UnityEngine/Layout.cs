@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's scene and prefab files: builds GameObjects from the layout text format (conventions.md) and wires serialized fields.
+// Stand-in for the Unity engine's scene and prefab files: builds GameObjects from the layout text format (README: Scene and prefab layouts) and wires serialized fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,7 +30,7 @@ namespace UnityEngine
         {
             Layout layout = new Layout(name);
             Dictionary<string, Node> byPath = new Dictionary<string, Node>();
-            foreach (string raw in text.Split('\n'))
+            foreach (string raw in Expand(text, name))
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
@@ -74,6 +74,31 @@ namespace UnityEngine
                 }
             }
             return layout;
+        }
+
+        // A line with `prefab=<path>` stands for that prefab's lines placed at the line's path, as a prefab instance in a scene.
+        static List<string> Expand(string text, string name)
+        {
+            List<string> lines = new List<string>();
+            foreach (string raw in text.Split('\n'))
+            {
+                string line = raw.Trim();
+                int at = line.IndexOf(" prefab=");
+                if (at < 0) { lines.Add(line); continue; }
+                string path = line.Substring(0, line.IndexOf(' '));
+                string prefab = line.Substring(at + 8).Split(' ')[0];
+                string file = System.IO.Path.Combine(Host.ResourcesRoot, "Prefabs", prefab + ".txt");
+                if (!System.IO.File.Exists(file)) { Debug.Error("Layout " + name + ": no prefab layout " + prefab); continue; }
+                string root = null;
+                foreach (string inner in Expand(System.IO.File.ReadAllText(file), prefab))
+                {
+                    if (inner.Length == 0 || inner.StartsWith("#")) continue;
+                    if (root == null) root = inner.Split(' ', '/')[0];
+                    lines.Add(System.Text.RegularExpressions.Regex.Replace(inner, "(^|=)" + System.Text.RegularExpressions.Regex.Escape(root) + "(?=/|\\s|$)", "$1" + path));
+                }
+                lines.Add(line.Remove(at, 8 + prefab.Length));
+            }
+            return lines;
         }
 
         internal static float ParseFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
