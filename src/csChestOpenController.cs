@@ -400,8 +400,8 @@ public class csChestOpenController : csEventReceiver {
         }
     }
     /// <summary>
-    /// Breaking needs a network connection. This controller is destroyed once the break panel takes
-    /// over, and the rolled item is not stored.
+    /// Breaking needs a network connection. The rolled item is added to the inventory, even past the
+    /// slot count, so the break panel takes it at the last index; then this controller is destroyed.
     /// </summary>
     public void ButtonActionBreak()
     {
@@ -416,7 +416,9 @@ public class csChestOpenController : csEventReceiver {
             tItemBreakController.mMainController = mMainController;
 
             int itemCount = int.Parse(csGameInfoController.GetInstance().GetItemCount("Item"));
+            csGameInfoController.GetInstance().AddItemInfo("Item", mGetItemInfo, false);
             tItemBreakController.ShowItemBreak(itemCount, false);
+            tItemBreakController.mIsChestPopup = true;
 
             tItemBreakController.mIsPopupState = mPopupState;
 

@@ -156,6 +156,29 @@ public class HeroItemTests
 	}
 
 	[Fact]
+	public void M4_AnItemRolledFromAChestIsBrokenForGold()
+	{
+		// The seeded rolls give the first chest no item and the second one Item_Type_11 (class A).
+		string boxes = Box("Box_1_2", "B", "box_C").Replace("</root>", "") + Box("Box_1_1", "C", "box_D").Replace("<root>", "");
+		using (GameDriver game = ReturningPlayer("BoxInfo", boxes))
+		{
+			string chest = Anchor + "/ChestOpenPanel(Clone)", crash = Anchor + "/ItemCrashPanel(Clone)";
+			string open = "call " + Items + "/mListButton_0 BoxOpen\ncall " + Items + "/mListButton_0 ButtonActionUnityOpen\ncall " + Yes + "\nwait 0.1\n" +
+				"call " + chest + " ButtonActionBoxOpen\nwait 1.5\n";
+			string shown = game.Run("call MainController/Tap ButtonActionTapItem\n" + open + "call " + chest + " ButtonActionYes\nwait 0.1\n" + open +
+				"call " + chest + " ButtonActionNextItem\ncall " + chest + " ButtonActionNextItem\nshow " + chest);
+			Assert.Contains("mItemNameLabel \"Item 11\"", shown);
+			int gold = int.Parse(Get("CurrentGold").Replace("Cash_", ""));
+			shown = game.Run("call " + chest + " ButtonActionBreak\nshow " + crash + "\ncall " + crash + " ButtonActionBreak\ncall " + Yes + "\nwait 2\n" +
+				"call " + crash + " ButtonActionBreak\nwait 0.1\nshow " + Anchor);
+			Assert.Contains("mNameLabel \"Item 11\"", shown);
+			Assert.InRange(int.Parse(Get("CurrentGold").Replace("Cash_", "")) - gold, 300, 1999);
+			Assert.Equal("<root />", Get("ItemInfo"));
+			Assert.DoesNotContain("ItemCrashPanel", shown.Substring(shown.LastIndexOf(Anchor + "\n")));
+		}
+	}
+
+	[Fact]
 	public void ChestsOpenedForAnAdUseTheDaysTenWhetherOrNotAnAdIsReady()
 	{
 		string boxes = Box("Box_1_2", "B", "box_C").Replace("</root>", "") + Box("Box_1_1", "C", "box_D").Replace("<root>", "");
