@@ -116,7 +116,7 @@ public class csDragonMapController : csEventReceiver
 
 	void GameEnd()
 	{
-		HeroReturn();
+		mMainController.HeroReturnToSlot(mHeroList);
 		csPlayerSecure.GetInstance().SetString("HouseState", "Y");
 		csPlayerSecure.GetInstance().SetString("DragonState", "N");
 		csPlayerSecure.GetInstance().SetString("WantedState", "N");
@@ -133,36 +133,5 @@ public class csDragonMapController : csEventReceiver
 			CancelInvoke("GameEnd");
 		}
 		GameEnd();
-	}
-
-	/// <summary>
-	/// Puts the living heroes back in their slots the way InBottomSlot does outside the raid:
-	/// damaged heroes go to Refresh, others to BattleReady.
-	/// </summary>
-	void HeroReturn()
-	{
-		for (int i = 0; i < mHeroList.Count; i++)
-		{
-			csHeroBase hero = mHeroList[i].GetComponent<csHeroBase>();
-			if (hero.mDie)
-			{
-				continue;
-			}
-			string heroCount = csPlayerSecure.GetInstance().GetString("BattleHeroCount").Replace("Count_", string.Empty);
-			if (heroCount == string.Empty)
-			{
-				heroCount = "0";
-			}
-			csPlayerSecure.GetInstance().SetString("BattleHeroCount", "Count_" + (int.Parse(heroCount) - 1).ToString());
-
-			if (hero.mCurrHp < hero.mMaxHp)
-			{
-				csPlayerInfoManager.GetInstance().SetHeroInfo(hero.mIndex, "BattleState", "Refresh");
-			}
-			else
-			{
-				csPlayerInfoManager.GetInstance().SetHeroInfo(hero.mIndex, "BattleState", "BattleReady");
-			}
-		}
 	}
 }

@@ -255,6 +255,31 @@ public class csMainGameController : csEventReceiver
     }
 
     /// <summary>
+    /// The living heroes of a raid or hunt go back to their slots as csHeroBase.InBottomSlot does on
+    /// the field: damaged ones to Refresh, the others to BattleReady. The next scene's Start zeroes
+    /// the battle count.
+    /// </summary>
+    public void HeroReturnToSlot(List<GameObject> _heroList)
+    {
+        for (int i = 0; i < _heroList.Count; i++)
+        {
+            csHeroBase hero = _heroList[i].GetComponent<csHeroBase>();
+            if (hero.mDie)
+            {
+                continue;
+            }
+            if (hero.mCurrHp < hero.mMaxHp)
+            {
+                csPlayerInfoManager.GetInstance().SetHeroInfo(hero.mIndex, "BattleState", "Refresh");
+            }
+            else
+            {
+                csPlayerInfoManager.GetInstance().SetHeroInfo(hero.mIndex, "BattleState", "BattleReady");
+            }
+        }
+    }
+
+    /// <summary>
     /// Takes a dead or withdrawn hero off the running mode's hero list. PvP heroes report to the
     /// PvP controller themselves.
     /// </summary>

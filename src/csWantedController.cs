@@ -224,7 +224,7 @@ public class csWantedController : csEventReceiver
 
 	void GameEnd()
 	{
-		HeroReturn();
+		mMainController.HeroReturnToSlot(mHeroObj);
 		csPlayerSecure.GetInstance().SetString("HouseState", "Y");
 		csPlayerSecure.GetInstance().SetString("WantedState", "N");
 		SceneManager.LoadScene("SceneHouse");
@@ -244,36 +244,6 @@ public class csWantedController : csEventReceiver
 			CancelInvoke("GameEnd");
 		}
 		GameEnd();
-	}
-
-	/// <summary>
-	/// Living heroes go back to their slots as InBottomSlot does outside the hunt.
-	/// </summary>
-	void HeroReturn()
-	{
-		for (int i = 0; i < mHeroObj.Count; i++)
-		{
-			csHeroBase hero = mHeroObj[i].GetComponent<csHeroBase>();
-			if (hero.mDie)
-			{
-				continue;
-			}
-			string heroCount = csPlayerSecure.GetInstance().GetString("BattleHeroCount").Replace("Count_", string.Empty);
-			if (heroCount == string.Empty)
-			{
-				heroCount = "0";
-			}
-			csPlayerSecure.GetInstance().SetString("BattleHeroCount", "Count_" + (int.Parse(heroCount) - 1).ToString());
-
-			if (hero.mCurrHp < hero.mMaxHp)
-			{
-				csPlayerInfoManager.GetInstance().SetHeroInfo(hero.mIndex, "BattleState", "Refresh");
-			}
-			else
-			{
-				csPlayerInfoManager.GetInstance().SetHeroInfo(hero.mIndex, "BattleState", "BattleReady");
-			}
-		}
 	}
 
 	/// <summary>
