@@ -50,8 +50,6 @@ public class csAutoPopupController : csPopupBase {
 	{
 		if( _tag == "UnityAdsSpeddUpYes" )
 		{
-			// Both ad confirmations record "HeroSpeedUp" as the pending ad reward before the ad is
-			// shown.
 			csPlayerSecure.GetInstance().SetString( "UnityAddState" , "HeroSpeedUp" );
 			csSolrofenInAppManager.GetInstance().ShowUnityAD( );
 		}
@@ -72,7 +70,7 @@ public class csAutoPopupController : csPopupBase {
 
 		if( _tag == "UnityAddSkillYes" )
 		{
-			csPlayerSecure.GetInstance().SetString( "UnityAddState" , "HeroSpeedUp" );
+			csPlayerSecure.GetInstance().SetString( "UnityAddState" , "AutoSkill" );
 			csSolrofenInAppManager.GetInstance().ShowUnityAD( );
 		}
 		else if( _tag == "UnityAddSkillYes_NoHave" )
@@ -251,9 +249,10 @@ public class csAutoPopupController : csPopupBase {
 			// 골드 자동 습득
 			csPlayerSecure.GetInstance().SetString( "GetGoldAutoState" , "Y" );
 
-			// mEnemyCreateController is used without a null check here, unlike the map number
-			// lookups above.
-			mMainController.mEnemyCreateController.GetAutoGoldSetting( );
+			if( mMainController.mEnemyCreateController != null )
+			{
+				mMainController.mEnemyCreateController.GetAutoGoldSetting( );
+			}
 
 			mOnObjList[ 2 ].SetActive( true );
 			mOffObjList[ 2 ].SetActive( false );
@@ -269,7 +268,10 @@ public class csAutoPopupController : csPopupBase {
 		// 골드 자동 습득 셧다운
 		csPlayerSecure.GetInstance().SetString( "GetGoldAutoState" , "N" );
 
-		mMainController.mEnemyCreateController.GetAutoGoldEnd( );
+		if( mMainController.mEnemyCreateController != null )
+		{
+			mMainController.mEnemyCreateController.GetAutoGoldEnd( );
+		}
 
 		mOnObjList[ 2 ].SetActive( false );
 		mOffObjList[ 2 ].SetActive( true );

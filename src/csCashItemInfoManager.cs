@@ -105,8 +105,8 @@ public class csCashItemInfoManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Negative counts are clamped to zero and the count is added to the stored value, so callers
-    /// must pass an amount that already reduces the total; it returns null when no value is stored.
+    /// Negative counts are clamped to zero and the count is subtracted from the stored value, which
+    /// stops at zero; it returns null when no value is stored.
     /// </summary>
     public string SubItemCount(string _key, string _count, bool _float = false)
     {

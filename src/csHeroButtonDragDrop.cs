@@ -1186,6 +1186,7 @@ public class csHeroButtonDragDrop : csEventReceiver
                 tImageIndex = "0" + tImageIndex;
             }
 
+            tHouseController.mPackerString = mXml["Packer"];
             tHouseController.mClass = mXml["Class"];
             tHouseController.mImageIndex = tImageIndex;
             tHouseController.mHouseContoller = mHouseController;

@@ -359,7 +359,7 @@ public class csHouseController : csEventReceiver
 		}
 		else
 		{
-			int tempCount = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo(tempIndex,"HeroCount"));
+			int tempCount = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo(tempIndex,"HeroCount")) + int.Parse(mTestHeroCount);
 			csPlayerInfoManager.GetInstance().SetHeroInfo(tempIndex,"HeroCount",tempCount.ToString(),false);
 		}
 

@@ -84,8 +84,8 @@ public class csItemButtonController : MonoBehaviour {
 		if(_heroItemListCount < _openButton) {
 			for(int i = _heroItemListCount; i < _openButton; i++) {
 				mListButton[_heroItemListCount].gameObject.SetActive(true);
-				mListButton[_heroItemListCount].EmptySlot();
 				mListButton[_heroItemListCount].mListIndex = _heroItemListCount;
+				mListButton[_heroItemListCount].EmptySlot();
 				_heroItemListCount++;
 			}
 		}

@@ -147,6 +147,19 @@ public class csMainGameController : csEventReceiver
         }
     }
 
+    void OnApplicationPause(bool _pause)
+    {
+        if (_pause)
+        {
+            csPlayerSecure.GetInstance().SetString("QuitServerTime", "Time_" + csTimerCheckedUtill.GetInstance().GetTime());
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        csPlayerSecure.GetInstance().SetString("QuitServerTime", "Time_" + csTimerCheckedUtill.GetInstance().GetTime());
+    }
+
     //=============================
     // Messages and HUD
     //=============================
@@ -560,6 +573,10 @@ public class csMainGameController : csEventReceiver
             csPlayerSecure.GetInstance().SetString("HeroSpeedUpState", "Y");
             csPlayerSecure.GetInstance().SetString("HeroSpeedUpTime", "Time_1200");
             RefreshHeroSpeedUp(true);
+        }
+        else if (state == "AutoSkill")
+        {
+            AutoSkillUnityAdsOn();
         }
         else if (state == "Respawn")
         {

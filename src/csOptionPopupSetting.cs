@@ -817,7 +817,7 @@ public class csOptionPopupSetting : csPopupBase
 		
 		mMainController.RefreshCharge();
 		
-		if(mCouponType == "Single")
+		if(mCouponType == "S")
 		{
 			StartCoroutine("CouponStateFromServer");
 		}

@@ -320,7 +320,7 @@ public class csRankPopupController : csPopupBase
             mMyPerLabel.text = "In Top" + Per.ToString() + "%";
 
             //Rank
-            mMyRankLabel.text = "[D1C49AFF]My Rank[-] [D4B542FF]" + Info["RANK_FLOOR"];
+            mMyRankLabel.text = "[D1C49AFF]My Rank[-] [D4B542FF]" + Info["RANK"];
         }
         else if (Info["status"] == "2")     //랭킹 데이터는 없고 닉네임 확인 데이터는 있고 
         {

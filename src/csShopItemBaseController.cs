@@ -384,7 +384,10 @@ public class csShopItemBaseController : csEventReceiver
 								csCashItemInfoManager.GetInstance().SetItemCount("GetGoldAuto",getGoldAutoValue.ToString());
 								// The gold spawner rereads the timer so the new interval takes
 								// effect now, not on the next launch.
-								mShopController.mMainController.mEnemyCreateController.GetAutoGoldSetting();
+								if(mShopController.mMainController.mEnemyCreateController != null)
+								{
+									mShopController.mMainController.mEnemyCreateController.GetAutoGoldSetting();
+								}
 								mShopController.RefreshCharge(false);	
 							}
 							else
@@ -397,7 +400,10 @@ public class csShopItemBaseController : csEventReceiver
 							csCashItemInfoManager.GetInstance().SubItemCount("CurrentGem",tempInt.ToString(),false);	
 							csCashItemInfoManager.GetInstance().AddItemCount("GetGoldAutoCount",(levelValue + 1).ToString(),false);
 							csCashItemInfoManager.GetInstance().AddItemCount("GetGoldAuto","100",false);
-							mShopController.mMainController.mEnemyCreateController.GetAutoGoldSetting();
+							if(mShopController.mMainController.mEnemyCreateController != null)
+							{
+								mShopController.mMainController.mEnemyCreateController.GetAutoGoldSetting();
+							}
 							mShopController.RefreshCharge(false);	
 						}
 					}

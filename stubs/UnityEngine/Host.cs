@@ -33,17 +33,25 @@ namespace UnityEngine
             foreach (Component c in Engine.LiveComponents()) if (!c.mDestroyed) Engine.Send(c, "OnApplicationPause", paused);
         }
 
+        // Sends OnApplicationPause(true), then OnApplicationQuit, to every active component, as the player does when the app closes.
+        public static void Close()
+        {
+            Pause(true);
+            foreach (Component c in Engine.LiveComponents()) if (!c.mDestroyed) Engine.Send(c, "OnApplicationQuit");
+        }
+
         public static void Reset() { Engine.Reset(); sPressed = null; }
 
         public static void RunConsole(TextReader input, TextWriter output)
         {
-            string line;
+            string line = null;
             while (!Engine.sQuit && (line = input.ReadLine()) != null)
             {
                 bool go = Execute(line, output);
                 output.Flush();
                 if (!go) break;
             }
+            if (line == null && !Engine.sQuit) Close();
         }
 
         static GameObject sPressed;
@@ -57,6 +65,7 @@ namespace UnityEngine
             switch (cmd)
             {
                 case "quit":
+                    Close();
                     return false;
                 case "scene":
                     output.WriteLine(Engine.sSceneName);
