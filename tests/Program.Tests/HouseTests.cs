@@ -242,4 +242,54 @@ public class HouseTests
 			Assert.Equal("Cash_500", Get("CurrentDarkGem"));
 		}
 	}
+
+	[Fact]
+	public void H11_AutoGoldUpgradeAndItsTogglesRunInTheHouse()
+	{
+		using (GameDriver game = ReturningPlayer("CurrentGem", "Cash_100", "Item_06_Level", "Cash_1"))
+		{
+			string shop = Anchor + "/ShopPanel(Clone)";
+			string auto = Anchor + "/AutoPanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionShop\ncall " + shop + " ButtonActionTab 2\n" +
+				"call " + shop + "/mTabObjList_2/Button_GetGoldAuto ButtonAction\nshow " + shop + "/mTabObjList_2/mGoldLevelLabel\ncall " + shop + " ButtonActionClose\n" +
+				"call MainController ButtonActionAutoPopup\ncall " + auto + " ButtonAction_3_On\nshow " + auto);
+			Assert.Contains("mGoldLevelLabel \"Lv.1\"", shown);
+			Assert.Contains("AutoPanel(Clone)/mOnObjList_2", shown);
+			Assert.DoesNotContain("mOnObjList_2", game.Run("call " + auto + " ButtonAction_3_Off\nshow " + auto));
+		}
+	}
+
+	[Fact]
+	public void H12_AdWatchedForAutoSkillTurnsAutoSkillOn()
+	{
+		using (GameDriver game = ReturningPlayer())
+		{
+			Ads.AdService.SetReadyForTest(true);
+			try
+			{
+				game.Run("call MainController ButtonActionAutoPopup\ncall " + Anchor + "/AutoPanel(Clone) ButtonAction_1_On\n" +
+					"call " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction");
+			}
+			finally
+			{
+				Ads.AdService.SetReadyForTest(false);
+			}
+			Assert.Equal("Y", Get("SkillAutoState"));
+			Assert.NotEqual("Y", Get("HeroSpeedUpState"));
+		}
+	}
+
+	[Fact]
+	public void H13_HouseHeroShowsItsFramesTestPanelAddsCopiesAndEmptySlotsCount()
+	{
+		using (GameDriver game = ReturningPlayer())
+		{
+			string shown = game.Run("drag " + Heroes + "/mListButton_0 640 400\npress " + Heroes + "/mListButton_0 false\nwait 1\nshow HouseHeroBase(Clone)\n" +
+				"call HouseController/mTestHeroIndexLabel set_text 36\ncall HouseController/mTestHeroCountLabel set_text 3\ncall HouseController ButtonActionTestHeroAdd\n" +
+				"call HouseController ButtonActionTestItemAdd\ncall MainController/Tap ButtonActionTapItem\nshow MainController/Tap/mItemObj/Items");
+			Assert.Contains("mSpriteRenderer sprite=chara_b_move_10_01", shown);
+			Assert.Contains("<HeroCount>3</HeroCount>", Get("HeroInfo"));
+			Assert.Contains("mListButton_1/mCountLabel \"(2/4)\"", shown);
+		}
+	}
 }

@@ -167,4 +167,31 @@ public class IntroTests
 			Assert.Equal("Y", Saved("StoryState_2"));
 		}
 	}
+
+	[Fact]
+	public void I5_QuitSavesTheServerTimeAndTwoHoursLaterTheAwayGemsAreDue()
+	{
+		using (GameDriver game = new GameDriver())
+		{
+			game.Run("wait 2\ncall IntroController/mLanguageObj ButtonActionEn\ncall IntroController/mLanguageObj ButtonActionOk\nwait 5");
+			csPlayerSecure.GetInstance().SetString("TutorialSate", "Y");
+			UnityEngine.Host.Reset();
+			UnityEngine.Host.Start("SceneIntro");
+			game.Run("wait 5\ncall IntroController ButtonActionStart\nwait 1\nquit");
+			Assert.StartsWith("Time_", Saved("QuitServerTime"));
+			game.Server.ClockOffset = TimeSpan.FromMinutes(121);
+			try
+			{
+				UnityEngine.Host.Reset();
+				UnityEngine.Host.Start("SceneIntro");
+				game.Run("wait 5");
+				Assert.Equal("Y", Saved("QuitRewardState"));
+				Assert.Equal("Count_1", Saved("QuitRewardCount"));
+			}
+			finally
+			{
+				game.Server.ClockOffset = TimeSpan.Zero;
+			}
+		}
+	}
 }

@@ -276,4 +276,26 @@ public class SessionTests
 			}
 		}
 	}
+
+	[Fact]
+	public void M17_SingleUseCouponIsMarkedUsedAndMyRankShowsThePlaceNotTheFloor()
+	{
+		using (GameDriver game = FirstLaunch())
+		{
+			string uid = Get("UniqueKeyCloud");
+			game.Server.AddCoupon("SESSIONONCE", "S", "Gem", "", "30");
+			Post(game, "/user/nick", "userId=" + uid + "&userNick=Sam");
+			Post(game, "/rank/userResult", "userId=session-top&rankGb=C&rankFloor=999&rankTime=600");
+			Post(game, "/rank/userResult", "userId=" + uid + "&rankGb=C&rankFloor=998&rankTime=600");
+			Relaunch(game, false, "UserNickName", "Sam");
+			string option = Anchor + "/OptionPanel(Clone)";
+			string send = "call " + option + "/mCouponButton ButtonAction\ncall " + option + "/mCouponPopupObj/mInputLabel set_text SESSIONONCE\n" +
+				"call " + option + " ButtonActionCouponSend\nwait 1\nshow " + option + "/mCouponMsgPopupObj\ncall " + option + " ButtonActionCouponMsgOk\n";
+			string shown = game.Run("call MainController ButtonActionOption\n" + send + send + "call " + option + " ButtonActionRankPopup\nwait 1\n" +
+				"call " + Anchor + "/RankPanel(Clone) ButtonActionHeavenTap\nwait 1\nshow " + Anchor + "/RankPanel(Clone)/mMyRankLabel");
+			Assert.Contains("\"This coupon has already been used.\"", shown);
+			Assert.Contains("mMyRankLabel \"[D1C49AFF]My Rank[-] [D4B542FF]2\"", shown);
+			Assert.Equal("Cash_30", Get("CurrentGem"));
+		}
+	}
 }
