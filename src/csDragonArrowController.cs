@@ -264,9 +264,6 @@ public class csDragonArrowController : MonoBehaviour
 							if(mHeroController.mMagicSplashDamage == true)
 							{
 								List<GameObject> enemyList = new List<GameObject>();
-								// Unlike the non-splash branch, this path does not destroy the
-								// shot; with mIsPlay cleared it stays in place after the "Boom"
-								// trigger.
 								enemyList.Add(mHeroController.mMainController.mDragonController.mDragonObj);
 
 								for(int i = 0; i < enemyList.Count; i++)
@@ -283,6 +280,8 @@ public class csDragonArrowController : MonoBehaviour
 										}
 									}
 								}
+								
+								Destroy(this.gameObject);
 							}
 							else
 							{

@@ -52,9 +52,9 @@ public class csEnemyController : csEnemyBase
                 if (mTargetObj == null)
                 {
                     csHeroBase tempHero = other.gameObject.GetComponent<csHeroBase>();
-                    if (transform.position.x < -1.67f)
+                    if (transform.position.x > -1.67f)
                     {
-                        if (transform.position.x > 1.67f)
+                        if (transform.position.x < 1.67f)
                         {
                             //Attack
                             Vector2 tempPosition = other.gameObject.transform.position;

@@ -494,7 +494,7 @@ public class csEnemyCreateController : csEventReceiver
 			mDamageDown 		= (mStageNumber-1) * 3;
 			mMagicDamageDown 	= (mStageNumber-1) * 3;
 
-			mEnemyDieMaxCount	= 15;
+			mEnemyDieMaxCount	= 30;
 			csBGMManager.PlayBGM("BGM_Meditation");			
 		}
 		else if(mMapNumber == 7)
@@ -1442,23 +1442,21 @@ public class csEnemyCreateController : csEventReceiver
 
 				
 				// Integer range 0-99. The chest chance is 10 percent plus 2 per wave, capped at
-				// 18. Wave 3 gives 14 and wave 5 reaches the cap.
+				// 36 in the tree, else at 18. Wave 3 gives 14 and wave 5 reaches the cap of 18.
 				float persent = Random.Range(0, 100);
 				
 				float defaultPersent = 10f;
 				defaultPersent += (nowStage-1) * 2;
-				if(defaultPersent > 18)
+				if(mChristmasTree)
+				{
+					if(defaultPersent > 36)
+					{
+						defaultPersent = 36;	
+					}
+				}
+				else if(defaultPersent > 18)
 				{
 					defaultPersent = 18;
-					// This inner check runs only after the cap is 18, so the 36 limit never
-					// applies.
-					if(mChristmasTree)
-					{
-						if(defaultPersent > 36)
-						{
-							defaultPersent = 36;	
-						}
-					}
 				}
 				
 				
@@ -3845,7 +3843,6 @@ public class csEnemyCreateController : csEventReceiver
 		}
 		else if(mMapNumber == 6)
 		{
-			// Map 6 needs 30 here, while CreateMap sets 15 for the same map.
 			mEnemyDieMaxCount	= 30;
 		}
 		else if(mMapNumber == 7 || mMapNumber == 8)

@@ -652,9 +652,7 @@ public class csEnemyPvpController : csHeroBase
                                 }
                             }
 
-                            // This branch passes false, where the targeted branch passes
-                            // mWantedState.
-                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, pvpListRenak[tTargetID], tAtt, mHealerHealAdd, null, false);
+                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, pvpListRenak[tTargetID], tAtt, mHealerHealAdd, null, mWantedState);
                         }
                         else if (mSkillKey == "Skill_4")
                         {
@@ -679,11 +677,11 @@ public class csEnemyPvpController : csHeroBase
                                 }
                             }
 
-                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, pvpListRenak[num], tAtt, mHealerHealAdd, this, false);
+                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, pvpListRenak[num], tAtt, mHealerHealAdd, this, mWantedState);
                         }
                         else if (mSkillKey == "Skill_37")
                         {
-                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, null, tAtt, mHealerHealAdd, null, false);
+                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, null, tAtt, mHealerHealAdd, null, mWantedState);
                         }
                         else if (mSkillKey == "Skill_5" || mSkillKey == "Skill_6" || mSkillKey == "Skill_7")
                         {
@@ -772,7 +770,7 @@ public class csEnemyPvpController : csHeroBase
                         }
                         else if (mSkillKey == "Skill_40")
                         {
-                            mMainController.mPvpSkillController.ActionSkillAggro(mSkillKey, this.gameObject, false);
+                            mMainController.mPvpSkillController.ActionSkillAggro(mSkillKey, this.gameObject, mWantedState);
                         }
                         else if (mSkillKey == "Skill_42")
                         {
@@ -1702,8 +1700,7 @@ public class csEnemyPvpController : csHeroBase
     }
 
     /// <summary>
-    /// The shown number includes mRefreshHpAdd's share and the Skill_80 bonus, but mCurrHp is not
-    /// raised here; only the cap and bar refresh run.
+    /// The shown number includes mRefreshHpAdd's share and the Skill_80 bonus.
     /// </summary>
     public override void NaturalHeal(int _heal, bool _wanted = false, bool _enemy = false)
     {
@@ -1738,6 +1735,8 @@ public class csEnemyPvpController : csHeroBase
                 labelObj.GetComponent<UIFollowTarget>().mOnecFollow = true;
                 labelObj.GetComponentInChildren<UILabel>().text = "+ " + _heal.ToString();
             }
+
+            mCurrHp = mCurrHp + _heal;
 
             if (mCurrHp > mMaxHp)
             {

@@ -244,10 +244,7 @@ public class csHeroArrowController : csHeroBase {
 									}
 									else if(mSkillKey == "Skill_71")
 									{
-										// The manual path checks the PvP skill controller's
-										// cooldown, but the auto path below checks
-										// mSkillController.
-										if(!mMainController.mPvpSkillController.mHealResistCoolState)
+										if(!mMainController.mSkillController.mHealResistCoolState)
 										{
 											tSkillUseState = true;
 										}

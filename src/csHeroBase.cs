@@ -340,12 +340,27 @@ public class csHeroBase : csCharacterBase
         }
         else
         {
-            // Turning speed-up off always multiplies by 2. Calls must alternate on and off, or the
-            // interval drifts away from its base value.
+            // Calls must alternate on and off, or the interval drifts away from its base value.
             mSpeedUpState = false;
             mAnimation.mAnimator.speed = 1f;
-            mAttackSpeed *= 2f;
-            mItemAttackSpeed *= 2f;
+            if (mMainController.mEnemyCreateController != null)
+            {
+                if (mMainController.mEnemyCreateController.mIsDavilStage)
+                {
+                    mAttackSpeed *= 1.5f;
+                    mItemAttackSpeed *= 1.5f;
+                }
+                else
+                {
+                    mAttackSpeed *= 2f;
+                    mItemAttackSpeed *= 2f;
+                }
+            }
+            else
+            {
+                mAttackSpeed *= 2f;
+                mItemAttackSpeed *= 2f;
+            }
         }
     }
     /// <summary>
@@ -2465,36 +2480,25 @@ public class csHeroBase : csCharacterBase
                 }
             }
 
-            // The attack-speed debuff is undone once for each other hero in the list, not just
-            // once in total.
             if (!tState)
             {
-                for (int i = 0; i < tList.Count; i++)
+                if (mMainController.mEnemyCreateController != null)
                 {
-                    if (tList[i] != null)
+                    mMainController.mEnemyCreateController.EnemyAttSpdDonwSetting(false);
+                }
+                else if (mMainController.mWantedController != null)
+                {
+                    mMainController.mWantedController.EnemyAttSpdDonwSetting(false);
+                }
+                else if(mMainController.mPvpController!=null)
+                {
+                    if(_enemy)
                     {
-                        if (tList[i] != this.gameObject)
-                        {
-                            if (mMainController.mEnemyCreateController != null)
-                            {
-                                mMainController.mEnemyCreateController.EnemyAttSpdDonwSetting(false);
-                            }
-                            else if (mMainController.mWantedController != null)
-                            {
-                                mMainController.mWantedController.EnemyAttSpdDonwSetting(false);
-                            }
-                            else if(mMainController.mPvpController!=null)
-                            {
-                                if(_enemy)
-                                {
-                                    mMainController.mPvpController.HeroAttSpdDwonSetting(false);
-                                }
-                                else
-                                {
-                                    mMainController.mPvpController.EnemyAttSpdDonwSetting(false);
-                                }
-                            }
-                        }
+                        mMainController.mPvpController.HeroAttSpdDwonSetting(false);
+                    }
+                    else
+                    {
+                        mMainController.mPvpController.EnemyAttSpdDonwSetting(false);
                     }
                 }
             }

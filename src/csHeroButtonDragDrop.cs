@@ -3129,10 +3129,8 @@ public class csHeroButtonDragDrop : csEventReceiver
         if(tLevelAddItem > 0)
         {
             int tValue1 = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("GameItem", "Item_02", "Value"));
-            int tValue2 = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("GameItem", "Item_02", "Value"));
+            int tValue2 = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("GameItem", "Item_02", "Value_Add"));
 
-            // The Item_02 bonus is Value times the item level, because the same Value is read
-            // twice. Example: Value 2 at level 3 gives 6.
             tValue1 += ((tLevelAddItem - 1) * tValue2);
 
             tAddHeal += tValue1;

@@ -330,7 +330,7 @@ public class csHeroPvpController : csHeroBase
 							}
 						}
 						
-						mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey,_skillHealObj[_guildMemIndex],_att,mHealerHealAdd,this, true);
+						mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey,_skillHealObj[_guildMemIndex],_att,mHealerHealAdd,this, false);
 					}
 					else if(mSkillKey == "Skill_4") // 힐링필드
 					{

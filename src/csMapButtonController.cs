@@ -286,7 +286,7 @@ public class csMapButtonController : csEventReceiver {
 					}
 					else if(ButtonIndex == 11)
 					{						
-						if(mCurrentMapIndex != 7 && mCurrentMapIndex != 10 && mCurrentMapIndex != 8 && mCurrentMapIndex != 20 && mCurrentMapIndex != 30  && mCurrentMapIndex != 40)
+						if(mCurrentMapIndex != 7 && mCurrentMapIndex != 11 && mCurrentMapIndex != 8 && mCurrentMapIndex != 20 && mCurrentMapIndex != 30  && mCurrentMapIndex != 40)
 						{
 							mMainController.mEnemyCreateController.ButtonActionCastleBattle();
 						}
@@ -415,11 +415,11 @@ public class csMapButtonController : csEventReceiver {
 	void MapMove()
 	{
 		csPlayerSecure.GetInstance().SetString("AgoMapNumber", "Number_"+(mCurrentMapIndex-1).ToString());
-		if(mCurrentMapIndex != 7)
+		if(mCurrentMapIndex != 7 && mCurrentMapIndex != 8)
 		{
 			csPlayerSecure.GetInstance().SetString("MapState_"+(mCurrentMapIndex-1).ToString(), "Wait");
 		}
-		else if(mCurrentMapIndex == 7)
+		else if(mCurrentMapIndex == 7 || mCurrentMapIndex == 8)
 		{
 			csPlayerSecure.GetInstance().SetString("MapState_"+(mCurrentMapIndex-1).ToString(), "Ready");
 		}		
