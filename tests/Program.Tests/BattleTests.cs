@@ -454,4 +454,23 @@ public class BattleTests
 		}
 		return count;
 	}
+
+	[Fact]
+	public void Rules_HeavensRowIsReadyAfterLeavingItAndTheCastleRowRefusesEntryFromTheGoldMine()
+	{
+		using (GameDriver game = BattleField("StoryState_7", "Y"))
+		{
+			string left = game.Run("call " + Spawner + " ButtonActionHeavenEnterPopup\ncall " + Anchor + "/HeavenPanel(Clone) ButtonActionEnter\nwait 2\n" +
+				"call " + Maps + "/mReadyObj_0 ButtonAction\nwait 2\nshow " + Maps);
+			Assert.Contains(Maps + "/mReadyObj_7", left);
+			Assert.DoesNotContain(Maps + "/mWaitObj_7", left);
+			Assert.Equal("Ready", Get("MapState_7"));
+
+			string mine = game.Run("call " + Maps + "/mReadyObj_8 ButtonAction\ncall " + Anchor + "/GoldMineEnterPanel(Clone) ButtonActionGoldMine1\nwait 2\n" +
+				"call " + Maps + "/mReadyObj_9 ButtonAction\nshow " + Message + "\nwait 2\nshow " + Spawner + "/mTimerObj");
+			Assert.Contains("\"You cannot enter right now.\"", mine);
+			Assert.Contains("mTimerLabel \"01:5", mine);
+			Assert.Equal("Number_11", Get("MapNumber"));
+		}
+	}
 }
