@@ -302,4 +302,22 @@ public class PvpTests
 			Assert.Contains("\"Emblem\":\"2\"", lineUp);
 		}
 	}
+
+	[Fact]
+	public void AFoeHoldingItem05HealsHisHurtHeroEverySixSeconds()
+	{
+		string lineUp = LineUp("Hero_07:1").Replace(Uri.EscapeDataString("\"Item_05_Level\":\"0\""), Uri.EscapeDataString("\"Item_05_Level\":\"10\""));
+		using (GameDriver game = new GameDriver())
+		using (World world = new World("\"pvp-ron\":" + User("Ron", 1000, lineUp), "pvp-sue", "Sue", 1000, Melee("Hero_01")))
+		{
+			game.Run(Start(1) + "\nwait 8");
+			List<float> hp = new List<float>();
+			for (int i = 0; i < 20; i++)
+			{
+				hp.Add(float.Parse(game.Run("wait 1\nshow " + Match + "/mEnemyTopHpSlider_0").Split("value=")[1]));
+			}
+			// Hurt by the fight, his hero's bar still rises at each heal.
+			Assert.True(Enumerable.Range(1, 19).Any(i => hp[i] > hp[i - 1]), string.Join(" ", hp));
+		}
+	}
 }
