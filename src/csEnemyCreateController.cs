@@ -2421,6 +2421,7 @@ public class csEnemyCreateController : csEventReceiver
 								Invoke("CreateEnemySetting", mEnemyCreateTime);		
 							}
 						}
+					}
 	
 						// 보스 클리어 처리.
 						mBossStage			= false;
@@ -2697,7 +2698,6 @@ public class csEnemyCreateController : csEventReceiver
 								}
 							}
 						}
-					}
 				}
 				// 중보스 클리어
 				else if(enemy.mIsMiddleBoss == true)

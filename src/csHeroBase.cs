@@ -1444,13 +1444,13 @@ public class csHeroBase : csCharacterBase
     }
 
     /// <summary>
-    /// The carried gold cap is fixed at 99999 unless mRichMoneyAdd exceeds 999999, in which case it
-    /// scales the item base. mProgressController must not be null here.
+    /// The carried gold cap is the item base raised by the mRichMoneyAdd share of it. It is recomputed
+    /// from the base each time. mProgressController must not be null here.
     /// </summary>
     public virtual void HeroMoneyAdd()
     {
         //재물 추가
-        if (mRichMoneyAdd > 999999f)
+        if (mRichMoneyAdd > 0f)
         {
             float tCalValue = mItemMaxMoney;
             tCalValue *= mRichMoneyAdd;
@@ -1461,7 +1461,7 @@ public class csHeroBase : csCharacterBase
         }
         else
         {
-            mMaxMoney = 99999;
+            mMaxMoney = mItemMaxMoney;
             mProgressController.SetGoldProgressBar(mMaxMoney,mMoney);
         }
     }
