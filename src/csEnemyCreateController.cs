@@ -4488,6 +4488,7 @@ public class csEnemyCreateController : csEventReceiver
 	{
 		csBGMManager.PlayEffect("Sound_0_01_button1");
 		mChristmasTree = true;
+		mGoldTopTree = false;
 		mMainController.mPopupState = true;
 		
 		GameObject popup =	csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("ui/TreePanel", string.Empty);
@@ -4528,6 +4529,7 @@ public class csEnemyCreateController : csEventReceiver
 	public void ButtonActionGoldTopBattle()
 	{
 		csBGMManager.PlayEffect("Sound_0_01_button1");
+		mChristmasTree = false;
 		mGoldTopTree = true;
 		mMainController.mPopupState = true;
 		

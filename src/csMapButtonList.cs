@@ -38,7 +38,7 @@ public class csMapButtonList : MonoBehaviour
 		{
 			mGoldMineEnterPopup.SetTime(TimeString(remain), remain <= 0);
 		}
-		if (remain > 0)
+		if (remain > 0 && csPlayerSecure.GetInstance().GetString("MapState_" + mMapIndex.ToString()) == "Wait")
 		{
 			Invoke("TimeRefresh", 1f);
 		}

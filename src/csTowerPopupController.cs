@@ -49,6 +49,18 @@ public class csTowerPopupController : csPopupBase
         mClearObj.SetActive(true);
 
         mClearStageLabel.text = Stage();
+
+        // The gems and honor the waves held are paid out, and the counts start again.
+        foreach (string key in new string[] { "Gem", "Honor" })
+        {
+            string count = csPlayerSecure.GetInstance().GetString("WaveGet" + key).Replace("Count_", string.Empty);
+            if (count != string.Empty)
+            {
+                csCashItemInfoManager.GetInstance().AddItemCount("Current" + key, count, false);
+            }
+            csPlayerSecure.GetInstance().SetString("WaveGet" + key, "Count_0");
+        }
+        mMainController.RefreshCharge();
     }
 
     string Stage()
@@ -90,7 +102,7 @@ public class csTowerPopupController : csPopupBase
         }
         else
         {
-            mMainController.ShowSysMessage(LO.UILabelString("Text_1_604"), 3.0f);
+            mMainController.ShowSysMessage(LO.UILabelString("Text_1_364"), 3.0f);
         }
     }
 }
