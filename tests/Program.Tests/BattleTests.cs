@@ -99,7 +99,7 @@ public class BattleTests
 
 			// Dragged up onto the field: Hero_30 fights, carries the gold of its kills and offers its skill (Skill_40).
 			string fight = game.Run("drag " + Slots + "/mListButton_0 0 300\npress " + Slots + "/mListButton_0 false\nwait 30\nshow MainController/mHeroHpbarPanel\nshow " + Anchor);
-			Assert.Matches("mMoneyLabel \"[1-9][0-9]*/99999\"", fight);
+			Assert.Matches("mMoneyLabel \"[1-9][0-9]*/35\"", fight);
 			Assert.Contains("SkillButton(Clone) button=Icon_Skill_40", fight);
 			string skill = game.Run("call " + Anchor + "/SkillButton(Clone) ButtonAction\nshow " + Anchor);
 			Assert.DoesNotContain("SkillButton", skill);
@@ -228,7 +228,7 @@ public class BattleTests
 
 			string tree = game.Run("call " + Maps + "/mTreeButton ButtonAction\ncall " + Anchor + "/TreePanel(Clone) ButtonActionEnter\nshow " + Message +
 				"\ncall " + Anchor + "/TreePanel(Clone) ButtonActionClose\ncall " + Maps + "/mGoldTopButton ButtonAction\nshow " + Anchor);
-			Assert.Contains("\"No lucky box entries left.\"", tree);
+			Assert.Contains("\"No entries left today.\"", tree);
 			Assert.Contains("GoldTopPanel(Clone)/mStartObj/mCountLabel \"3/3\"", tree);
 			Assert.Equal("Number_1", Get("MapNumber"));
 		}
@@ -422,6 +422,66 @@ public class BattleTests
 
 			string back = game.Run("call " + Anchor + "/GoldMineFailPanel(Clone) ButtonActionOk\nwait 2\nshow " + Spawner + "/mMapNameObj");
 			Assert.Contains("mStageLabel \"Grassland 1 - 1\"", back);
+		}
+	}
+
+	[Fact]
+	public void B11_AfterTheBossTheWavesGoOnFullPursesPayOutAndHero36HealsTheField()
+	{
+		using (GameDriver game = BattleField())
+		{
+			string heal = game.Run("call " + Slots + "/mListButton_1 ButtonActionBattle\nwait 20\ncall " + Anchor + "/SkillButton(Clone) ButtonAction\nwait 0.5\nshow");
+			Assert.Contains("Skill_HealGround(Clone)", heal);
+
+			string after = game.Run("call " + Slots + "/mListButton_0 ButtonActionBattle\nwait 40\ncall " + Anchor + "/MapClearPanel(Clone) ButtonActionClose\nwait 10\nshow " + Spawner + "\nshow MainController/mChestAnchor");
+			Assert.Contains("mStageLabel \"Grassland 1 - 1\"", after);
+			Assert.Matches("mBossProgressbar value=0\\.[1-9]", after);
+			Assert.Contains("MoneyButton(Clone)", after);
+			game.Run("call MainController/mChestAnchor/MoneyButton(Clone) ButtonAction");
+			Assert.NotEqual("Cash_0", Get("CurrentGold"));
+		}
+	}
+
+	[Fact]
+	public void B12_ATowerResultPaysWhatItsWavesHeldAndTheGoldTopAfterATreeRunIsEntered()
+	{
+		using (GameDriver game = BattleField())
+		{
+			game.Run("call " + Slots + "/mListButton_0 ButtonActionBattle\ncall " + Slots + "/mListButton_1 ButtonActionBattle\n" +
+				"call " + Maps + "/mReadyObj_9 ButtonAction\ncall " + Anchor + "/TowerPanel(Clone) ButtonActionEnter\nwait 60");
+			string gem = Get("WaveGetGem").Replace("Count_", "");
+			string honor = Get("WaveGetHonor").Replace("Count_", "");
+			int gemBefore = int.Parse(Get("CurrentGem").Replace("Cash_", ""));
+			game.Run("call " + Maps + "/mReadyObj_0 ButtonAction\nwait 2");
+			Assert.Equal("Cash_" + (gemBefore + int.Parse(gem)), Get("CurrentGem"));
+			Assert.Equal("Cash_" + honor, Get("CurrentHonor"));
+			Assert.Equal("Count_0", Get("WaveGetGem"));
+
+			string top = game.Run("call " + Anchor + "/TowerPanel(Clone) ButtonActionClose\nwait 2\ncall " + Maps + "/mTreeButton ButtonAction\ncall " + Anchor + "/TreePanel(Clone) ButtonActionEnter\nwait 5\n" +
+				"call " + Maps + "/mReadyObj_0 ButtonAction\nwait 2\ncall " + Anchor + "/TreePanel(Clone) ButtonActionClose\nwait 2\ncall " + Maps + "/mGoldTopButton ButtonAction\n" +
+				"call " + Anchor + "/GoldTopPanel(Clone) ButtonActionEnter\nwait 2\nshow " + Anchor);
+			Assert.DoesNotContain("TreePanel", top);
+			Assert.Equal("Number_40", Get("MapNumber"));
+			Assert.Equal("Count_2", Get("GoldTopEnterCount"));
+		}
+	}
+
+	[Fact]
+	public void B13_MapRowsNameTheirMapsAndARowStopsCountingOnceItsMapIsCurrent()
+	{
+		using (GameDriver game = BattleField())
+		{
+			string names = game.Run("call MainController/mBottomTapController ButtonActionTapMap\nshow " + Maps);
+			Assert.Contains("mMapNameLabel_8 \"Gold Mine\"", names);
+			Assert.Contains("mMapNameLabel_9 \"Castle Wave\"", names);
+			Assert.Contains("mMapNameLabel_2 \"Locked\"", names);
+
+			game.Run("call " + Slots + "/mListButton_0 ButtonActionBattle\ncall " + Slots + "/mListButton_1 ButtonActionBattle\n" +
+				"call " + Maps + "/mReadyObj_8 ButtonAction\ncall " + Anchor + "/GoldMineEnterPanel(Clone) ButtonActionGoldMine1\nwait 60\n" +
+				"call " + Anchor + "/GoldmineClearPanel(Clone) ButtonActionOk\nwait 2");
+			string first = game.Run("show " + Maps + "/mMapListButton_0/mTimeLabel");
+			Assert.Contains(Maps + "/mIngObj_0", game.Run("wait 3\nshow " + Maps));
+			Assert.Equal(first, game.Run("show " + Maps + "/mMapListButton_0/mTimeLabel"));
 		}
 	}
 
