@@ -2419,6 +2419,7 @@ public class csEnemyCreateController : csEventReceiver
 								Invoke("CreateEnemySetting", mEnemyCreateTime);		
 							}
 						}
+					}
 	
 						// 보스 클리어 처리.
 						mBossStage			= false;
@@ -2695,7 +2696,6 @@ public class csEnemyCreateController : csEventReceiver
 								}
 							}
 						}
-					}
 				}
 				// 중보스 클리어
 				else if(enemy.mIsMiddleBoss == true)
@@ -4485,6 +4485,7 @@ public class csEnemyCreateController : csEventReceiver
 	{
 		csBGMManager.PlayEffect("Sound_0_01_button1");
 		mChristmasTree = true;
+		mGoldTopTree = false;
 		mMainController.mPopupState = true;
 		
 		GameObject popup =	csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("ui/TreePanel", string.Empty);
@@ -4525,6 +4526,7 @@ public class csEnemyCreateController : csEventReceiver
 	public void ButtonActionGoldTopBattle()
 	{
 		csBGMManager.PlayEffect("Sound_0_01_button1");
+		mChristmasTree = false;
 		mGoldTopTree = true;
 		mMainController.mPopupState = true;
 		
