@@ -81,8 +81,8 @@ public class csAddBoxPopupController : csPopupBase {
 			for( int i = listCount ; i < sCount ; ++i )
 			{
 				mListButton[listCount].gameObject.SetActive( true );
-				mListButton[listCount].EmptySlot( );
 				mListButton[listCount].mListIndex = listCount;
+				mListButton[listCount].EmptySlot( );
 				mListButton[listCount].mMainController = this.mMainController;
 				mListButton[listCount].mItemController = this.mItemController;
 				listCount++;

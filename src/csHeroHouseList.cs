@@ -601,8 +601,7 @@ public class csHeroHouseList : csEventReceiver
         if( _state == string.Empty || _state == "N" ) // # 파견중이 아닌 상태에서 누르면 파견 팝업
         {
             // The dispatch limit is tiered by YearSalary: 1M-100M allows 3, up to 500M allows 6,
-            // up to 1.2B allows 9. Everything else, including values below 1M, falls to the else
-            // branch and allows 10, so the _maxValue > 0 check always passes.
+            // up to 1.2B allows 9, 1.2B and up allows 10. Below 1M none is allowed.
             int _maxValue = 0;
             int _year = int.Parse( csCashItemInfoManager.GetInstance().GetItemCount("YearSalary") );
             
@@ -618,7 +617,7 @@ public class csHeroHouseList : csEventReceiver
             {
                 _maxValue = 9;
             }
-            else
+            else if( _year >= 1200000000 )
             {   
                 _maxValue = 10;
             }

@@ -57,8 +57,7 @@ public class csHeroHousePopupController : csPopupBase
 		}
 		string _max = "0";
 		// Daily dispatch limit by YearSalary tier: 1,000,000 up to 99,999,999 gives 3, then 6,
-		// then 9 below 1,200,000,000. Anything else, including a salary under 1,000,000, falls to
-		// the else branch and shows 10.
+		// then 9 below 1,200,000,000, then 10. A salary under 1,000,000 shows 0.
 		int _salary = int.Parse (csCashItemInfoManager.GetInstance ().GetItemCount ("YearSalary"));
 		if (_salary >= 1000000 && _salary < 100000000) {
 			_max = "3";
@@ -66,7 +65,7 @@ public class csHeroHousePopupController : csPopupBase
 			_max = "6";
 		} else if (_salary >= 500000000 && _salary < 1200000000) {
 			_max = "9";
-		} else {
+		} else if (_salary >= 1200000000) {
 			_max = "10";
 		}
 		mDispatchCountLabel.text = LO.UILabelString ("Text_1_423") + " (" + _idx + "/" + _max + ")";

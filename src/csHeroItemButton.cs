@@ -741,7 +741,7 @@ public class csHeroItemButton : csEventReceiver
                     mPayment = 30;
                 }
             }
-            else
+            else if(mItemInfo["Class"] != "C")
             {
                 mPayment = 20;
             }

@@ -62,11 +62,11 @@ public class csMailPopupController : csPopupBase
 	/// </summary>
 	private void Awake()
 	{
-		// Worked values: C = 0..20, B = 21..36, A = 37..47, S = 48..58. SS takes 59..64 as they
+		// Worked values: C = 1..20, B = 21..36, A = 37..47, S = 48..58. SS takes 59..64 as they
 		// are, then the jumps below change the loop counter itself: 65 becomes 69, the next pass
 		// 70 becomes 78, and the next 79 becomes 87. After that the counter passes 76 and the loop
 		// ends, so SS is 59..64, 69, 78, 87.
-		for (int i = 0; i < 76; ++i)
+		for (int i = 1; i < 76; ++i)
 		{
 			if (i < 21)
 			{

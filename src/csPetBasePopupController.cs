@@ -140,16 +140,16 @@ public class csPetBasePopupController : csEventReceiver
 						if(tempCheckEquipPet == "Y")
 						{
 							csPlayerSecure.GetInstance().SetString("Pet_" + i.ToString() + "_EquipState", "N");
-
-							if(mController.mMainController.mPetController != null)
-							{
-								mController.mMainController.mPetController.SettingPetIndex((int.Parse(tempButtonTag) + 1).ToString());
-							}
 							break;
 						}
 					}
 
 					csPlayerSecure.GetInstance().SetString("Pet_" + tempButtonTag + "_EquipState", "Y");
+
+					if(mController.mMainController.mPetController != null)
+					{
+						mController.mMainController.mPetController.SettingPetIndex((int.Parse(tempButtonTag) + 1).ToString());
+					}
 				}
 				else
 				{

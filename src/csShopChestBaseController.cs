@@ -569,7 +569,7 @@ public class csShopChestBaseController : csEventReceiver
 			}
 			
 			mFreeBoxTime.text															= "0" + tempSun.ToString() + ":" + tempS1String + ":" + tempS2String;
-			mFreeBoxTimeProgress.value													= (float)tempSecurTimeIntSun / (float)mMaxTime;
+			mFreeBoxTimeProgress.value													= (float)(mMaxTime - tempIngTimeInt) / (float)mMaxTime;
 		}
 		else
 		{

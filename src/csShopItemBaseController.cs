@@ -48,8 +48,7 @@ public class csShopItemBaseController : csEventReceiver
 		mDieLevelLabel.text = "Lv." + temp;
 		mDieValueLabel.text = "( " + temp2.ToString() + "% )";
 		
-		// Price shown is 200 + 50 per level, e.g. level 2 shows 300. Listener charges 20 + 50 per
-		// level honor, so the label and the amount charged differ.
+		// Price shown is 200 + 50 per level, e.g. level 2 shows 300, the honor Listener charges.
 		int tempInt = 200;
 		tempInt += 50 * int.Parse (temp);
 		// The cap is checked by string, so only the exact text "10" shows Max.
@@ -67,7 +66,7 @@ public class csShopItemBaseController : csEventReceiver
 		mHpLevelLabel.text = "Lv." + temp;
 		mHpValueLabel.text = "( " + temp2.ToString() + "% )";
 		
-		// Price shown is 100 + 50 per level, while Listener charges 20 + 50 per level.
+		// Price shown is 100 + 50 per level, as Listener charges.
 		tempInt = 100;
 		tempInt += 50 * int.Parse (temp);
 		if (temp != "10") {
@@ -266,9 +265,9 @@ public class csShopItemBaseController : csEventReceiver
 				
 				int levelValue = int.Parse(levelString);
 				
-				int price = 20;
+				int price = 200;
 				
-				// Honor price is 20 + 50 per level: level 0 costs 20, level 3 costs 170.
+				// Honor price is 200 + 50 per level: level 0 costs 200, level 3 costs 350.
 				price += 50 * levelValue;
 				
 				if(honorValue >= price)
@@ -323,7 +322,7 @@ public class csShopItemBaseController : csEventReceiver
 				
 				int levelValue = int.Parse(levelString);
 				
-				int price = 20;
+				int price = 100;
 				
 				price += 50 * levelValue;
 				

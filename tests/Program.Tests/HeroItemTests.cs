@@ -142,7 +142,7 @@ public class HeroItemTests
 	[Fact]
 	public void M4_ATimedChestOpensForGemsAndItsRewardsAreKept()
 	{
-		using (GameDriver game = ReturningPlayer("CurrentGem", "Cash_25", "BoxInfo", Box("Box_1_1", "C", "box_D")))
+		using (GameDriver game = ReturningPlayer("CurrentGem", "Cash_5", "BoxInfo", Box("Box_1_1", "C", "box_D")))
 		{
 			string chest = Anchor + "/ChestOpenPanel(Clone)";
 			string shown = game.Run("call MainController/Tap ButtonActionTapItem\ncall " + Items + "/mListButton_0 BoxOpen\nwait 2\nshow " + Items + "/mListButton_0/mTimeLabel\n" +

@@ -155,7 +155,7 @@ public class HouseTests
 	[Fact]
 	public void H4_StoredHeroIsDispatchedRecalledAndAnotherMovedToTheParty()
 	{
-		using (GameDriver game = ReturningPlayer("HousePopupInfo", StoredHeroes))
+		using (GameDriver game = ReturningPlayer("HousePopupInfo", StoredHeroes, "YearSalary", "Cash_1200000000"))
 		{
 			string p = Anchor + "/HeroHousePanel(Clone)";
 			string shown = game.Run("call MainController ButtonActionHeroHouse\ncall " + p + "/mList_0 ButtonActionDispatch\n" +

@@ -39,7 +39,7 @@ public class ShopTests
 			string shown = game.Run("call MainController ButtonActionShop\ncall " + Shop + " ButtonActionTab 3\n"
 				+ "call " + pets + "/mBuyButton_0 ButtonAction\ncall " + pets + "/mBuyPopupObj/DayButton_0 ButtonAction\n"
 				+ "call " + pets + "/mBuyPopupObj/BuyButton ButtonAction\ncall " + Yes + " ButtonAction\nwait 1\n"
-				+ "call " + pets + "/mBuyButton_0 ButtonAction\nshow " + pets + "/mBuyLabel_0\n"
+				+ "call " + pets + "/mBuyButton_0 ButtonAction\nshow " + pets + "/mBuyLabel_0\nshow PetBase(Clone)\n"
 				+ "call " + pets + "/mBuyButton_1 ButtonAction\ncall " + pets + "/mBuyPopupObj/BuyButton ButtonAction\nwait 1\n"
 				+ "call " + pets + "/mBuyButton_1 ButtonAction\nshow " + pets + "\nshow PetBase(Clone)");
 
@@ -48,6 +48,7 @@ public class ShopTests
 			Assert.Contains("mBuyLabel_1 \"Equipped\"", shown);
 			Assert.Equal("Cash_300", Get("CurrentGem"));
 			Assert.Contains("PetBase(Clone)", shown);
+			Assert.DoesNotContain("error: no object at 'PetBase(Clone)'", shown);
 			Assert.Contains(game.Server.Requests, r => r.StartsWith("POST /pet/initPet") && r.Contains("key=1") && r.Contains("dayPlus=7"));
 			Assert.Contains(game.Server.Requests, r => r.StartsWith("POST /pet/initPet") && r.Contains("key=2") && r.Contains("dayPlus=7"));
 		}
@@ -102,6 +103,7 @@ public class ShopTests
 			Assert.Contains("\"Not enough gems.\"", shown);
 			Assert.Contains("mDragonBoxCountLable \"4/5\"", shown);
 			Assert.Contains("mFreeBoxTime \"08:00:00\"", shown);
+			Assert.Contains("mFreeBoxTimeProgress value=1", shown);
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(shown, "ChestOpenPanel\\(Clone\\)\n").Count);
 			Assert.Equal("Cash_10", Get("CurrentGem"));
 		}
@@ -112,18 +114,18 @@ public class ShopTests
 	{
 		using (GameDriver game = new GameDriver())
 		{
-			EnterHouse(game, "CurrentHonor", "Cash_100");
+			EnterHouse(game, "CurrentHonor", "Cash_500");
 			string items = Shop + "/mTabObjList_2";
 			string shown = game.Run("call MainController ButtonActionShop\ncall " + Shop + " ButtonActionTab 2\n"
 				+ "call " + items + "/Button_DieTimeAdd ButtonAction\ncall " + items + "/Button_DieTimeAdd ButtonAction\n"
 				+ "call " + items + "/Button_RefreshHpAdd ButtonAction\nshow " + Message + "\nshow " + items);
 
-			// Honor 100: level 1 for 20, level 2 for 70; the next upgrade (20) is more than the 10 left.
+			// Honor 500: level 1 for 200, level 2 for 250, as the labels show; the HP upgrade (100) is more than the 50 left.
 			Assert.Contains("\"Not enough honor.\"", shown);
 			Assert.Contains("mDieLevelLabel \"Lv.2\"", shown);
 			Assert.Contains("mDiePriceLabel \"300\"", shown);
 			Assert.Contains("mHpLevelLabel \"Lv.0\"", shown);
-			Assert.Equal("Cash_10", Get("CurrentHonor"));
+			Assert.Equal("Cash_50", Get("CurrentHonor"));
 		}
 	}
 
@@ -290,6 +292,50 @@ public class ShopTests
 			Assert.Contains("mDecLabel \"Event ends 2099-12-31\"", shown);
 			Assert.DoesNotContain("SlotExtendPanel", shown);
 			Assert.Contains("MainController/mGemLabel \"5\"", shown);
+		}
+	}
+
+	/// <summary>EnterHouse with a saved hero list (its items), which is read only on the next launch.</summary>
+	static void EnterHouseWithHeroes(GameDriver game, string _key, string _items)
+	{
+		EnterHouse(game, _key, "<root>" + _items + "</root>");
+		Host.Reset();
+		Host.Start("SceneIntro");
+		game.Run("wait 5\ncall IntroController ButtonActionStart\nwait 1");
+	}
+
+	[Fact]
+	public void ADispatchNeedsAYearSalaryOfAMillion()
+	{
+		using (GameDriver game = new GameDriver())
+		{
+			EnterHouseWithHeroes(game, "HousePopupInfo", "<item><Key>Hero_21</Key><Level>3</Level><HeroCount>0</HeroCount><HeroUpGradeCount>0</HeroUpGradeCount><Class>B</Class></item>");
+			string house = Center + "HeroHousePanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionHeroHouse\nshow " + house + "/mDispatchCountLabel\n"
+				+ "call " + house + "/mList_0 ButtonActionDispatch\nshow " + Message + "\nshow " + house);
+
+			// A new player's year salary is 700,000.
+			Assert.Contains("mDispatchCountLabel \"Dispatch (0/0)\"", shown);
+			Assert.Contains("\"This hero cannot be dispatched.\"", shown);
+			Assert.DoesNotContain("mStartButton", shown);
+		}
+	}
+
+	[Fact]
+	public void ACRandomHeroMailWithEveryCHeroAtItsCapIsClaimed()
+	{
+		using (GameDriver game = new GameDriver())
+		{
+			string capped = "";
+			for (int i = 1; i <= 20; i++) capped += "<item><Key>Hero_" + i.ToString("D2") + "</Key><Level>1</Level><HeroCount>0</HeroCount><HeroUpGradeCount>3</HeroUpGradeCount><Class>C</Class><ImageIndex>01</ImageIndex></item>";
+			EnterHouseWithHeroes(game, "HouseHeroInfo", capped);
+			game.Server.AddMail(Get("UniqueKeyCloud"), "Gift", "A C hero", "RandomHero", "C", "1");
+			string mail = Center + "MailPanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionMail\nwait 1\ncall " + mail + "/mListObj_0 ButtonActionRead\ncall " + mail + " ButtonActionGetItem\nshow " + Message);
+
+			// With Hero_01-20 at their caps, a pool holding a Hero_00 would hand out that missing hero.
+			Assert.Contains("\"You already own every C class hero.\"", shown);
+			Assert.Contains("\"title\":\"Gift\"", Get("UserLocalMailReadState"));
 		}
 	}
 }
