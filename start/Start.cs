@@ -123,21 +123,21 @@ MainController/Tap/mHeroObj/Heroes/mListButton_10 prefab=ui/HouseHeroSlotButton 
 MainController/Tap/mHeroObj/Heroes/mListButton_11 prefab=ui/HouseHeroSlotButton inactive
 MainController/Tap/mItemObj inactive
 MainController/Tap/mItemObj/Items csItemButtonController
-MainController/Tap/mItemObj/Items/mListButton_0 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_1 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_2 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_3 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_4 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_5 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_6 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_7 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_8 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_9 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_10 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_11 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_12 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_13 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_14 csHeroItemButton inactive
+MainController/Tap/mItemObj/Items/mListButton_0 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_1 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_2 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_3 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_4 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_5 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_6 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_7 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_8 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_9 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_10 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_11 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_12 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_13 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_14 prefab=ui/ItemSlotButton inactive
 MainController/Tap/mMapObj inactive
 # Grants what the store, the mail and the coupons deliver (found by name).
 InAppItemController csInAppItemController

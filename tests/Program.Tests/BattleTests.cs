@@ -94,7 +94,7 @@ public class BattleTests
 		using (GameDriver game = BattleField())
 		{
 			// Dragged, but let go again over the slot bar: not sent.
-			string back = game.Run("drag " + Slots + "/mListButton_0 640 100\npress " + Slots + "/mListButton_0 false\nshow " + Slots + "/mListButton_0/mStateLabel");
+			string back = game.Run("drag " + Slots + "/mListButton_0 640 100\npress " + Slots + "/mListButton_0 false\nshow " + Slots + "/mListButton_0/mInfoObj/mStateLabel");
 			Assert.Contains("mStateLabel \"Ready\"", back);
 
 			// Dragged up onto the field: Hero_30 fights, carries the gold of its kills and offers its skill (Skill_40).
@@ -105,8 +105,8 @@ public class BattleTests
 			Assert.DoesNotContain("SkillButton", skill);
 
 			string both = game.Run("call " + Slots + "/mListButton_1 ButtonActionBattle\nshow " + Slots);
-			Assert.Contains("mListButton_0/mStateLabel \"In battle\"", both);
-			Assert.Contains("mListButton_1/mStateLabel \"In battle\"", both);
+			Assert.Contains("mListButton_0/mInfoObj/mStateLabel \"In battle\"", both);
+			Assert.Contains("mListButton_1/mInfoObj/mStateLabel \"In battle\"", both);
 			Assert.Equal("Count_2", Get("BattleHeroCount"));
 
 			// A second tap takes the hero back to its slot.
@@ -137,7 +137,7 @@ public class BattleTests
 
 			string moved = game.Run("call " + Maps + "/mReadyObj_1 ButtonAction\nwait 2\nshow " + Spawner + "/mMapNameObj\nshow " + Maps + "/mWaitObj_0\n" +
 				"show " + Maps + "/mMapListButton_0\ncall " + Maps + "/mWaitObj_0 ButtonAction\nshow " + Message + "\n" +
-				"call MainController/mBottomTapController ButtonActionTapHero\nshow MainController/mHeroButtonController/mListButton_0/mStateLabel");
+				"call MainController/mBottomTapController ButtonActionTapHero\nshow MainController/mHeroButtonController/mListButton_0/mInfoObj/mStateLabel");
 			Assert.Contains("mStageLabel \"Desert 2 - 1\"", moved);
 			Assert.Contains(Maps + "/mWaitObj_0", moved);
 			Assert.Contains("mMapListButton_0/mTimeLabel \"09:5", moved);
@@ -380,7 +380,7 @@ public class BattleTests
 				"call " + Slots + "/mListButton_2 ButtonActionBattle\ncall " + Slots + "/mListButton_3 ButtonActionBattle\nshow " + Message + "\nshow " + Slots);
 			Assert.Contains("\"Too many heroes on the field.\"", sent);
 			Assert.Equal(3, Count(sent, "mStateLabel \"In battle\""));
-			Assert.Contains("mListButton_3/mStateLabel \"Ready\"", sent);
+			Assert.Contains("mListButton_3/mInfoObj/mStateLabel \"Ready\"", sent);
 			Assert.Equal("Count_3", Get("BattleHeroCount"));
 
 			string fallen = game.Run("wait 30\nshow " + Slots + "\nshow MainController/mHeroHpbarPanel");

@@ -63,7 +63,7 @@ public class HeroItemTests
 		{
 			string shown = game.Run("call " + Heroes + "/mListButton_4 ButtonActionSlotOpen\ncall " + Yes + "\nwait 1\nshow " + Anchor + "\nshow " + Heroes + "/mCountLabel\n" +
 				"call " + Heroes + "/mListButton_0 ButtonActionHeal\nshow " + Anchor + "\ncall " + Anchor + "/RespawnPopupPanel(Clone) ButtonActionRespawn\n" +
-				"show " + Heroes + "/mListButton_0/mInfoHpLabel\nshow MainController/mGoldLabel");
+				"show " + Heroes + "/mListButton_0/mInfoObj/mInfoHpLabel\nshow MainController/mGoldLabel");
 			Assert.Equal("Count_5", Get("OpenHeroButtonSlotCount"));
 			Assert.Contains("mCountLabel \"(2/5)\"", shown);
 			Assert.DoesNotContain("SlotExtendPanel", shown);
@@ -145,7 +145,7 @@ public class HeroItemTests
 		using (GameDriver game = ReturningPlayer("CurrentGem", "Cash_25", "BoxInfo", Box("Box_1_1", "C", "box_D")))
 		{
 			string chest = Anchor + "/ChestOpenPanel(Clone)";
-			string shown = game.Run("call MainController/Tap ButtonActionTapItem\ncall " + Items + "/mListButton_0 BoxOpen\nwait 2\nshow " + Items + "/mListButton_0/mTimeLabel\n" +
+			string shown = game.Run("call MainController/Tap ButtonActionTapItem\ncall " + Items + "/mListButton_0 BoxOpen\nwait 2\nshow " + Items + "/mListButton_0/mBoxObj/mTimeLabel\n" +
 				"call " + Items + "/mListButton_0 ButtonActionGemOpen\ncall " + Yes + "\ncall " + chest + " ButtonActionBoxOpen\nwait 1.5\nshow " + chest + "\ncall " + chest + " ButtonActionYes\nwait 1");
 			Assert.Contains("mTimeLabel \"00:14:58\"", shown);
 			Assert.Contains(chest + "/mGoldObj/mGoldLabel", shown);

@@ -187,7 +187,7 @@ public class HouseTests
 		using (GameDriver game = ReturningPlayer("HousePopupInfo", stored, "DispatchCount", "Count_1"))
 		{
 			string p = Anchor + "/HeroHousePanel(Clone)";
-			string shown = game.Run("call MainController ButtonActionHeroHouse\nwait 2\nshow " + p + "/mList_0/mDispatchLabel\ncall " + p + "/mList_0 ButtonActionDispatch\nshow " + p + "/mResultGoldLabel");
+			string shown = game.Run("call MainController ButtonActionHeroHouse\nwait 2\nshow " + p + "/mList_0/mOpenObj/mHeroObj/mDispatchButton/mDispatchLabel\ncall " + p + "/mList_0 ButtonActionDispatch\nshow " + p + "/mResultGoldLabel");
 			Assert.Contains("mDispatchLabel \"Done\"", shown);
 			Assert.Contains("mResultGoldLabel \"200\"", shown);
 			Assert.Equal("Cash_200", Get("CurrentGold"));
