@@ -242,4 +242,35 @@ public class HouseTests
 			Assert.Equal("Cash_500", Get("CurrentDarkGem"));
 		}
 	}
+
+	[Fact]
+	public void EmptiedSlotsCellsAndRowsOfTheHouseShowNoOldText()
+	{
+		using (GameDriver game = ReturningPlayer("HousePopupInfo", StoredHeroes.Substring(0, StoredHeroes.IndexOf("</item>") + 7) + "</root>"))
+		{
+			string s = Anchor + "/HouseItemPanel(Clone)";
+			string shown = game.Run("call HouseController ButtonActionTestItemAdd\ncall MainController/Tap ButtonActionTapItem\n" +
+				"call MainController/Tap/mItemObj/Items/mListButton_0 ShowItemInfo\ncall " + Anchor + "/ItemInfo_Panel(Clone) ButtonActionToHouse\n" +
+				"show MainController/Tap/mItemObj/Items/mListButton_0\ncall MainController ButtonActionHouseInventory\n" +
+				"call " + s + "/mItemList_0 ButtonActionShowInfoPopup\ncall " + Anchor + "/ItemInfo_Panel(Clone) ButtonActionToHouse\nshow " + s + "/mItemList_0\ncall " + s + " ButtonActionClose");
+			Assert.Contains("mListButton_0/mEmptyObj", shown);
+			Assert.Contains("mItemList_0/mLockObj", shown);
+			Assert.DoesNotContain("Item_05", shown);
+			Assert.DoesNotContain("Lv. 1", shown);
+
+			string p = Anchor + "/HeroHousePanel(Clone)";
+			shown = game.Run("call MainController ButtonActionHeroHouse\ncall " + p + "/mList_0 ButtonActionDispatch\ncall " + p + "/mTimeButton_1 ButtonAction\n" +
+				"call " + p + "/mDispatchObj/mStartButton ButtonAction\ncall " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\nwait 2\n" +
+				"call " + p + "/mList_0 ButtonActionMoveToSlot\ncall " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\nshow " + p + "/mList_0");
+			Assert.Contains("mHeroSprite sprite=Icon_Chara_None", shown);
+			Assert.DoesNotContain("Lv. 5", shown);
+			Assert.DoesNotContain("Dispatch", shown);
+
+			Set("HeroInfo", Get("HeroInfo").Replace("<BattleState>Ready</BattleState>", "<BattleState>Die</BattleState>"));
+			Relaunch(game);
+			shown = game.Run("show " + Heroes + "/mListButton_0");
+			Assert.Contains("mDieObj/mTimeLabel", shown);
+			Assert.DoesNotContain("mInfoNameLabel", shown);
+		}
+	}
 }
