@@ -94,7 +94,7 @@ namespace UnityEngine
                 {
                     if (inner.Length == 0 || inner.StartsWith("#")) continue;
                     if (root == null) root = inner.Split(' ', '/')[0];
-                    lines.Add(System.Text.RegularExpressions.Regex.Replace(inner, "(^|=)" + System.Text.RegularExpressions.Regex.Escape(root) + "(?=/|\\s|$)", "$1" + path));
+                    lines.Add(System.Text.RegularExpressions.Regex.Replace(inner, "(^|=|,)" + System.Text.RegularExpressions.Regex.Escape(root) + "(?=/|\\s|$)", "$1" + path));
                 }
                 lines.Add(line.Remove(at, 8 + prefab.Length));
             }
@@ -205,6 +205,21 @@ namespace UnityEngine
             {
                 // "null": the field was left empty in the inspector, so wiring does not fill it.
                 if (value == "null") { unset.Add((target, f)); continue; }
+                // A list or array of references names its objects by their paths, comma-separated.
+                Type elem = Element(f.FieldType);
+                if (elem != null)
+                {
+                    string[] paths = value.Split(',');
+                    IList items = f.FieldType.IsArray ? Array.CreateInstance(elem, paths.Length) : (IList)Activator.CreateInstance(f.FieldType);
+                    for (int i = 0; i < paths.Length; i++)
+                    {
+                        if (!byPath.TryGetValue(paths[i], out GameObject item)) { Debug.Error("Layout " + mName + ": no object '" + paths[i] + "' for " + f.Name + " at " + path); continue; }
+                        object o = elem == typeof(GameObject) ? item : (object)item.GetComponent(elem);
+                        if (f.FieldType.IsArray) items[i] = o; else items.Add(o);
+                    }
+                    f.SetValue(target, items);
+                    continue;
+                }
                 // A reference field names another object of the layout by its path: the object, or its component of the field's type.
                 if (!byPath.TryGetValue(value, out GameObject other)) { Debug.Error("Layout " + mName + ": no object '" + value + "' for " + f.Name + " at " + path); continue; }
                 f.SetValue(target, f.FieldType == typeof(GameObject) ? other : (object)other.GetComponent(f.FieldType));
@@ -235,7 +250,7 @@ namespace UnityEngine
                 try
                 {
                     FieldInfo f = k.GetField(member, flags);
-                    if (f != null && typeof(Object).IsAssignableFrom(f.FieldType)) { mRefs.Add((target, f, value, path)); return; }
+                    if (f != null && (typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Object).IsAssignableFrom(Element(f.FieldType)))) { mRefs.Add((target, f, value, path)); return; }
                     if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
                     PropertyInfo p = k.GetProperty(member, flags);
                     if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType)); return; }
@@ -247,6 +262,12 @@ namespace UnityEngine
                 }
             }
             Debug.Error("Layout " + mName + ": no field '" + member + "' on " + comp + " at " + path);
+        }
+
+        // The element type of an array or list field, else null.
+        static Type Element(Type t)
+        {
+            return t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
         internal static object Convert(string value, Type type)

@@ -42,7 +42,7 @@ public class IntroTests
 			shown = game.Run("call IntroController/mLanguageObj ButtonActionOk\nshow");
 			Assert.Equal("es", Saved("CURRENT_PLAYER_LANGUAGE"));
 			Assert.DoesNotContain("mLanguageObj", shown);
-			Assert.Contains("IntroController/mLoading/mMessageLabel \"Loading...\"", shown);
+			Assert.Contains("IntroController/mLoading/mLoadingObj/mMessageLabel \"Loading...\"", shown);
 		}
 	}
 

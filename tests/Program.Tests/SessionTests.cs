@@ -221,7 +221,7 @@ public class SessionTests
 				Assert.Contains("\"Not enough gems.\"", shown);
 				Assert.Equal("Count_1", Get("ValentineCount"));
 				Assert.Contains(game.Server.Requests, r => r.StartsWith("POST /event/target ") && r.Contains("eventData=1"));
-				Assert.Contains("EventHeroPopupPanel(Clone)/mHeroName \"Hero 67\"", shown);
+				Assert.Contains("EventHeroPopupPanel(Clone)/mNormalObj/mHeroName \"Hero 67\"", shown);
 				Assert.Contains("CheckPopupPanel(Clone)/mStampObj_0", shown);
 				Assert.Contains("mDayLabel \"7/7\"", shown);
 				Assert.Equal("N", Get("NewPlayerState"));
