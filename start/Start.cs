@@ -12,10 +12,13 @@ public static class Start
 	{
 		Host.RegisterScene("SceneIntro", @"
 IntroController csIntroController
-IntroController/mLoading csLoadingRotation
+IntroController/mLoading csLoadingRotation csLoadingRotation.mRotationTransform=IntroController/mLoading/mLoadingObj/mRotationTransform csLoadingRotation.mMessageLabel=IntroController/mLoading/mLoadingObj/mMessageLabel
 IntroController/mLoading/mLoadingObj inactive
-IntroController/mSysMessageController csSystemMessageController
+IntroController/mLoading/mLoadingObj/mRotationTransform
+IntroController/mLoading/mLoadingObj/mMessageLabel UILabel
+IntroController/mSysMessageController csSystemMessageController csSystemMessageController.mMessageLabel=IntroController/mSysMessageController/mMessageObj/mMessageLabel
 IntroController/mSysMessageController/mMessageObj inactive
+IntroController/mSysMessageController/mMessageObj/mMessageLabel UILabel
 IntroController/mMessagePopup csMessagePopup inactive
 IntroController/mMessagePopup/mButtonListner csDefaultButtonListener
 IntroController/mDataVerSionCheck csDataVersionCheckPopup inactive
@@ -44,12 +47,12 @@ StoryController/mComicBookObj_3 csAnimationReceiver inactive csAnimationReceiver
 StoryController/mComicBookObj_3 @Animator OnEnable AnimationEventType@2
 StoryController/mComicBookObj_4 csAnimationReceiver inactive csAnimationReceiver.mTag=ComicBook_8
 StoryController/mComicBookObj_4 @Animator OnEnable AnimationEventType@2
-StoryController/mComicBookAnim_0 csAnimationReceiver csAnimationReceiver.mTag=ComicBook_3
-StoryController/mComicBookAnim_0 @Animator Show AnimationEventType@2
-StoryController/mComicBookAnim_1 csAnimationReceiver csAnimationReceiver.mTag=ComicBook_5
-StoryController/mComicBookAnim_1 @Animator Show AnimationEventType@2
-StoryController/mComicBookAnim_2 csAnimationReceiver csAnimationReceiver.mTag=ComicBook_7
-StoryController/mComicBookAnim_2 @Animator Show AnimationEventType@2
+StoryController/mComicBookObj_1/mComicBookAnim_0 csAnimationReceiver csAnimationReceiver.mTag=ComicBook_3
+StoryController/mComicBookObj_1/mComicBookAnim_0 @Animator Show AnimationEventType@2
+StoryController/mComicBookObj_2/mComicBookAnim_1 csAnimationReceiver csAnimationReceiver.mTag=ComicBook_5
+StoryController/mComicBookObj_2/mComicBookAnim_1 @Animator Show AnimationEventType@2
+StoryController/mComicBookObj_3/mComicBookAnim_2 csAnimationReceiver csAnimationReceiver.mTag=ComicBook_7
+StoryController/mComicBookObj_3/mComicBookAnim_2 @Animator Show AnimationEventType@2
 # The black cover: On fades in and starts the lines, Off fades out after the last line.
 StoryController/mBlackCoverAnim csAnimationReceiver csAnimationReceiver.mTag=BlackCover
 StoryController/mBlackCoverAnim @Animator On AnimationEventType@1
@@ -61,6 +64,7 @@ StoryController/mTalkBoxAnim_Left/mLeftTalkBox/mLeftTalkLabel UILabel
 StoryController/mTalkBoxAnim_Right Animator inactive
 StoryController/mTalkBoxAnim_Right/mRightTalkBox UISprite
 StoryController/mTalkBoxAnim_Right/mRightTalkBox/mRightTalkLabel UILabel
+StoryController csStorySceneController.mComicBookAnim=StoryController/mComicBookObj_1/mComicBookAnim_0,StoryController/mComicBookObj_2/mComicBookAnim_1,StoryController/mComicBookObj_3/mComicBookAnim_2
 StoryController csStorySceneController.mLeftTalkBox=StoryController/mTalkBoxAnim_Left/mLeftTalkBox csStorySceneController.mLeftTalkLabel=StoryController/mTalkBoxAnim_Left/mLeftTalkBox/mLeftTalkLabel
 StoryController csStorySceneController.mRightTalkBox=StoryController/mTalkBoxAnim_Right/mRightTalkBox csStorySceneController.mRightTalkLabel=StoryController/mTalkBoxAnim_Right/mRightTalkBox/mRightTalkLabel
 StoryController/mArrowLeftObj inactive
@@ -123,21 +127,21 @@ MainController/Tap/mHeroObj/Heroes/mListButton_10 prefab=ui/HouseHeroSlotButton 
 MainController/Tap/mHeroObj/Heroes/mListButton_11 prefab=ui/HouseHeroSlotButton inactive
 MainController/Tap/mItemObj inactive
 MainController/Tap/mItemObj/Items csItemButtonController
-MainController/Tap/mItemObj/Items/mListButton_0 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_1 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_2 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_3 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_4 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_5 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_6 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_7 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_8 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_9 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_10 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_11 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_12 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_13 csHeroItemButton inactive
-MainController/Tap/mItemObj/Items/mListButton_14 csHeroItemButton inactive
+MainController/Tap/mItemObj/Items/mListButton_0 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_1 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_2 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_3 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_4 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_5 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_6 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_7 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_8 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_9 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_10 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_11 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_12 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_13 prefab=ui/ItemSlotButton inactive
+MainController/Tap/mItemObj/Items/mListButton_14 prefab=ui/ItemSlotButton inactive
 MainController/Tap/mMapObj inactive
 # Grants what the store, the mail and the coupons deliver (found by name).
 InAppItemController csInAppItemController

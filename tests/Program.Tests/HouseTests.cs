@@ -187,7 +187,7 @@ public class HouseTests
 		using (GameDriver game = ReturningPlayer("HousePopupInfo", stored, "DispatchCount", "Count_1"))
 		{
 			string p = Anchor + "/HeroHousePanel(Clone)";
-			string shown = game.Run("call MainController ButtonActionHeroHouse\nwait 2\nshow " + p + "/mList_0/mDispatchLabel\ncall " + p + "/mList_0 ButtonActionDispatch\nshow " + p + "/mResultGoldLabel");
+			string shown = game.Run("call MainController ButtonActionHeroHouse\nwait 2\nshow " + p + "/mList_0/mOpenObj/mHeroObj/mDispatchButton/mDispatchLabel\ncall " + p + "/mList_0 ButtonActionDispatch\nshow " + p + "/mResultGoldLabel");
 			Assert.Contains("mDispatchLabel \"Done\"", shown);
 			Assert.Contains("mResultGoldLabel \"200\"", shown);
 			Assert.Equal("Cash_200", Get("CurrentGold"));
@@ -290,6 +290,37 @@ public class HouseTests
 			Assert.Contains("mSpriteRenderer sprite=chara_b_move_10_01", shown);
 			Assert.Contains("<HeroCount>3</HeroCount>", Get("HeroInfo"));
 			Assert.Contains("mListButton_1/mCountLabel \"(2/4)\"", shown);
+		}
+	}
+
+	[Fact]
+	public void EmptiedSlotsCellsAndRowsOfTheHouseShowNoOldText()
+	{
+		using (GameDriver game = ReturningPlayer("YearSalary", "Cash_1200000000", "HousePopupInfo", StoredHeroes.Substring(0, StoredHeroes.IndexOf("</item>") + 7) + "</root>"))
+		{
+			string s = Anchor + "/HouseItemPanel(Clone)";
+			string shown = game.Run("call HouseController ButtonActionTestItemAdd\ncall MainController/Tap ButtonActionTapItem\n" +
+				"call MainController/Tap/mItemObj/Items/mListButton_0 ShowItemInfo\ncall " + Anchor + "/ItemInfo_Panel(Clone) ButtonActionToHouse\n" +
+				"show MainController/Tap/mItemObj/Items/mListButton_0\ncall MainController ButtonActionHouseInventory\n" +
+				"call " + s + "/mItemList_0 ButtonActionShowInfoPopup\ncall " + Anchor + "/ItemInfo_Panel(Clone) ButtonActionToHouse\nshow " + s + "/mItemList_0\ncall " + s + " ButtonActionClose");
+			Assert.Contains("mListButton_0/mEmptyObj", shown);
+			Assert.Contains("mItemList_0/mLockObj", shown);
+			Assert.DoesNotContain("Item_05", shown);
+			Assert.DoesNotContain("Lv. 1", shown);
+
+			string p = Anchor + "/HeroHousePanel(Clone)";
+			shown = game.Run("call MainController ButtonActionHeroHouse\ncall " + p + "/mList_0 ButtonActionDispatch\ncall " + p + "/mTimeButton_1 ButtonAction\n" +
+				"call " + p + "/mDispatchObj/mStartButton ButtonAction\ncall " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\nwait 2\n" +
+				"call " + p + "/mList_0 ButtonActionMoveToSlot\ncall " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\nshow " + p + "/mList_0");
+			Assert.Contains("mHeroSprite sprite=Icon_Chara_None", shown);
+			Assert.DoesNotContain("Lv. 5", shown);
+			Assert.DoesNotContain("Dispatch", shown);
+
+			Set("HeroInfo", Get("HeroInfo").Replace("<BattleState>Ready</BattleState>", "<BattleState>Die</BattleState>"));
+			Relaunch(game);
+			shown = game.Run("show " + Heroes + "/mListButton_0");
+			Assert.Contains("mDieObj/mTimeLabel", shown);
+			Assert.DoesNotContain("mInfoNameLabel", shown);
 		}
 	}
 }
