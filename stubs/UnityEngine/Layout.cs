@@ -205,9 +205,26 @@ namespace UnityEngine
             {
                 // "null": the field was left empty in the inspector, so wiring does not fill it.
                 if (value == "null") { unset.Add((target, f)); continue; }
-                // A reference field names another object of the layout by its path: the object, or its component of the field's type.
-                if (!byPath.TryGetValue(value, out GameObject other)) { Debug.Error("Layout " + mName + ": no object '" + value + "' for " + f.Name + " at " + path); continue; }
-                f.SetValue(target, f.FieldType == typeof(GameObject) ? other : (object)other.GetComponent(f.FieldType));
+                // A reference field names another object of the layout by its path: the object, or its component of the field's type;
+                // a list or array of references names them comma-separated, in order.
+                Type elem = ElementType(f.FieldType) ?? f.FieldType;
+                List<object> items = new List<object>();
+                foreach (string one in value.Split(','))
+                {
+                    if (!byPath.TryGetValue(one, out GameObject other)) { Debug.Error("Layout " + mName + ": no object '" + one + "' for " + f.Name + " at " + path); continue; }
+                    items.Add(elem == typeof(GameObject) ? other : (object)other.GetComponent(elem));
+                }
+                if (elem == f.FieldType) { if (items.Count > 0) f.SetValue(target, items[0]); continue; }
+                if (f.FieldType.IsArray)
+                {
+                    Array arr = Array.CreateInstance(elem, items.Count);
+                    for (int i = 0; i < items.Count; i++) arr.SetValue(items[i], i);
+                    f.SetValue(target, arr);
+                    continue;
+                }
+                IList list = (IList)Activator.CreateInstance(f.FieldType);
+                foreach (object item in items) list.Add(item);
+                f.SetValue(target, list);
             }
             mRefs.Clear();
             List<GameObject> all = new List<GameObject>();
@@ -235,7 +252,7 @@ namespace UnityEngine
                 try
                 {
                     FieldInfo f = k.GetField(member, flags);
-                    if (f != null && typeof(Object).IsAssignableFrom(f.FieldType)) { mRefs.Add((target, f, value, path)); return; }
+                    if (f != null && (typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Object).IsAssignableFrom(ElementType(f.FieldType) ?? typeof(int)))) { mRefs.Add((target, f, value, path)); return; }
                     if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
                     PropertyInfo p = k.GetProperty(member, flags);
                     if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType)); return; }
@@ -247,6 +264,13 @@ namespace UnityEngine
                 }
             }
             Debug.Error("Layout " + mName + ": no field '" + member + "' on " + comp + " at " + path);
+        }
+
+        static Type ElementType(Type type)
+        {
+            if (type.IsArray) return type.GetElementType();
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return type.GetGenericArguments()[0];
+            return null;
         }
 
         internal static object Convert(string value, Type type)

@@ -334,7 +334,7 @@ public class BattleTests
 			Assert.Contains("mMentLabel \"Tap here to hire a hero.\"", chest);
 
 			string hire = game.Run(Enter + "wait 1\ncall MainController/mBottomTapController ButtonActionTapHero\ncall " + Slots + "/mListButton_2 ButtonActionHeroBuy\nwait 1\n" +
-				"call " + Anchor + "/HeroBuyPanel(Clone)/mBuyButtonList_0 ButtonAction\ncall " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\nwait 1\n" +
+				"call " + Anchor + "/HeroBuyPanel(Clone)/mOpenList_0/mBuyButtonList_0 ButtonAction\ncall " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\nwait 1\n" +
 				"call " + Anchor + "/HeroBuyPanel(Clone) ButtonActionBuyPopupClose\ncall " + Anchor + "/HeroBuyPanel(Clone) ButtonActionClose\nwait 1\n" +
 				"call MainController/mBottomTapController ButtonActionTapMap\ncall " + Maps + " ButtonActionHouseMove\nwait 3\nshow " + Tutorial);
 			Assert.Contains("mMentLabel \"Tap here to send heroes to battle.\"", hire);

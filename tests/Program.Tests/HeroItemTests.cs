@@ -108,7 +108,7 @@ public class HeroItemTests
 			"HeroBuySlotHero_2", "Index_46", "HeroBuyStartServerTime", "Time_" + now, "HeroBuyEndTime", "Time_" + (now + 1800)))
 		{
 			string panel = Anchor + "/HeroBuyPanel(Clone)";
-			string shown = game.Run("call " + Heroes + "/mListButton_2 ButtonActionHeroBuy\ncall " + panel + "/mBuyButtonList_0 ButtonAction\ncall " + Yes +
+			string shown = game.Run("call " + Heroes + "/mListButton_2 ButtonActionHeroBuy\ncall " + panel + "/mOpenList_0/mBuyButtonList_0 ButtonAction\ncall " + Yes +
 				"\nshow " + panel + "/mGetHeroPopup\ncall " + panel + "/mCloseList_3/mSlotBuyButton_3 ButtonAction\ncall " + Yes +
 				"\nshow " + panel + "\nshow " + Heroes + "/mCountLabel");
 			Assert.Contains("mBuyNameLabel \"You got Hero 2!\"", shown);

@@ -69,8 +69,8 @@ public class SessionTests
 			string quest = Anchor + "/QuestPanel(Clone)";
 			string shown = game.Run("wait 61\ncall MainController ButtonActionWhiteDove\nshow " + Anchor + "/QuestScrollPanel(Clone)/mInfoLabel\n" +
 				"call " + Anchor + "/QuestScrollPanel(Clone) ButtonActionOk\ncall MainController ButtonActionQuest\n" +
-				"call " + quest + "/mQuestList_1 ButtonActionSelect\ncall " + quest + " ButtonActionGet\nshow " + Message + "\n" +
-				"call " + quest + "/mQuestList_0 ButtonActionSelect\ncall " + quest + " ButtonActionGet\nshow MainController/mGoldLabel\n" +
+				"call " + quest + "/mDailyObj/mQuestList_1 ButtonActionSelect\ncall " + quest + " ButtonActionGet\nshow " + Message + "\n" +
+				"call " + quest + "/mDailyObj/mQuestList_0 ButtonActionSelect\ncall " + quest + " ButtonActionGet\nshow MainController/mGoldLabel\n" +
 				"call " + quest + " ButtonActionGiveUp\ncall " + quest + " ButtonActionGiveUpOk\ncall " + quest + " ButtonActionWeekOn\nshow " + quest);
 			Assert.Contains("mInfoLabel \"< 01-01 >  Defeat", shown);
 			Assert.Contains("\"Quest not completed yet.\"", shown);
