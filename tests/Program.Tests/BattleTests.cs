@@ -127,20 +127,20 @@ public class BattleTests
 			Assert.Contains("mItemButtonController/mListButton_0/mEmptyObj", tabs);
 			Assert.Contains("mListCountLabel_1 \"(0/4)\"", tabs);
 			Assert.Contains(Maps + "/mMapPanel", tabs);
-			Assert.Contains(Maps + "/mIngObj_0", tabs);
-			Assert.Contains(Maps + "/mReadyObj_1", tabs);
-			Assert.Contains(Maps + "/mNotObj_2", tabs);
+			Assert.Contains(Maps + "/mMapPanel/mMapListButton_0/mIngObj_0", tabs);
+			Assert.Contains(Maps + "/mMapPanel/mMapListButton_1/mReadyObj_1", tabs);
+			Assert.Contains(Maps + "/mMapPanel/mMapListButton_2/mNotObj_2", tabs);
 
-			string refused = game.Run("call " + Maps + "/mNotObj_2 ButtonAction\nshow " + Message + "\ncall " + Maps + "/mIngObj_0 ButtonAction\nshow " + Message);
+			string refused = game.Run("call " + Maps + "/mMapPanel/mMapListButton_2/mNotObj_2 ButtonAction\nshow " + Message + "\ncall " + Maps + "/mMapPanel/mMapListButton_0/mIngObj_0 ButtonAction\nshow " + Message);
 			Assert.Contains("\"Clear the previous map to move here.\"", refused);
 			Assert.Contains("\"You are already on this map.\"", refused);
 
-			string moved = game.Run("call " + Maps + "/mReadyObj_1 ButtonAction\nwait 2\nshow " + Spawner + "/mMapNameObj\nshow " + Maps + "/mWaitObj_0\n" +
-				"show " + Maps + "/mMapListButton_0\ncall " + Maps + "/mWaitObj_0 ButtonAction\nshow " + Message + "\n" +
+			string moved = game.Run("call " + Maps + "/mMapPanel/mMapListButton_1/mReadyObj_1 ButtonAction\nwait 2\nshow " + Spawner + "/mMapNameObj\nshow " + Maps + "/mMapPanel/mMapListButton_0/mWaitObj_0\n" +
+				"show " + Maps + "/mMapPanel/mMapListButton_0\ncall " + Maps + "/mMapPanel/mMapListButton_0/mWaitObj_0 ButtonAction\nshow " + Message + "\n" +
 				"call MainController/mBottomTapController ButtonActionTapHero\nshow MainController/mHeroButtonController/mListButton_0/mStateLabel");
 			Assert.Contains("mStageLabel \"Desert 2 - 1\"", moved);
-			Assert.Contains(Maps + "/mWaitObj_0", moved);
-			Assert.Contains("mMapListButton_0/mTimeLabel \"09:5", moved);
+			Assert.Contains(Maps + "/mMapPanel/mMapListButton_0/mWaitObj_0", moved);
+			Assert.Contains("mWaitObj_0/mTimeLabel \"09:5", moved);
 			Assert.Contains("\"Clear stage 3 first.\"", moved);
 			Assert.Contains("mStateLabel \"Ready\"", moved);
 			Assert.Equal("Number_2", Get("MapNumber"));
@@ -180,7 +180,7 @@ public class BattleTests
 		using (GameDriver game = BattleField())
 		{
 			string enter = game.Run("call " + Slots + "/mListButton_0 ButtonActionBattle\ncall " + Slots + "/mListButton_1 ButtonActionBattle\n" +
-				"call MainController/mBottomTapController ButtonActionTapMap\ncall " + Maps + "/mReadyObj_8 ButtonAction\nshow " + Anchor);
+				"call MainController/mBottomTapController ButtonActionTapMap\ncall " + Maps + "/mMapPanel/mMapListButton_8/mReadyObj_8 ButtonAction\nshow " + Anchor);
 			Assert.Contains("GoldMineEnterPanel(Clone)/mGoldSmallLabel \"+8000G\"", enter);
 			Assert.Contains("GoldMineEnterPanel(Clone)/mGoldBigLabel \"+60000G\"", enter);
 
@@ -194,7 +194,7 @@ public class BattleTests
 			Assert.Equal("Cash_8000", Get("CurrentGold"));
 
 			string back = game.Run("call " + Anchor + "/GoldmineClearPanel(Clone) ButtonActionOk\nwait 2\nshow " + Spawner + "/mMapNameObj\n" +
-				"call " + Maps + "/mWaitObj_8 ButtonAction\ncall " + Anchor + "/GoldMineEnterPanel(Clone) ButtonActionGoldMine2\nshow " + Message);
+				"call " + Maps + "/mMapPanel/mMapListButton_8/mWaitObj_8 ButtonAction\ncall " + Anchor + "/GoldMineEnterPanel(Clone) ButtonActionGoldMine2\nshow " + Message);
 			Assert.Contains("mStageLabel \"Grassland 1 - 1\"", back);
 			Assert.Contains("\"Clear stage 3 first.\"", back);
 			Assert.Equal("Wait", Get("MapState_10"));
@@ -208,7 +208,7 @@ public class BattleTests
 		using (GameDriver game = BattleField("TreeEnterCount", "Count_0"))
 		{
 			string start = game.Run("call " + Slots + "/mListButton_0 ButtonActionBattle\ncall " + Slots + "/mListButton_1 ButtonActionBattle\n" +
-				"call " + Maps + "/mReadyObj_9 ButtonAction\nshow " + Anchor + "/TowerPanel(Clone)");
+				"call " + Maps + "/mMapPanel/mMapListButton_9/mReadyObj_9 ButtonAction\nshow " + Anchor + "/TowerPanel(Clone)");
 			Assert.Contains("mStartObj/mStageLabel \"1\"", start);
 			Assert.Contains("mStartObj/mCountLabel \"3/3\"", start);
 
@@ -221,13 +221,13 @@ public class BattleTests
 			Assert.NotEqual("Count_0", Get("WaveGetGem"));
 
 			// Another map chosen during the run gives it up: the result shows, and closing it goes there.
-			string result = game.Run("call " + Maps + "/mReadyObj_0 ButtonAction\nwait 2\nshow " + Anchor + "/TowerPanel(Clone)");
+			string result = game.Run("call " + Maps + "/mMapPanel/mMapListButton_0/mReadyObj_0 ButtonAction\nwait 2\nshow " + Anchor + "/TowerPanel(Clone)");
 			Assert.Contains("mClearObj/mClearStageLabel \"" + Get("WaveStage").Replace("Wave_", "") + "\"", result);
 			string back = game.Run("call " + Anchor + "/TowerPanel(Clone) ButtonActionClose\nwait 2\nshow " + Spawner + "/mMapNameObj");
 			Assert.Contains("mStageLabel \"Grassland 1 - 1\"", back);
 
-			string tree = game.Run("call " + Maps + "/mTreeButton ButtonAction\ncall " + Anchor + "/TreePanel(Clone) ButtonActionEnter\nshow " + Message +
-				"\ncall " + Anchor + "/TreePanel(Clone) ButtonActionClose\ncall " + Maps + "/mGoldTopButton ButtonAction\nshow " + Anchor);
+			string tree = game.Run("call " + Maps + "/mMapPanel/mTreeButton ButtonAction\ncall " + Anchor + "/TreePanel(Clone) ButtonActionEnter\nshow " + Message +
+				"\ncall " + Anchor + "/TreePanel(Clone) ButtonActionClose\ncall " + Maps + "/mMapPanel/mGoldTopButton ButtonAction\nshow " + Anchor);
 			Assert.Contains("\"No lucky box entries left.\"", tree);
 			Assert.Contains("GoldTopPanel(Clone)/mStartObj/mCountLabel \"3/3\"", tree);
 			Assert.Equal("Number_1", Get("MapNumber"));
@@ -241,7 +241,7 @@ public class BattleTests
 		{
 			const string Panel = Anchor + "/LuckyBoxEnterPanel(Clone)";
 			string enter = game.Run("call " + Slots + "/mListButton_0 ButtonActionBattle\ncall " + Slots + "/mListButton_1 ButtonActionBattle\n" +
-				"call " + Maps + "/mLuckyBoxButton ButtonAction\nshow " + Panel + "\ncall " + Panel + "/Box_2 ButtonAction\nwait 2\nshow " + Spawner + "/mTimerObj");
+				"call " + Maps + "/mMapPanel/mLuckyBoxButton ButtonAction\nshow " + Panel + "\ncall " + Panel + "/Box_2 ButtonAction\nwait 2\nshow " + Spawner + "/mTimerObj");
 			Assert.Contains("mNameList_1 \"Lucky Box 2\"", enter);
 			Assert.Contains("mCountLabel \"3/3\"", enter);
 			Assert.Contains("mTimerLabel \"01:5", enter);
@@ -254,7 +254,7 @@ public class BattleTests
 			Assert.Equal("Cash_200", Get("CurrentHonor"));
 
 			string again = game.Run("call " + Anchor + "/LuckyBoxClearPanel(Clone) ButtonActionOk\nwait 2\nshow " + Spawner + "/mMapNameObj\n" +
-				"call " + Maps + "/mLuckyBoxButton ButtonAction\ncall " + Panel + "/Box_2 ButtonAction\nshow " + Message + "\nshow " + Panel);
+				"call " + Maps + "/mMapPanel/mLuckyBoxButton ButtonAction\ncall " + Panel + "/Box_2 ButtonAction\nshow " + Message + "\nshow " + Panel);
 			Assert.Contains("mStageLabel \"Grassland 1 - 1\"", again);
 			Assert.Contains("\"No lucky box entries left.\"", again);
 			Assert.Contains("mClearObj_1", again);
@@ -286,7 +286,7 @@ public class BattleTests
 			Assert.Equal("Number_1", Get("StageNumber"));
 
 			// Out through the map list; the next free entry waits 90 minutes, so gems are asked.
-			string wait = game.Run("call " + Maps + "/mReadyObj_0 ButtonAction\nwait 2\nshow " + Spawner + "/mMapNameObj\n" +
+			string wait = game.Run("call " + Maps + "/mMapPanel/mMapListButton_0/mReadyObj_0 ButtonAction\nwait 2\nshow " + Spawner + "/mMapNameObj\n" +
 				"call " + Spawner + " ButtonActionDavilEnterPopup\ncall " + Dome + " ButtonActionEnter\nshow " + Message + "\nshow " + Dome + "/mTimeLabel");
 			Assert.Contains("mStageLabel \"Grassland 1 - 1\"", wait);
 			Assert.Contains("\"No entries left today.\"", wait);
@@ -297,7 +297,7 @@ public class BattleTests
 			Assert.Contains("mStageLabel \"Devil Dome 1F\"", gem);
 			Assert.Equal("Cash_20", Get("CurrentGem"));
 
-			string heaven = game.Run("call " + Maps + "/mReadyObj_0 ButtonAction\nwait 2\ncall " + Spawner + " ButtonActionHeavenEnterPopup\n" +
+			string heaven = game.Run("call " + Maps + "/mMapPanel/mMapListButton_0/mReadyObj_0 ButtonAction\nwait 2\ncall " + Spawner + " ButtonActionHeavenEnterPopup\n" +
 				"call " + Anchor + "/HeavenPanel(Clone) ButtonActionEnter\nwait 2\nshow " + Spawner + "/mMapNameObj");
 			Assert.Contains("mStageLabel \"Heaven 1F\"", heaven);
 			Assert.Equal("Number_8", Get("MapNumber"));
@@ -414,7 +414,7 @@ public class BattleTests
 	{
 		using (GameDriver game = BattleField())
 		{
-			string failed = game.Run("call " + Maps + "/mReadyObj_8 ButtonAction\ncall " + Anchor + "/GoldMineEnterPanel(Clone) ButtonActionGoldMine3\n" +
+			string failed = game.Run("call " + Maps + "/mMapPanel/mMapListButton_8/mReadyObj_8 ButtonAction\ncall " + Anchor + "/GoldMineEnterPanel(Clone) ButtonActionGoldMine3\n" +
 				"wait 120.5\nshow " + Anchor + "/GoldMineFailPanel(Clone)\nwait 2\nshow " + Anchor + "/GoldMineFailPanel(Clone)");
 			Assert.Contains("GoldMineFailPanel(Clone)/mTimeOverObj", failed);
 			Assert.Contains("GoldMineFailPanel(Clone)/mFailObj", failed);
