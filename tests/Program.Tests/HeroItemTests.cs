@@ -194,8 +194,8 @@ public class HeroItemTests
 			shown += game.Run(open);
 			Assert.Contains("(10/10)\"", shown);
 			Assert.Contains("(9/10)\"", shown);
-			Assert.Contains("ChestOpenPanel(Clone)/mBoxTopSprite sprite=box_C_2", shown);
-			Assert.Contains("ChestOpenPanel(Clone)/mBoxTopSprite sprite=box_D_2", shown);
+			Assert.Contains("ChestOpenPanel(Clone)/mChestObj/mBoxTopSprite sprite=box_C_2", shown);
+			Assert.Contains("ChestOpenPanel(Clone)/mChestObj/mBoxTopSprite sprite=box_D_2", shown);
 			Assert.Equal("Count_8", Get("UnityAddBoxOpenCount"));
 			Assert.Equal(adsShown + 1, Ads.AdService.ShownCount);
 			Assert.Equal("<root />", Get("BoxInfo"));
@@ -249,6 +249,37 @@ public class HeroItemTests
 			Assert.Equal("Count_4", Get("OpenHeroButtonSlotCount"));
 			Assert.Equal("Cash_3", Get("CurrentGem"));
 			Assert.Contains("Box_1_3", Get("BoxInfo"));
+		}
+	}
+
+	[Fact]
+	public void ClaimedQuestsBoughtOffersAndClosedTabsShowNoneOfTheirHiddenText()
+	{
+		long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60;
+		using (GameDriver game = ReturningPlayer("CurrentHonor", "Cash_600", "HeroBuySlotHero_0", "Index_2", "HeroBuySlotHero_1", "Index_42", "HeroBuySlotHero_2", "Index_46",
+			"HeroBuyStartServerTime", "Time_" + now, "HeroBuyEndTime", "Time_" + (now + 1800), "QuestCount", "Cash_7", "QuestInfo", "<root><item><Key>Monster02</Key>" +
+			"<Type>Monster</Type><Count>6</Count><CurrentCount>6</CurrentCount><EnemyKey>Monster02</EnemyKey><Map>1-3</Map><RewardValue>500</RewardValue></item></root>"))
+		{
+			string quest = Anchor + "/QuestPanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionQuest\ncall " + quest + "/mDailyObj/mQuestList_0 ButtonActionSelect\ncall " + quest + " ButtonActionGet\nshow " + quest);
+			Assert.Contains("mQuestList_0/mEmptyObj", shown);
+			Assert.DoesNotContain("6/6", shown);
+			Assert.DoesNotContain("Defeat", shown);
+			shown = game.Run("call " + quest + " ButtonActionWeekOn\nshow " + quest);
+			Assert.DoesNotContain("mQuestList_0", shown);
+
+			string panel = Anchor + "/HeroBuyPanel(Clone)";
+			shown = game.Run("call " + quest + " ButtonActionClose\ncall " + Heroes + "/mListButton_2 ButtonActionHeroBuy\ncall " + panel + "/mOpenList_0/mBuyButtonList_0 ButtonAction\ncall " + Yes +
+				"\ncall " + panel + " ButtonActionBuyPopupClose\nshow " + panel);
+			Assert.Contains("mOpenList_0/mCompleteObj_0", shown);
+			Assert.DoesNotContain("mBuyPriceLabel_0", shown);
+			Assert.DoesNotContain("mBuyHalfPriceLabel_0", shown);
+
+			const string Maps = "MainController/mMapButtonController";
+			shown = game.Run("call " + panel + " ButtonActionClose\nwait 1\ncall MainController ButtonActionBattleMove\nwait 3\nshow " + Maps + "\ncall MainController/mBottomTapController ButtonActionTapMap\nshow " + Maps);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(shown, "mMapNameLabel_0 \"Grassland\""));
+			shown = game.Run("call MainController/mBottomTapController ButtonActionTapItem\nshow " + Maps);
+			Assert.DoesNotContain("mMapListButton_0", shown);
 		}
 	}
 }
