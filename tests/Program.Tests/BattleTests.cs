@@ -523,7 +523,7 @@ public class BattleTests
 		using (GameDriver game = BattleField("StoryState_7", "Y"))
 		{
 			string left = game.Run("call " + Spawner + " ButtonActionHeavenEnterPopup\ncall " + Anchor + "/HeavenPanel(Clone) ButtonActionEnter\nwait 2\n" +
-				"call " + Maps + "/mMapPanel/mMapListButton_0/mReadyObj_0 ButtonAction\nwait 2\nshow " + Maps);
+				"call " + Maps + "/mMapPanel/mMapListButton_0/mReadyObj_0 ButtonAction\nwait 2\ncall MainController/mBottomTapController ButtonActionTapMap\nshow " + Maps);
 			Assert.Contains(Maps + "/mMapPanel/mMapListButton_7/mReadyObj_7", left);
 			Assert.DoesNotContain(Maps + "/mMapPanel/mMapListButton_7/mWaitObj_7", left);
 			Assert.Equal("Ready", Get("MapState_7"));

@@ -314,7 +314,7 @@ public class PvpTests
 			List<float> hp = new List<float>();
 			for (int i = 0; i < 20; i++)
 			{
-				hp.Add(float.Parse(game.Run("wait 1\nshow " + Match + "/mEnemyTopHpSlider_0").Split("value=")[1]));
+				hp.Add(float.Parse(game.Run("wait 1\nshow " + Match + "/mEnemyTopObj_0/mEnemyTopHpSlider_0").Split("value=")[1]));
 			}
 			// Hurt by the fight, his hero's bar still rises at each heal.
 			Assert.True(Enumerable.Range(1, 19).Any(i => hp[i] > hp[i - 1]), string.Join(" ", hp));
