@@ -343,24 +343,13 @@ public class csHeroBase : csCharacterBase
             // Calls must alternate on and off, or the interval drifts away from its base value.
             mSpeedUpState = false;
             mAnimation.mAnimator.speed = 1f;
-            if (mMainController.mEnemyCreateController != null)
+            float tRate = 2f;
+            if (mMainController.mEnemyCreateController != null && mMainController.mEnemyCreateController.mIsDavilStage)
             {
-                if (mMainController.mEnemyCreateController.mIsDavilStage)
-                {
-                    mAttackSpeed *= 1.5f;
-                    mItemAttackSpeed *= 1.5f;
-                }
-                else
-                {
-                    mAttackSpeed *= 2f;
-                    mItemAttackSpeed *= 2f;
-                }
+                tRate = 1.5f;
             }
-            else
-            {
-                mAttackSpeed *= 2f;
-                mItemAttackSpeed *= 2f;
-            }
+            mAttackSpeed *= tRate;
+            mItemAttackSpeed *= tRate;
         }
     }
     /// <summary>

@@ -157,7 +157,7 @@ public class csMainGameController : csEventReceiver
 
     void OnApplicationQuit()
     {
-        csPlayerSecure.GetInstance().SetString("QuitServerTime", "Time_" + csTimerCheckedUtill.GetInstance().GetTime());
+        OnApplicationPause(true);
     }
 
     //=============================

@@ -35,7 +35,7 @@ public class HouseTests
 		return game;
 	}
 
-	static void Relaunch(GameDriver _game)
+	internal static void Relaunch(GameDriver _game)
 	{
 		Host.Reset();
 		Host.Start("SceneIntro");

@@ -299,9 +299,7 @@ public class ShopTests
 	static void EnterHouseWithHeroes(GameDriver game, string _key, string _items)
 	{
 		EnterHouse(game, _key, "<root>" + _items + "</root>");
-		Host.Reset();
-		Host.Start("SceneIntro");
-		game.Run("wait 5\ncall IntroController ButtonActionStart\nwait 1");
+		HouseTests.Relaunch(game);
 	}
 
 	[Fact]
