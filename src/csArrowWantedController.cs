@@ -53,8 +53,8 @@ public class csArrowWantedController : MonoBehaviour
 			targetStr = "hero";
 		}
 		
-		// A "Wall" hit reaches SubHp only if the wall carries csHeroBase; otherwise enemyTemp is
-		// null when it is used.
+		// A "Wall" hit reaches SubHp only if the wall carries csHeroBase; otherwise no damage is
+		// applied.
 		if(other.tag == targetStr || other.tag == "Wall")
 		{
 			if(other.transform.position.x > -1.7f)
@@ -237,7 +237,7 @@ public class csArrowWantedController : MonoBehaviour
 						
 						if(other.gameObject != null)
 						{
-							if(mHeroController != null)
+							if(mHeroController != null && enemyTemp != null)
 							{
 								enemyTemp.SubHp(baseAtk,isCri,mHeroController.gameObject,true,false,0f,false,maxDamage
 								                ,0f,false,false,false,false);
@@ -258,7 +258,7 @@ public class csArrowWantedController : MonoBehaviour
 						
 						if(other.gameObject != null)
 						{
-							if(mHeroController != null)
+							if(mHeroController != null && enemyTemp != null)
 							{
 								enemyTemp.SubHp(baseAtk,isCri,mHeroController.gameObject,true,false,0f,false,maxDamage,
 								                0f,false,false,mSilence,false);
@@ -320,7 +320,7 @@ public class csArrowWantedController : MonoBehaviour
 							
 							if(other.gameObject != null)
 							{
-								if(mHeroController != null)
+								if(mHeroController != null && enemyTemp != null)
 								{
 									enemyTemp.SubHp(baseAtk,isCri,mHeroController.gameObject,true,false,0f,false,maxDamage,
 									                0f,false,false,false,mDamageUp);
