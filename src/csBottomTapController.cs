@@ -218,6 +218,8 @@ public class csBottomTapController : csEventReceiver {
                 }
             }
 
+            MapCount();
+
             string TutorialState = csPlayerSecure.GetInstance().GetString("TutorialSate");
             if (TutorialState != "Y")
             {
