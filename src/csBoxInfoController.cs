@@ -392,9 +392,9 @@ public class csBoxInfoController : csPopupBase
 
         if (CheckNetwork())
         {
-            // While the timer is still running, opening needs a gem confirmation. Once it has run
-            // out, the chest opens at once with no charge.
-            if (!mTimeSetting)
+            // While the timer is still running, or a price remains, opening needs a gem confirmation.
+            // Once it has run out and the price is 0, the chest opens at once with no charge.
+            if (!mTimeSetting || mPriceGemLabel.text != "0")
             {
                 int GemCount = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));
                 int NeedCount = int.Parse(mPriceGemLabel.text);
