@@ -125,7 +125,7 @@ public class csCamera : csEventReceiver
         int height = Screen.height;
         int width = Screen.width;
 
-        float apercent = (1280 * height) / (720f * width);
+        float apercent = (720 * height) / (1280f * width);
 
         return apercent;
     }
