@@ -87,12 +87,12 @@ public class csDealController : csEventReceiver
 
         // The raise truncates before rounding, e.g. 10,000,000 at 3% gives 10,300,000, which
         // displays as 1030.
-        addstate += (int)(addstate * mDealUpValue);
+        long raisedPreview = addstate + (long)(addstate * mDealUpValue);
 
-        nValue = addstate;
+        nValue = raisedPreview;
         nValue *= 0.0001f;
         nValue = Mathf.Ceil(nValue);
-        addstate = (int)nValue;
+        addstate = (int)Mathf.Min(nValue, int.MaxValue / 10000);
 
         mNextYearLabel.text = addstate.ToString() + " " + LO.UILabelString("Text_1_199") + " G";
 
@@ -427,12 +427,12 @@ public class csDealController : csEventReceiver
 
             // Repeats Setting's arithmetic so the stored salary matches the previewed next-year
             // value.
-            nstate2 += (int)(nstate2 * mDealUpValue);
+            long raised = nstate2 + (long)(nstate2 * mDealUpValue);
 
-            float nValue = nstate2;
+            float nValue = raised;
             nValue *= 0.0001f;
             nValue = Mathf.Ceil(nValue);
-            nstate2 = (int)nValue;
+            nstate2 = (int)Mathf.Min(nValue, int.MaxValue / 10000);
 
             mSuccessLabel[2].text = nstate2.ToString() + " " + LO.UILabelString("Text_1_199") + " G";
 

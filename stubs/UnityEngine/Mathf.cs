@@ -6,6 +6,7 @@ namespace UnityEngine
         public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
         public static float Abs(float f) { return System.Math.Abs(f); }
         public static int Abs(int value) { return System.Math.Abs(value); }
+        public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
         internal static float Clamp01(float v) { return v < 0f ? 0f : v > 1f ? 1f : v; }
