@@ -349,7 +349,7 @@ public class csEnemyBase : csCharacterBase
 				{
 					csHeroBase component = list[i].GetComponent<csHeroBase>();
 					float distance = Vector2.Distance(base.transform.position, list[i].transform.position);
-					if (distance <= mRange * 3f)
+					if (distance <= mRange * 3f && (component == null || !component.mDie))
 					{
 						if (i != 0)
 						{
@@ -1080,7 +1080,7 @@ public class csEnemyBase : csCharacterBase
 		{
 			csBGMManager.PlayEffect("Sound_1_20_skill_boss6_thunder");
 			int index = UnityEngine.Random.Range(0, mHeroObj.Count);
-			if (mHeroObj.Count > index)
+			if (mHeroObj.Count > index && mHeroObj[index] != null)
 			{
 				csHeroBase hero = mHeroObj[index].GetComponent<csHeroBase>();
 				if (hero != null && !hero.mDie)
