@@ -397,7 +397,15 @@ public class csEnemyDragonController : csEnemyBase
             else
             {
                 // A null slot triggers an immediate re-pick with another random index.
-                DragonBSkill();
+                if (mDragonMapController.mHeroList.Exists(h => h != null))
+                {
+                    DragonBSkill();
+                }
+                else
+                {
+                    mDragon_B_SkillCount = 0;
+                    Invoke("Attack_3_Come", 2f);
+                }
             }
         }
         else
