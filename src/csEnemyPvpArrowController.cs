@@ -847,8 +847,8 @@ public class csEnemyPvpArrowController : csHeroBase
 			
 			csBGMManager.PlayEffect("Sound_2_03_attack_magic");
 			
-			// This requires mSelectEnemy to be non-null here. It is only null-checked later.
-			csHeroBase enemyHeroController = mSelectEnemy.GetComponent<csHeroBase>();
+			// mSelectEnemy can be null here, in which case there is no single target to hit.
+			csHeroBase enemyHeroController = mSelectEnemy != null ? mSelectEnemy.GetComponent<csHeroBase>() : null;
 			
 			if(criState == true)
 			{
@@ -881,7 +881,7 @@ public class csEnemyPvpArrowController : csHeroBase
 					}
 				}
 			}
-			else
+			else if(enemyHeroController != null)
 			{
 				enemyHeroController.SubHp(heroAtkDamage,criState,gameObject,true,false,0f,false,heroPlusDamageValue);
 			}
