@@ -205,6 +205,7 @@ public class csHeroAnimation : MonoBehaviour {
 
 	public void PlayIdel()
 	{
+		mState = "Idle";
 		mAnimator.SetTrigger("Idle");
 	}
 
