@@ -967,8 +967,12 @@ public class csHeroArrowController : csHeroBase {
 			
 			csBGMManager.PlayEffect("Sound_2_03_attack_magic");
 			
-			// GetComponent is called on mSelectEnemy with no null check. AttackTiming only calls
-			// this method when mSelectEnemy is set.
+			// AttackTiming can call this method with no selected enemy, and then there is nothing
+			// to hit.
+			if(mSelectEnemy == null)
+			{
+				return;
+			}
 			csEnemyBase tDamEnemy = mSelectEnemy.GetComponent<csEnemyBase>();
 			if(criState)
 			{
