@@ -522,7 +522,10 @@ public class csHeroButtonDragDrop : csEventReceiver
 
                     mBattleState = false;
 
-                    Invoke("RefreshBattleReady", 1f);
+                    if (IsInvoking("RefreshBattleReady") == false)
+                    {
+                        Invoke("RefreshBattleReady", 1f);
+                    }
                 }
                 else
                 {
