@@ -800,7 +800,7 @@ public class csHeroBuyController : csPopupBase
         if(mProgressState == false)
         {
             mbuyHeroCountProgress.value += tmp;
-            if(mbuyHeroCountProgress.value < mCurrentValue)
+            if(mbuyHeroCountProgress.value < Mathf.Min(mCurrentValue, 1.0f))
             {
                 Invoke("ProgressUp",0.05f);
             }
@@ -808,7 +808,7 @@ public class csHeroBuyController : csPopupBase
         else
         {
             mMaxHeroCountProgress.value += tmp;
-            if(mMaxHeroCountProgress.value < mCurrentValue)
+            if(mMaxHeroCountProgress.value < Mathf.Min(mCurrentValue, 1.0f))
             {
                 Invoke("ProgressUp",0.05f);    
             }
