@@ -686,7 +686,8 @@ using System.Collections.Generic;
 				}
 				else
 				{
-					HeroNormalAttack();
+					if(mHeroKey != "Hero_69")
+						HeroNormalAttack();
 				}
 			}
 		}
