@@ -313,6 +313,8 @@ public class csHeroDragonSkillController : MonoBehaviour {
 				
 				heroSkillCtrl.mAtt = temAtt;
 				
+				heroSkillCtrl.mCri = _cri;
+				
 				// mIsPlay is set only after every other field, so the aura starts with its damage
 				// already filled in.
 				heroSkillCtrl.mIsPlay = true;
@@ -1003,7 +1005,7 @@ public class csHeroDragonSkillController : MonoBehaviour {
 			int time = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillTime") );
 			// Each cast schedules its own end. An earlier timer can therefore remove the shield
 			// before the latest SkillTime has run out.
-			Invoke("AngelShieldEnd", time);
+			Destroy(heroCtrl.mAngelShieldObj, time);
 		}
 	}
 	
@@ -1093,6 +1095,7 @@ public class csHeroDragonSkillController : MonoBehaviour {
 						float addAtt = float.Parse( csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillPer") );
 						addAtt *= 0.01f;
 						
+						if(heroList[i] == null) continue;
 						csHeroBase heroCtrl = heroList[i].GetComponent<csHeroBase>();
 						heroCtrl.mAttackPlusAdd = addAtt;
 					}
@@ -1114,6 +1117,7 @@ public class csHeroDragonSkillController : MonoBehaviour {
 	private void AttackAddDonw() {
 		List<GameObject> _heroList = mDragonController.mHeroList;
 		for(int i=0; i<_heroList.Count; ++i) {
+			if(_heroList[i] == null) continue;
 			csHeroBase hero = _heroList[i].GetComponent<csHeroBase>();
 			hero.mAttackPlusAdd = 0f;
 		}
