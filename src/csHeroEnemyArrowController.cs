@@ -830,9 +830,8 @@ public class csHeroEnemyArrowController : csHeroBase
 
 			csBGMManager.PlayEffect("Sound_2_03_attack_magic");
 
-			// This needs a selected enemy. Direct hits dereference mSelectEnemy without a null
-			// check.
-			csHeroBase _enemy = mSelectEnemy.GetComponent<csHeroBase>();
+			// Direct hits are skipped when no enemy is selected.
+			csHeroBase _enemy = mSelectEnemy != null ? mSelectEnemy.GetComponent<csHeroBase>() : null;
 			if( _cri )
 			{
 				GameObject _cirObj = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("etc/DefaultAttackEffectCri", "");
@@ -863,7 +862,7 @@ public class csHeroEnemyArrowController : csHeroBase
 					}
 				}
 			}
-			else
+			else if(_enemy != null)
 			{
 				
 				_enemy.SubHp(_damage, _cri, this.gameObject, true, false, 0.0f, false, _damageUp, 0.0f, false, false, false,  false);
