@@ -880,7 +880,7 @@ public class csHeroEnemyController : csHeroBase
 									// hit's damage.
 									SkillBloodSucking(inDamage);	
 								}
-								damageDummy.SubHp(inDamage,cri,gameObject);
+								damageDummy.SubHp(inDamage,cri,gameObject,false,false,0.2f,stun);
 							}
 						}
 					}
@@ -893,7 +893,7 @@ public class csHeroEnemyController : csHeroBase
 				{
 					SkillBloodSucking(inDamage);	
 				}
-				saveDummy.SubHp(inDamage,cri,gameObject);
+				saveDummy.SubHp(inDamage,cri,gameObject,false,false,0.2f,stun);
 			}
 			
 			// Rechecked because the hits above can change the current target.
