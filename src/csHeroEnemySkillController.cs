@@ -438,6 +438,7 @@ public class csHeroEnemySkillController : MonoBehaviour {
                 }
 
                 obj1.mAtt = rand;
+                obj1.mCri = _cri;
                 obj1.mIsPlay = true;
             }
             else if (_type == "Skill_9")
@@ -1304,7 +1305,7 @@ public class csHeroEnemySkillController : MonoBehaviour {
             obj1.mAngelValue = per;
 
             int time = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillTime"));
-            Invoke("AngelShieldEnd", (float)time);
+            Destroy(obj1.mAngelShieldObj, (float)time);
         }
     }
 
@@ -1433,7 +1434,8 @@ public class csHeroEnemySkillController : MonoBehaviour {
                             float per1 = float.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillPer"));
                             per1 *= 0.01f;
 
-                            // Every entry must be non-null, because there is no null check here.
+                            // Empty or destroyed slots are skipped.
+                            if (list[i] == null) continue;
                             csHeroBase obj2 = list[i].GetComponent<csHeroBase>();
                             obj2.mAttackPlusAdd = per1;
                         }
@@ -1449,13 +1451,14 @@ public class csHeroEnemySkillController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clears the attack bonus on all heroes. Entries must not be null.
+    /// Clears the attack bonus on all heroes. Empty or destroyed entries are skipped.
     /// </summary>
     void AttackAddDown()
     {
         List<GameObject> list = mWantedController.mHeroObj;
         for (int i = 0; i < list.Count; i++)
         {
+            if (list[i] == null) continue;
             csHeroBase obj = list[i].GetComponent<csHeroBase>();
             obj.mAttackPlusAdd = 0;
         }
@@ -1519,7 +1522,7 @@ public class csHeroEnemySkillController : MonoBehaviour {
             else
             {
                 // Boss branch: only the first list entry is shielded. The object goes into
-                // mShieldObj, not mWantedShieldObj.
+                // mWantedShieldObj, not mShieldObj.
                 csHeroBase obj = _heroList[0].GetComponent<csHeroBase>();
 
                 //무적일 경우 파괴후 보호막
@@ -1532,12 +1535,12 @@ public class csHeroEnemySkillController : MonoBehaviour {
                 BansaObj.transform.parent = obj.mShieldPosition;
                 BansaObj.transform.localPosition = Vector3.zero;
 
-                mShieldObj.Add(BansaObj);
+                mWantedShieldObj = BansaObj;
                 obj.mShieldObj = BansaObj;
 
                 obj.mTinaShield = false;
 
-                if (mShieldObj.Count > 0)
+                if (mWantedShieldObj != null)
                 {
                     Invoke("WantedShieldDestroy", (float)time);
                 }
