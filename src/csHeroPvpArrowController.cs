@@ -820,7 +820,7 @@ public class csHeroPvpArrowController : csHeroBase {
             else
             {
                 // When there is no target and the boss freeze applies, HeroNormalAttack runs. The
-                // Hero_69 path then reads mSelectEnemy without a null check.
+                // Hero_69 path then has nothing to hit.
                 HeroNormalAttack();
             }
         }
@@ -874,6 +874,10 @@ public class csHeroPvpArrowController : csHeroBase {
             // 사운드
             csBGMManager.PlayEffect("Sound_2_03_attack_magic");
 
+            if (mSelectEnemy == null)
+            {
+                return;
+            }
             csHeroBase heroBase = mSelectEnemy.GetComponent<csHeroBase>();
 
             if (cri)
@@ -1603,58 +1607,6 @@ public class csHeroPvpArrowController : csHeroBase {
                 #endregion
 
                 #region Hero Sub Hp = Global Value
-
-                // 라르사 체크
-                if (mAllHitDamageSub > 0)
-                {
-                    float add = _damage * mAllHitDamageSub;
-
-                    add = Mathf.Ceil(add);
-                    _damage -= (int)add;
-
-                    if (_damage <= 0)
-                        _damage = 1;
-                }
-
-                // 예티 체크
-                if (mDamageDown > 0)
-                {
-                    float value = mDamageDown;
-
-                    float add = _damage * value;
-
-                    add = Mathf.Ceil(add);
-                    _damage -= (int)add;
-
-                    if (_damage <= 0)
-                        _damage = 1;
-                }
-
-                // 타이탄풀 체크
-                if (mAllDamageDown > 0)
-                {
-                    float value = mAllDamageDown;
-
-                    float add = _damage * value;
-
-                    add = Mathf.Ceil(add);
-                    _damage -= (int)add;
-
-                    if (_damage <= 0)
-                        _damage = 1;
-                }
-
-                // 천계 -Angel Shield
-                if (mAngelShieldObj != null)
-                {
-                    float value = mAngelValue;
-
-                    float add = _damage * value;
-                    add = Mathf.Ceil(add);
-                    _damage -= (int)add;
-                    if (_damage <= 0)
-                        _damage = 1;
-                }
 
                 // 걸어다니는 태풍
                 if (mWhirlwindState)
