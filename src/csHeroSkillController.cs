@@ -419,6 +419,7 @@ public class csHeroSkillController : MonoBehaviour {
 					float _addA = _resultAtt * mSkillAdd;
 					_resultAtt += (int)Mathf.Ceil(_addA);
 				}
+				skillSwordCon.mCri = _cri;
 				skillSwordCon.mAtt = _resultAtt;
 				// mIsPlay is set last, after every parameter is assigned, so the aura does not
 				// start with default damage.
@@ -1225,8 +1226,6 @@ public class csHeroSkillController : MonoBehaviour {
 				_tinaObj.transform.parent = _heroBase.mShieldPosition;
 				_tinaObj.transform.localPosition =Vector3.zero;
 				
-				// Only the newest shield is remembered here, so AngelShieldEnd destroys only that
-				// one.
 				mAngelShieldObj = _tinaObj;
 				_heroBase.mAngelShieldObj = _tinaObj;
 			}
@@ -1241,7 +1240,7 @@ public class csHeroSkillController : MonoBehaviour {
 			int _time = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill",_type,"SkillTime"));
 			
 			// The shield is removed after SkillTime seconds. Each cast schedules its own end.
-			Invoke ("AngelShieldEnd",_time);
+			Destroy (_heroBase.mAngelShieldObj,_time);
 		}
 	}
 	
@@ -1348,6 +1347,7 @@ public class csHeroSkillController : MonoBehaviour {
 					{
 						float Att = float.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillPer"));
 						Att *= 0.01f;
+						if(_herObj[i] == null) continue;
 						csHeroBase _buffHero = _herObj[i].GetComponent<csHeroBase>();
 						// Every hero's attack bonus is overwritten, not stacked, with
 						// SkillPer/100.
@@ -1374,6 +1374,7 @@ public class csHeroSkillController : MonoBehaviour {
 		List<GameObject> _herObj = mEnemyCreateController.mHeroObj;
 		for(int i = 0 ; i  < _herObj.Count ; i++)
 		{
+			if(_herObj[i] == null) continue;
 			csHeroBase _hero = _herObj[i].GetComponent<csHeroBase>();
 			_hero.mAttackPlusAdd = 0f;
 		}
@@ -1631,9 +1632,11 @@ public class csHeroSkillController : MonoBehaviour {
 	
 	void HealResistAtt()
 	{
-		for(int i = 0 ; i <  mEnemyCreateController.mEnemyContainer.Count ; i++)
+		List<GameObject> _enemyList = new List<GameObject>(mEnemyCreateController.mEnemyContainer);
+		for(int i = 0 ; i <  _enemyList.Count ; i++)
 		{
-			mEnemyCreateController.mEnemyContainer[i].GetComponent<csCharacterBase>().SubHp(mSkill_71_Att,false ,mSkill_71_Obj,false,false,0.2f,false,0,0f,false,false,false,false);
+			if(_enemyList[i] != null)
+				_enemyList[i].GetComponent<csCharacterBase>().SubHp(mSkill_71_Att,false ,mSkill_71_Obj,false,false,0.2f,false,0,0f,false,false,false,false);
 		}
 		
 		// The tick chain stops on its own once HealResistEnd clears mHealResist.
