@@ -608,19 +608,19 @@ public class csIntroController : csEventReceiver
                         int ServerMonth = int.Parse(TempDate[1]);
                         int ServerDay = int.Parse(TempDate[2]);
 
-                        if (LocalDay < ServerDay)
+                        if (LocalYear < ServerYear)
                         {
                             csPlayerSecure.GetInstance().SetString("RankEndState", "Y");
                         }
-                        else if (LocalDay > ServerDay)
+                        else if (LocalYear == ServerYear)
                         {
                             if (LocalMonth < ServerMonth)
                             {
                                 csPlayerSecure.GetInstance().SetString("RankEndState", "Y");
                             }
-                            else if (LocalMonth > ServerMonth)
+                            else if (LocalMonth == ServerMonth)
                             {
-								if(LocalYear < ServerYear)
+								if(LocalDay < ServerDay)
 								{
 									csPlayerSecure.GetInstance().SetString("RankEndState", "Y");
 								}
@@ -1205,7 +1205,7 @@ public class csIntroController : csEventReceiver
                 {
                     csPlayerSecure.GetInstance().SetString("MapState_10", "Wait");
                 }
-				csPlayerSecure.GetInstance().SetString("MapState_" + StrAgoMapNumber, "Battle");
+				csPlayerSecure.GetInstance().SetString("MapState_" + AgoMapNumber.ToString(), "Battle");
 				csPlayerSecure.GetInstance().SetString("MapNumber", "Number_" + (AgoMapNumber + 1).ToString());
 				csPlayerSecure.GetInstance().SetString("StageNumber", "Number_1");
 			}		 
