@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class csItemDevlopList : MonoBehaviour {
 
@@ -253,9 +254,9 @@ public class csItemDevlopList : MonoBehaviour {
 				}
 			}else if( Temp["ValueType"] == "Float" )
 			{
-				tempFloatValue = float.Parse(Temp["Value"]);
+				tempFloatValue = float.Parse(Temp["Value"], CultureInfo.InvariantCulture);
 				tempFloatSumValue = tempFloatValue;
-				float addValue = float.Parse(Temp["Value_Add"]);
+				float addValue = float.Parse(Temp["Value_Add"], CultureInfo.InvariantCulture);
 				if( tempIndex != 0 )
 				{
 					tempFloatValue += (tempIndex - 1 )* addValue;
@@ -459,9 +460,9 @@ public class csItemDevlopList : MonoBehaviour {
 			}
 		}else if( Temp["ValueType"] == "Float" )
 		{
-			tempFloatValue = float.Parse(Temp["Value"]);
+			tempFloatValue = float.Parse(Temp["Value"], CultureInfo.InvariantCulture);
 			tempFloatSumValue = tempFloatValue;
-			float addValue = float.Parse(Temp["Value_Add"]);
+			float addValue = float.Parse(Temp["Value_Add"], CultureInfo.InvariantCulture);
 			if( tempIndex != 0 )
 			{
 				tempFloatValue += (tempIndex - 1 )* addValue;
