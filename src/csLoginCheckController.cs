@@ -58,8 +58,17 @@ public class csLoginCheckController : csPopupBase
 
 			yield return www;
 
-			JSONObject JsonTemp = new JSONObject(www.text);
-			Dictionary<string, string> Info = JsonTemp.GetField("data").ToDictionary();
+			JSONObject JsonTemp = string.IsNullOrEmpty(www.error) ? new JSONObject(www.text) : null;
+			JSONObject Data = JsonTemp != null ? JsonTemp.GetField("data") : null;
+			if (Data == null)
+			{
+				mUidState = false;
+				mCount = 1;
+				mTotalCount = 0;
+				RefreshList();
+				yield break;
+			}
+			Dictionary<string, string> Info = Data.ToDictionary();
 
 			mCount = int.Parse(Info["CNT"]);
 			mTotalCount = int.Parse(Info["CNT"]);

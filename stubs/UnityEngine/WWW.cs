@@ -16,7 +16,7 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient sClient = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        readonly Task<string> mTask;
+        readonly Task<(string text, string error)> mTask;
 
         public WWW(string url) : this(url, null) { }
 
@@ -25,7 +25,7 @@ namespace UnityEngine
             mTask = Request(url, form);
         }
 
-        static async Task<string> Request(string url, WWWForm form)
+        static async Task<(string text, string error)> Request(string url, WWWForm form)
         {
             try
             {
@@ -33,12 +33,12 @@ namespace UnityEngine
                 HttpResponseMessage response = form == null
                     ? await sClient.GetAsync(target).ConfigureAwait(false)
                     : await sClient.PostAsync(target, new FormUrlEncodedContent(form.mFields)).ConfigureAwait(false);
-                if (!response.IsSuccessStatusCode) return "";
-                return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                if (!response.IsSuccessStatusCode) return ("", (int)response.StatusCode + " " + response.ReasonPhrase);
+                return (await response.Content.ReadAsStringAsync().ConfigureAwait(false), null);
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                return "";
+                return ("", e.Message);
             }
         }
 
@@ -55,7 +55,10 @@ namespace UnityEngine
         public bool isDone { get { return mTask.IsCompleted; } }
 
         // Blocks until the request is finished; "" when it failed.
-        public string text { get { return mTask.GetAwaiter().GetResult(); } }
+        public string text { get { return mTask.GetAwaiter().GetResult().text; } }
+
+        // Blocks until the request is finished; null when it succeeded.
+        public string error { get { return mTask.GetAwaiter().GetResult().error; } }
 
         internal void Wait() { mTask.Wait(); }
 
