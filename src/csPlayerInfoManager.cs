@@ -547,9 +547,8 @@ public class csPlayerInfoManager : MonoBehaviour
      ******************************************************************************/
     private static Comparison<Dictionary<string, string>> OnPlayerHeroLevelSort = delegate (Dictionary<string, string> _list1, Dictionary<string, string> _list2)
     {
-        // Levels are compared as strings, so "10" sorts before "9". The comparer throws if any
-        // hero lacks "Level".
-        return _list1["Level"].CompareTo(_list2["Level"]);
+        // Levels are compared as integers. The comparer throws if any hero lacks "Level".
+        return int.Parse(_list1["Level"]).CompareTo(int.Parse(_list2["Level"]));
     };
 
     public void ChangeHeroInfo(string _type, string _infoType)
