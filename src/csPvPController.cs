@@ -527,6 +527,10 @@ public class csPvPController : csEventReceiver {
 		this.mHeroBaseList[index].mProgressController = hpBarObj.GetComponent<csHeroProgressBarController>();
 		this.mHeroBaseList[index].HeroMoneyAdd();
 		this.mHeroBaseList[index].HeroHpItemAdd(true);
+		if (this.mSkill81AttSpdDownHero)
+		{
+			this.mHeroBaseList[index].mAttackSpeed += 0.5f;
+		}
 		if (this.mHeroEtcInfo[0]["Emblem"] == "5")
 		{
 			int emblemSkillPer = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Emblem", "5", "Value"));
@@ -583,12 +587,17 @@ public class csPvPController : csEventReceiver {
 		this.mEnemyBaseList[index].mProgressController = hpBarObj.GetComponent<csHeroProgressBarController>();
 		this.mEnemyBaseList[index].HeroMoneyAdd();
 		this.mEnemyBaseList[index].HeroHpItemAdd(true);
+		if (this.mSkill81AttSpdDown)
+		{
+			this.mEnemyBaseList[index].mAttackSpeed += 0.5f;
+		}
 		if (this.mHeroEtcInfo[0]["Emblem"] == "3")
 		{
 			int reduceHp = this.mEnemyBaseList[index].mMaxHp;
 			float emblemRate = float.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Emblem", "3", "Value"));
 			reduceHp = (int)((float)reduceHp * emblemRate);
 			this.mEnemyBaseList[index].mMaxHp -= reduceHp;
+			this.mEnemyBaseList[index].mCurrHp -= reduceHp;
 		}
 	}
 
@@ -905,7 +914,7 @@ public class csPvPController : csEventReceiver {
 			imageIndex = "0" + imageIndex;
 		}
 		list[index].mImageIndex = imageIndex;
-		if (this.mHeroEtcInfo[0]["Emblem"] == "4")
+		if ((_enemy ? this.mEnemyEtcInfo : this.mHeroEtcInfo)[0]["Emblem"] == "4")
 		{
 			float emblemDamageDown = float.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Emblem", "4", "Value"));
 			list[index].mEmblemDamageDown = emblemDamageDown;
@@ -2116,7 +2125,7 @@ public class csPvPController : csEventReceiver {
 		Debug.Log("CheckEventHeroFromServer Start");
 		WWW www = new WWW("http://api.game.example:8888/pvp/setPvpResult", form);
 		yield return www;
-		if (www.text != string.Empty)
+		if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text))
 		{
 			JSONObject JsonTemp = new JSONObject(www.text, -2, false, false);
 			this.mServerRank = JsonTemp.GetField("result").GetField("maxGradeInfo").GetField("rankInfo").GetField("GRADE_KEY").ToString().Replace("\"", string.Empty);
@@ -2165,6 +2174,10 @@ public class csPvPController : csEventReceiver {
 			{
 				this.mRankUpState = false;
 			}
+		}
+		else
+		{
+			this.ButtonActionExit();
 		}
 		yield break;
 	}
