@@ -375,7 +375,7 @@ public class csPvpEnterController : csEventReceiver
 
                 if(!CheckState)
                 {
-                    mSetHeroInfoIndex++;
+                    mSetHeroInfoIndex = mSaveServerHeroInfo.Count;
                     CheckState = true;
                 }
             }
@@ -903,7 +903,10 @@ public class csPvpEnterController : csEventReceiver
         }
         else
         {
-        mHeroSprite.spriteName = csPlayerInfoManager.GetInstance().GetXmlData("Hero", mSaveServerHeroInfo[0]["Key"], "Icon");
+        if (mSaveServerHeroInfo.Count > 0)
+        {
+            mHeroSprite.spriteName = csPlayerInfoManager.GetInstance().GetXmlData("Hero", mSaveServerHeroInfo[0]["Key"], "Icon");
+        }
         if (SaveState)
         {
             mInfoCheckState = "Save";
