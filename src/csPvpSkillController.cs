@@ -357,6 +357,7 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
                 }
                 // mAtt is written just before mIsPlay is set true, which keeps the start as the
                 // last step.
+                scr.mCri = _cri;
                 scr.mAtt = calAtt;
                 scr.mIsPlay = true;
             } else if (_type == "Skill_9") {
@@ -1090,13 +1091,7 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
             skillPer = UnityEngine.Mathf.Ceil(skillPer / .01f) * .01f;
             heroScript.mAngelValue = skillPer;
             int skillTime = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillTime"));
-            if(!_wanted){
-                // Each side has its own end callback and its own stored object, so the two sides'
-                // shields expire independently.
-                Invoke("AngelShieldEnd", skillTime);
-            }else{
-                Invoke("EnemyAngelShieldEnd", skillTime);
-            }
+            UnityEngine.Object.Destroy(heroScript.mAngelShieldObj, skillTime);
         }
     }
     /// <summary>
@@ -1195,6 +1190,7 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
                         for (int i = 0; i < targetOjb.Count; i++) {
                             float addAttack = float.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillPer"));
                             addAttack *= .01f;
+                            if (targetOjb[i] == null) continue;
                             csHeroBase targetScript = targetOjb[i].GetComponent<csHeroBase>();
                             // The value is assigned, not added, so a second cast does not stack.
                             targetScript.mAttackPlusAdd = addAttack;
@@ -1210,6 +1206,7 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
                         for (int i = 0; i < targetOjb.Count; i++) {
                             float addAttack = float.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillPer"));
                             addAttack *= .01f;
+                            if (targetOjb[i] == null) continue;
                             csHeroBase targetScript = targetOjb[i].GetComponent<csHeroBase>();
                             targetScript.mAttackPlusAdd = addAttack;
                         }
@@ -1228,6 +1225,7 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
     private void AttackAddDown() {
         System.Collections.Generic.List<UnityEngine.GameObject> targetOjb = mPvpController.mHeroObj;
         for (int i = 0; i < targetOjb.Count; i++) {
+            if (targetOjb[i] == null) continue;
             csHeroBase targetScript = targetOjb[i].GetComponent<csHeroBase>();
             targetScript.mAttackPlusAdd = 0f;
         }
@@ -1235,6 +1233,7 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
     private void WantedAttackAddDown() {
         for (int i = 0; i < mPvpController.mEnemyObj.Count; i++) {
             UnityEngine.GameObject targetOjb = mPvpController.mEnemyObj[i];
+            if (targetOjb == null) continue;
             csHeroBase targetScript = targetOjb.GetComponent<csHeroBase>();
             targetScript.mAttackPlusAdd = 0f;
         }
@@ -1412,9 +1411,8 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
     private void AbsoluteDestroy() {
         System.Collections.Generic.List<UnityEngine.GameObject> _heroList = new System.Collections.Generic.List<UnityEngine.GameObject>(mPvpController.mHeroObj);
         for (int i = 0; i < _heroList.Count; i++) {
-            // The component is read before the null check, so a destroyed list entry is accessed
-            // before it is tested.
-            UnityEngine.GameObject absoluteObj = _heroList[i].GetComponent<csHeroBase>().mAbsoluteObj;
+            // The component is read only after the entry has passed the null check.
+            UnityEngine.GameObject absoluteObj = _heroList[i] != null ? _heroList[i].GetComponent<csHeroBase>().mAbsoluteObj : null;
             if (_heroList[i] != null && absoluteObj != null) {
                 UnityEngine.Object.Destroy(absoluteObj);
             }
@@ -1432,7 +1430,7 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
     private void WantedAbsoluteDestroy() {
         System.Collections.Generic.List<UnityEngine.GameObject> _heroList = new System.Collections.Generic.List<UnityEngine.GameObject>(mPvpController.mEnemyObj);
         for (int i = 0; i < _heroList.Count; i++) {
-            UnityEngine.GameObject absoluteObj = _heroList[i].GetComponent<csHeroBase>().mAbsoluteObj;
+            UnityEngine.GameObject absoluteObj = _heroList[i] != null ? _heroList[i].GetComponent<csHeroBase>().mAbsoluteObj : null;
             if (_heroList[i] != null && absoluteObj != null) {
                 UnityEngine.Object.Destroy(absoluteObj);
             }
