@@ -28,9 +28,6 @@ public class csQuartzmineController : csPopupBase
 		if(_tag == "QuartzYes")
 		{
 			StartCoroutine(QuartzmineBuyServer());
-			
-			csCashItemInfoManager.GetInstance().SubItemCount("CurrentGem","10", false);		//잼을 사용했다
-			mMainController.RefreshCharge();
 		}
 	}
 
@@ -84,8 +81,11 @@ public class csQuartzmineController : csPopupBase
 																			);
 			yield return www;
 			
-			if(www.text != string.Empty)
+			if(string.IsNullOrEmpty(www.error) && www.text != string.Empty)
 			{
+				csCashItemInfoManager.GetInstance().SubItemCount("CurrentGem","10", false);		//잼을 사용했다
+				mMainController.RefreshCharge();
+
 				GetCountFromServer();
 			}
 		}
