@@ -164,9 +164,14 @@ public class csQuestPopupController : csPopupBase
 							}
 						}
 					}
-					// If no map matched, "Map" is still missing and this read throws.
-					csPlayerInfoManager.GetInstance().SetQuestInfo(mSelectIndex,"Map",mSelectQuest["Map"]);
-					mInfoLabel.text = "< " + mSelectQuest["Map"] + " >  ";
+					// If no map matched, only the count is shown.
+					if(mSelectQuest.ContainsKey("Map"))
+					{
+						csPlayerInfoManager.GetInstance().SetQuestInfo(mSelectIndex,"Map",mSelectQuest["Map"]);
+						mInfoLabel.text = "< " + mSelectQuest["Map"] + " >  ";
+					}
+					else
+						mInfoLabel.text = string.Empty;
 				}
 				string mReplaceLabel = LO.UILabelString("Text_1_218");
 				mReplaceLabel = mReplaceLabel.Replace("[VALUE]", mSelectQuest["Count"]);
@@ -198,11 +203,10 @@ public class csQuestPopupController : csPopupBase
 				}
 				else
 				{
-					// Before the lookup, EnemyKey is swapped for the value the Quest table gives
-					// for it, and the new value is saved.
-					mSelectQuest["EnemyKey"] =  csGameInfoController.GetInstance().GetItemXmlInfo("Quest",mSelectQuest["EnemyKey"],"EnemyKey");
+					// The lookup uses the value the Quest table gives for EnemyKey; once a map matches,
+					// EnemyKey is swapped for it and the new value is saved.
+					string mEnemyKey =  csGameInfoController.GetInstance().GetItemXmlInfo("Quest",mSelectQuest["EnemyKey"],"EnemyKey");
 					
-					csPlayerInfoManager.GetInstance().SetQuestInfo(mSelectIndex,"EnemyKey",mSelectQuest["EnemyKey"]);
 
 					Dictionary<string,Dictionary<string,string>> mNewMapList = csPlayerInfoManager.GetInstance().GetXmlData("Map");
 					ICollection mNewMapkey = mNewMapList.Keys;
@@ -210,8 +214,10 @@ public class csQuestPopupController : csPopupBase
 					{
 						string mBossComing = mNewMapList[mKeys]["BossComing"];
 						
-						if(mBossComing != "NULL" && mSelectQuest["EnemyKey"] == mBossComing)
+						if(mBossComing != "NULL" && mEnemyKey == mBossComing)
 						{
+							mSelectQuest["EnemyKey"] = mEnemyKey;
+							csPlayerInfoManager.GetInstance().SetQuestInfo(mSelectIndex,"EnemyKey",mEnemyKey);
 							string mMapName = mKeys.Replace("Map_",string.Empty);
 							mMapName = mMapName.Replace("_","-");
 							mSelectQuest.Add("Map",mMapName);
@@ -224,8 +230,13 @@ public class csQuestPopupController : csPopupBase
 					mKey = mKey.Replace("Middle",string.Empty);
 					mMiddleSprite.spriteName = "Icon_Middle_" + mKey;
 
-					csPlayerInfoManager.GetInstance().SetQuestInfo(mSelectIndex,"Map",mSelectQuest["Map"]);
-					mInfoLabel.text = "< " + mSelectQuest["Map"] + " >  ";
+					if(mSelectQuest.ContainsKey("Map"))
+					{
+						csPlayerInfoManager.GetInstance().SetQuestInfo(mSelectIndex,"Map",mSelectQuest["Map"]);
+						mInfoLabel.text = "< " + mSelectQuest["Map"] + " >  ";
+					}
+					else
+						mInfoLabel.text = string.Empty;
 
 				}
 				string mReplaceLabel = LO.UILabelString("Text_1_218");
