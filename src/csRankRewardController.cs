@@ -44,7 +44,8 @@ public class csRankRewardController : MonoBehaviour
 
         JSONObject JsonTemp = new JSONObject(www.text);
 
-        string Status = JsonTemp.GetField("status").ToString();
+        JSONObject StatusField = JsonTemp.GetField("status");
+        string Status = StatusField != null ? StatusField.ToString() : "-1";
 
         Status = Status.Replace("\"", "");		// \" 제거
 
