@@ -82,8 +82,8 @@ public class csTutorialController : csEventReceiver
 
                     string mMent = string.Empty;
 
-                    // An unknown language code leaves the line empty, and typing an empty line
-                    // throws in ShowMent.
+                    // An unknown language code leaves the line empty, and an empty line is
+                    // treated as finished at once in ShowMent.
                     if (mLanguage == "kr")
                         mMent = mMent_kr;
                     else if (mLanguage == "en")
@@ -440,11 +440,16 @@ public class csTutorialController : csEventReceiver
 
     void ShowMent()
     {
-        // An index past the end is only logged, and the character read right after it still
-        // throws.
+        // An index past the end is logged, and the line is then treated as finished.
         if(mMentString.Length <= mMentIndex)
         {
             Debug.Log("MentString Index Error ==== " + mMentString);
+            mMentIndex = 0;
+            mMentString = string.Empty;
+            mMentListIndex++;
+
+            mMentState = true;
+            return;
         }
         char _letter = mMentString[mMentIndex];
         mMentLabel.text += _letter;
