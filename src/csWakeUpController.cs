@@ -114,6 +114,7 @@ public class csWakeUpController : csEventReceiver
 			mWakeUpSecondObj.SetActive(true);
 			// Reloads the popup so it shows the newly saved skill.
 			ShowPopup(mIndex);
+			mState = "Wake";
 		} 
 		else if (_tag == "WakeUpYes") 
 		{
