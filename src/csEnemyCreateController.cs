@@ -3275,6 +3275,7 @@ public class csEnemyCreateController : csEventReceiver
 					hpbar.GetComponent<csHeroProgressBarController>().mMaxHpLabl.text = "/ " + resultInfo["MaxHp"];
 					hpbar.GetComponent<csHeroProgressBarController>().mHpLabel.text = resultInfo["MaxHp"];
 					
+					if(mSkill81AttSpdDown) enemy.mAttackSpeed ++;
 					mEnemyContainer.Add(obj);
 				}
 			}
@@ -3442,6 +3443,7 @@ public class csEnemyCreateController : csEventReceiver
 		
 		enemy.mHpBar = hpbar.GetComponent<csHeroProgressBarController>();
 		
+		if(mSkill81AttSpdDown) enemy.mAttackSpeed ++;
 		mEnemyContainer.Add(obj);
 				
 		// Start is called by hand after setup so the enemy reads the values assigned above.
@@ -3554,6 +3556,7 @@ public class csEnemyCreateController : csEventReceiver
 		
 		enemy.mHpBar = hpbar.GetComponent<csHeroProgressBarController>();
 
+		if(mSkill81AttSpdDown) enemy.mAttackSpeed ++;
 		mEnemyContainer.Add(obj);
 				
 		enemy.Start();
@@ -4074,6 +4077,7 @@ public class csEnemyCreateController : csEventReceiver
 		hpbar.GetComponent<csHeroProgressBarController>().mMaxHpLabl.text = "/ " + maxHp.ToString();
 		hpbar.GetComponent<csHeroProgressBarController>().mHpLabel.text = maxHp.ToString();
 		
+		if(mSkill81AttSpdDown) enemy.mAttackSpeed ++;
 		mEnemyContainer.Add(obj);
 				
 		enemy.Start();
@@ -4978,6 +4982,7 @@ public class csEnemyCreateController : csEventReceiver
 		hpbar.GetComponent<csHeroProgressBarController>().mMaxHpLabl.text = "/ " + resultInfo["MaxHp"];
 		hpbar.GetComponent<csHeroProgressBarController>().mHpLabel.text = resultInfo["MaxHp"];					
 					
+		if(mSkill81AttSpdDown) enemy.mAttackSpeed ++;
 		mEnemyContainer.Add(obj);
 	}
 
@@ -5078,6 +5083,7 @@ public class csEnemyCreateController : csEventReceiver
 		
 		enemy.mHpBar = hpbar.GetComponent<csHeroProgressBarController>();
 
+		if(mSkill81AttSpdDown) enemy.mAttackSpeed ++;
 		mEnemyContainer.Add(obj);
 		
 		enemy.Start();
@@ -5230,6 +5236,7 @@ public class csEnemyCreateController : csEventReceiver
 		
 				enemy.mHpBar = hpbar.GetComponent<csHeroProgressBarController>();
 		
+				if(mSkill81AttSpdDown) enemy.mAttackSpeed ++;
 				mEnemyContainer.Add(obj);
 				
 				enemy.Start();
@@ -5529,6 +5536,7 @@ public class csEnemyCreateController : csEventReceiver
 			hpbar.GetComponent<csHeroProgressBarController>().mMaxHpLabl.text = "/ " + maxHp.ToString();
 			hpbar.GetComponent<csHeroProgressBarController>().mHpLabel.text = maxHp.ToString();
 		
+			if(mSkill81AttSpdDown) enemy.mAttackSpeed ++;
 			mEnemyContainer.Add(obj);
 				
 			enemy.Start();
@@ -5542,8 +5550,8 @@ public class csEnemyCreateController : csEventReceiver
 	}
 
 	/// <summary>
-	/// Raises or lowers attack speed by one on every enemy already present. Enemies spawned later
-	/// are not adjusted.
+	/// Raises or lowers attack speed by one on every enemy already present. Enemies spawned while
+	/// it is raised get the same step as they spawn.
 	/// </summary>
 	public void EnemyAttSpdDonwSetting(bool _state)
 	{
