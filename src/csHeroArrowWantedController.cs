@@ -843,8 +843,12 @@ public class csHeroArrowWantedController : csHeroBase
 
             csBGMManager.PlayEffect("Sound_2_03_attack_magic");
 
-            // mSelectEnemy is read without a null check here. Callers only reach this path after
-            // AttackTiming has confirmed a target.
+            // AttackTiming can call this method with no selected enemy, and then there is nothing
+            // to hit.
+            if (mSelectEnemy == null)
+            {
+                return;
+            }
             csHeroBase mSelectBase = mSelectEnemy.GetComponent<csHeroBase>();
 
             if (criState == true)
