@@ -27,6 +27,8 @@ public class csIntroController : csEventReceiver
 
 	void Start () 
 	{
+        // The tables write decimals with a point, so numbers are read the same on every device locale.
+        System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         csSolrofenFacebookManager.GetInstance();
         csSolrofenOfferwallManager.GetInstance();
 
