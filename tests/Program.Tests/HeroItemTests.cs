@@ -156,6 +156,21 @@ public class HeroItemTests
 	}
 
 	[Fact]
+	public void ARiddleChestWithNoFreeOpensLeftCostsThirtyGemsOnceItsTimerRunsOut()
+	{
+		string riddle = Box("Box_11_1", "J_E", "box_J").Replace("<EndTime>900<", "<EndTime>2<");
+		using (GameDriver game = ReturningPlayer("CurrentGem", "Cash_40", "RiddleBoxNoTimeCount", "Count_0", "BoxInfo", riddle))
+		{
+			string info = Anchor + "/BoxInfoPanel(Clone)";
+			string shown = game.Run("call MainController/Tap ButtonActionTapItem\ncall " + Items + "/mListButton_0 BoxOpen\ncall " + Items + "/mListButton_0 ButtonActionShowInfo\nwait 3\n" +
+				"show " + info + "/mPriceGemLabel\ncall " + info + " ButtonActionGemOpen\ncall " + Yes + "\nshow " + Anchor);
+			Assert.Contains("mPriceGemLabel \"30\"", shown);
+			Assert.Contains(Anchor + "/ChestOpenPanel(Clone)", shown);
+			Assert.Equal("Cash_10", Get("CurrentGem"));
+		}
+	}
+
+	[Fact]
 	public void M4_AnItemRolledFromAChestIsBrokenForGold()
 	{
 		// The seeded rolls give the first chest no item and the second one Item_Type_11 (class A).

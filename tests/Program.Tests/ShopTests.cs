@@ -295,6 +295,34 @@ public class ShopTests
 		}
 	}
 
+	[Fact]
+	public void AQuartzBuyThatNeverReachesTheServerCostsNoGems()
+	{
+		using (GameDriver game = new GameDriver())
+		{
+			EnterHouse(game, "CurrentGem", "Cash_25");
+			Set("EVENT_QUARTZ", "Y");
+			Set("EVENT_QUARTZ_EndTime", "2099-12-31");
+			string mine = Center + "QuartzminePanel(Clone)";
+			game.Run("call MainController ButtonActionEventPopup\nwait 1");
+			string shown;
+			try
+			{
+				// The game server cannot be reached.
+				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1");
+				shown = game.Run("call " + mine + " ButtonActionQuartzmineBuy\ncall " + Yes + " ButtonAction\nwait 1\nshow " + mine + "/mCountLabel\nshow MainController/mGemLabel");
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", game.Server.BaseUrl);
+			}
+
+			Assert.Contains("mCountLabel \"0/60\"", shown);
+			Assert.Contains("MainController/mGemLabel \"25\"", shown);
+			Assert.Equal("Cash_25", Get("CurrentGem"));
+		}
+	}
+
 	/// <summary>EnterHouse with a saved hero list (its items), which is read only on the next launch.</summary>
 	static void EnterHouseWithHeroes(GameDriver game, string _key, string _items)
 	{
