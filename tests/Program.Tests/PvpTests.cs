@@ -134,6 +134,26 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void AHeroAddedAfterTheOneThatFillsAFreedSlotJoinsTheEndOfTheLineUp()
+	{
+		using (GameDriver game = new GameDriver())
+		using (World world = new World("\"pvp-uma\":" + User("Uma", 1000, LineUp("Hero_02:1")), "pvp-vic", "Vic", 1000,
+			Melee("Hero_01", "Hero_02", "Hero_07", "Hero_08", "Hero_09"), LineUp("Hero_01:1", "Hero_02:1", "Hero_07:1")))
+		{
+			// The middle hero leaves; the next pick takes his slot, the one after goes to the end.
+			string shown = game.Run(Enter + "\ncall " + Lobby + " ShowSettingPopup\ncall " + Lobby + " ShowHeroSettingPoup\ncall " + Lobby + "/mHeroSetting ButtonActionSubHero 1\ncall " + Lobby
+				+ "/mHeroSetting ButtonActionAddHero 3\ncall " + Lobby + "/mHeroSetting ButtonActionAddHero 4\nshow " + Lobby + "/mHeroSetting");
+			Assert.Contains("mHeroSetting/mTeamSprite_1 sprite=Icon_Hero_08", shown);
+			Assert.Contains("mHeroSetting/mTeamSprite_3 sprite=Icon_Hero_09", shown);
+
+			game.Run("call " + Lobby + "/mHeroSetting ButtonActionClose\nwait 1");
+			string lineUp = Uri.UnescapeDataString(Uri.UnescapeDataString(world.Requests("/pvp/initHero").Single().Split("heroInfo=")[1]));
+			Assert.Contains("\"HeroInfo_1\":{\"Key\":\"Hero_08\"", lineUp);
+			Assert.Contains("\"HeroInfo_3\":{\"Key\":\"Hero_09\"", lineUp);
+		}
+	}
+
+	[Fact]
 	public void P1_TheMatchFightsOnItsOwnFor180SecondsAndScoresKillsAndDamage()
 	{
 		using (GameDriver game = new GameDriver())
@@ -197,6 +217,22 @@ public class PvpTests
 			Assert.EndsWith("SceneHouse" + Environment.NewLine, shown);
 			Assert.Equal("Y", Saved("HouseState"));
 			Assert.Equal("N", Saved("PvpState"));
+		}
+	}
+
+	[Fact]
+	public void AResultTheServerCannotTakeLeadsHomeAndStaysPendingForTheLobby()
+	{
+		using (GameDriver game = new GameDriver())
+		using (World world = new World("\"pvp-wes\":" + User("Wes", 1000, LineUp("Hero_01:1")), "pvp-xia", "Xia", 1000, Melee("Hero_01")))
+		{
+			const string Popup = "MainController/mAnchor_Center/SlotExtendPanel(Clone)";
+			game.Run(Start(1) + "\nwait 6");
+			// The server is gone when the player gives up: no result panel, home, the result still to send.
+			world.Server.Stop();
+			string shown = game.Run("call " + Match + " ButtonActionHome\npress " + Popup + "/mYesButton true\npress " + Popup + "/mYesButton false\nwait 1\nscene");
+			Assert.EndsWith("SceneHouse" + Environment.NewLine, shown);
+			Assert.Equal("Y", Saved("PvpGameState"));
 		}
 	}
 
