@@ -117,6 +117,19 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void B2_ACalledBackHeroCountsDownItsWaitOnceASecondThoughItLevelsUpMeanwhile()
+	{
+		using (GameDriver game = BattleField("CurrentGold", "Cash_5000"))
+		{
+			// Sent out and called back at once (full HP): a 3-second wait; each level-up redraws the slot.
+			string wait = game.Run("call " + Slots + "/mListButton_0 ButtonActionBattle\ncall " + Slots + "/mListButton_0 ButtonActionBattle\n" +
+				"call " + Slots + "/mListButton_0 ButtonActionHeroLevelUp\ncall " + Slots + "/mListButton_0 ButtonActionHeroLevelUp\nwait 2.5\nshow " + Slots + "/mListButton_0/mInfoObj");
+			Assert.Contains("mInfoLevelLabel \"3\"", wait);
+			Assert.Contains("mUnderStateLabel \"1s\"", wait);
+		}
+	}
+
+	[Fact]
 	public void B4_TabsSwitchPanelsMapRowsTravelOrRefuseAndTheHouseButtonGoesHome()
 	{
 		// Map 2 (row 1) is open and its story was seen.
@@ -126,6 +139,7 @@ public class BattleTests
 				"call MainController/mBottomTapController ButtonActionTapMap\nshow MainController/mBottomTapController\nshow " + Maps);
 			Assert.Contains("mItemButtonController/mListButton_0/mEmptyObj", tabs);
 			Assert.Contains("mListCountLabel_1 \"(0/4)\"", tabs);
+			Assert.Contains("mListCountLabel_2 \"( 2 / 7 )\"", tabs);
 			Assert.Contains(Maps + "/mMapPanel", tabs);
 			Assert.Contains(Maps + "/mMapPanel/mMapListButton_0/mIngObj_0", tabs);
 			Assert.Contains(Maps + "/mMapPanel/mMapListButton_1/mReadyObj_1", tabs);
