@@ -105,6 +105,22 @@ public class SessionTests
 	}
 
 	[Fact]
+	public void M12_SigningADealNearTheIntLimitKeepsTheSalaryPositiveAtTheCap()
+	{
+		using (GameDriver game = FirstLaunch())
+		{
+			Relaunch(game, false, "DoveStartServerTime", "Time_1", "DoevCreateTime", "Time_300", "YearSalary", "Cash_2140000000");
+			string deal = Anchor + "/DealPanel(Clone)";
+			string shown = game.Run("wait 2\ncall " + deal + " ButtonActionShow\nshow " + deal + "\n" +
+				"call " + deal + " ButtonActionSign\nwait 3\nshow " + deal);
+			// Over 500,000,000 the raise is 1%: 2,161,400,000 G is past int, so it stops at int.MaxValue / 10000 units.
+			Assert.Contains("mNextYearLabel \"214748 x10,000 G\"", shown);
+			Assert.Contains("mSuccessLabel_2 \"214748 x10,000 G\"", shown);
+			Assert.Equal("Cash_2147480000", Get("YearSalary"));
+		}
+	}
+
+	[Fact]
 	public void M13_MailboxPagesClaimsWhatFitsAndDeletesTheClaimedMail()
 	{
 		using (GameDriver game = FirstLaunch())
