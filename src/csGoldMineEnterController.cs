@@ -7,39 +7,38 @@ public class csGoldMineEnterController : csPopupBase
 	{
 		// Upgrade level 0 leaves the bonus at zero; level n gives Value + (n-1) * Value_Add
 		// percent, e.g. Value 10, Value_Add 5, level 3 gives 20%.
-		int num = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("Item_14_Level"));
-		float num2 = 0f;
-		if (num > 0)
+		int upgradeLevel = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("Item_14_Level"));
+		float bonusRate = 0f;
+		if (upgradeLevel > 0)
 		{
-			int num3 = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("GameItem", "Item_14", "Value"));
-			int num4 = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("GameItem", "Item_14", "Value_Add"));
-			num3 += (num - 1) * num4;
-			num2 = (float)num3;
+			int bonusPercent = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("GameItem", "Item_14", "Value"));
+			int bonusPercentAdd = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("GameItem", "Item_14", "Value_Add"));
+			bonusPercent += (upgradeLevel - 1) * bonusPercentAdd;
+			bonusRate = bonusPercent;
 		}
-		num2 *= 0.01f;
+		bonusRate *= 0.01f;
 		// Rounds the bonus fraction up to a whole percent step, e.g. 0.153 becomes 0.16 (subject
 		// to float error).
-		num2 = Mathf.Ceil(num2 / 0.01f) * 0.01f;
-		int num5 = 0;
-		num5 = 8000;
-		if (num2 > 0f)
+		bonusRate = Mathf.Ceil(bonusRate / 0.01f) * 0.01f;
+		int goldReward = 8000;
+		if (bonusRate > 0f)
 		{
 			// The bonus is truncated to int, so 8000 at 20% shows +9600G.
-			num5 += (int)((float)num5 * num2);
+			goldReward += (int)(goldReward * bonusRate);
 		}
-		this.mGoldSmallLabel.text = "+" + num5.ToString() + "G";
-		num5 = 24000;
-		if (num2 > 0f)
+		this.mGoldSmallLabel.text = "+" + goldReward.ToString() + "G";
+		goldReward = 24000;
+		if (bonusRate > 0f)
 		{
-			num5 += (int)((float)num5 * num2);
+			goldReward += (int)(goldReward * bonusRate);
 		}
-		this.mGoldMediumLabel.text = "+" + num5.ToString() + "G";
-		num5 = 60000;
-		if (num2 > 0f)
+		this.mGoldMediumLabel.text = "+" + goldReward.ToString() + "G";
+		goldReward = 60000;
+		if (bonusRate > 0f)
 		{
-			num5 += (int)((float)num5 * num2);
+			goldReward += (int)(goldReward * bonusRate);
 		}
-		this.mGoldBigLabel.text = "+" + num5.ToString() + "G";
+		this.mGoldBigLabel.text = "+" + goldReward.ToString() + "G";
 		string xmlData = csPlayerInfoManager.GetInstance().GetXmlData("Enemy", "Gold_1", "MaxHp");
 		this.mGoldSmallHp.text = xmlData;
 		this.mGoldSmallMaxHp.text = "/" + xmlData;
