@@ -27,84 +27,84 @@ public class csHeroButtonController : MonoBehaviour
 	public void RefreshList(bool _add = false)
 	{
 		this.mHeroInfo = csPlayerInfoManager.GetInstance().GetHeroInfo();
-		string @string = csPlayerSecure.GetInstance().GetString("OpenHeroButtonSlotCount");
+		string openSlotCount = csPlayerSecure.GetInstance().GetString("OpenHeroButtonSlotCount");
 		// The stored count carries a "Count_" prefix, stripped before display and parsing; a
 		// non-numeric value makes int.Parse throw.
-		@string = @string.Replace("Count_", string.Empty);
+		openSlotCount = openSlotCount.Replace("Count_", string.Empty);
 		this.mCountLabel.text = string.Concat(new string[]
 		{
 			"(",
 			this.mHeroInfo.Count.ToString(),
 			"/",
-			@string,
+			openSlotCount,
 			")"
 		});
-		List<GameObject> list = new List<GameObject>();
+		List<GameObject> fieldHeroes = new List<GameObject>();
 		// The enemy controller's heroes take precedence over the dragon map's; with neither, no
 		// fighting hero is linked from them.
 		if (this.mEnemyController != null)
 		{
-			list = this.mEnemyController.mHeroObj;
+			fieldHeroes = this.mEnemyController.mHeroObj;
 		}
 		else if (this.mDragonMapController != null)
 		{
-			list = this.mDragonMapController.mHeroList;
+			fieldHeroes = this.mDragonMapController.mHeroList;
 		}
-		// num counts buttons already filled, so it matches i while every hero gets a button.
-		int num = 0;
+		// buttonIndex counts buttons already filled, so it matches i while every hero gets a button.
+		int buttonIndex = 0;
 		for (int i = 0; i < this.mListButton.Count; i++)
 		{
 			this.mListButton[i].InvokeReset();
 			this.mListButton[i].mListIndex = i;
 			if (_add)
 			{
-				this.mListButton[num].mHeroBase = null;
+				this.mListButton[buttonIndex].mHeroBase = null;
 			}
 			if (this.mHeroInfo.Count > i)
 			{
 				this.mListButton[i].gameObject.SetActive(true);
-				string text = this.mHeroInfo[i]["BattleState"];
-				if (text != "Battle")
+				string battleState = this.mHeroInfo[i]["BattleState"];
+				if (battleState != "Battle")
 				{
-					this.mListButton[num].mHeroInfo = this.mHeroInfo[i];
-					this.mListButton[num].mIndex = i;
-					this.mListButton[num].mKey = this.mHeroInfo[i]["Key"];
-					this.mListButton[num].RefreshInfo();
-					num++;
+					this.mListButton[buttonIndex].mHeroInfo = this.mHeroInfo[i];
+					this.mListButton[buttonIndex].mIndex = i;
+					this.mListButton[buttonIndex].mKey = this.mHeroInfo[i]["Key"];
+					this.mListButton[buttonIndex].RefreshInfo();
+					buttonIndex++;
 				}
 				else if (this.mHeroInfo[i]["BattleState"] == "Battle")
 				{
 					// A fighting hero is linked both ways: the button gets the hero and the hero
 					// gets its button and info index.
-					for (int j = 0; j < list.Count; j++)
+					for (int j = 0; j < fieldHeroes.Count; j++)
 					{
-						csHeroBase component = list[j].GetComponent<csHeroBase>();
-						if (component.mHeroKey == this.mHeroInfo[i]["Key"])
+						csHeroBase fieldHero = fieldHeroes[j].GetComponent<csHeroBase>();
+						if (fieldHero.mHeroKey == this.mHeroInfo[i]["Key"])
 						{
-							this.mListButton[num].mHeroBase = component;
-							component.mIndex = i;
-							component.mHeroButton = this.mListButton[num];
+							this.mListButton[buttonIndex].mHeroBase = fieldHero;
+							fieldHero.mIndex = i;
+							fieldHero.mHeroButton = this.mListButton[buttonIndex];
 						}
 					}
 					if (this.mMainController.mWantedController != null)
 					{
-						List<GameObject> mHeroObj = this.mMainController.mWantedController.mHeroObj;
-						for (int k = 0; k < mHeroObj.Count; k++)
+						List<GameObject> wantedHeroes = this.mMainController.mWantedController.mHeroObj;
+						for (int k = 0; k < wantedHeroes.Count; k++)
 						{
-							csHeroBase component2 = mHeroObj[k].GetComponent<csHeroBase>();
-							if (component2.mHeroKey == this.mHeroInfo[i]["Key"])
+							csHeroBase wantedHero = wantedHeroes[k].GetComponent<csHeroBase>();
+							if (wantedHero.mHeroKey == this.mHeroInfo[i]["Key"])
 							{
-								this.mListButton[num].mHeroBase = component2;
-								component2.mIndex = i;
-								component2.mHeroButton = this.mListButton[num];
+								this.mListButton[buttonIndex].mHeroBase = wantedHero;
+								wantedHero.mIndex = i;
+								wantedHero.mHeroButton = this.mListButton[buttonIndex];
 							}
 						}
 					}
-					this.mListButton[num].mHeroInfo = this.mHeroInfo[i];
-					this.mListButton[num].mIndex = i;
-					this.mListButton[num].mKey = this.mHeroInfo[i]["Key"];
-					this.mListButton[num].RefreshInfo();
-					num++;
+					this.mListButton[buttonIndex].mHeroInfo = this.mHeroInfo[i];
+					this.mListButton[buttonIndex].mIndex = i;
+					this.mListButton[buttonIndex].mKey = this.mHeroInfo[i]["Key"];
+					this.mListButton[buttonIndex].RefreshInfo();
+					buttonIndex++;
 				}
 			}
 			else
@@ -112,11 +112,11 @@ public class csHeroButtonController : MonoBehaviour
 				// Past the last hero, slots below the stored open count are marked open ("Y") and
 				// shown empty; the first slot beyond it shows the unlock option and stops the
 				// loop, leaving later buttons as they were.
-				int num2 = int.Parse(@string);
-				string string2 = csPlayerSecure.GetInstance().GetString("OpenHeroButtonSlot_" + i.ToString());
-				if (string2 == string.Empty || string2 == "N")
+				int openSlotNumber = int.Parse(openSlotCount);
+				string slotOpenState = csPlayerSecure.GetInstance().GetString("OpenHeroButtonSlot_" + i.ToString());
+				if (slotOpenState == string.Empty || slotOpenState == "N")
 				{
-					if (num2 > i)
+					if (openSlotNumber > i)
 					{
 						csPlayerSecure.GetInstance().SetString("OpenHeroButtonSlot_" + i.ToString(), "Y");
 						this.mListButton[i].gameObject.SetActive(true);
@@ -152,38 +152,38 @@ public class csHeroButtonController : MonoBehaviour
 				string key = this.mHeroInfo[i]["Key"];
 				if (this.mHeroInfo[i]["DieServerTime"] == "0")
 				{
-					string text = csPlayerSecure.GetInstance().GetString("DieTimeIng_" + key);
-					text = text.Replace("Time_", string.Empty);
+					string storedTime = csPlayerSecure.GetInstance().GetString("DieTimeIng_" + key);
+					storedTime = storedTime.Replace("Time_", string.Empty);
 					// A missing stored time counts as zero elapsed.
-					if (text == string.Empty)
+					if (storedTime == string.Empty)
 					{
-						text = "0";
+						storedTime = "0";
 					}
-					int num = int.Parse(text);
+					int countedTime = int.Parse(storedTime);
 					int time = csTimerCheckedUtill.GetInstance().GetTime();
-					time -= num;
+					time -= countedTime;
 					csPlayerInfoManager.GetInstance().SetHeroInfo(i, "DieServerTime", time.ToString(), false);
 				}
 				else
 				{
-					string text2 = csPlayerSecure.GetInstance().GetString("DieTimeIng_" + key);
-					text2 = text2.Replace("Time_", string.Empty);
-					if (text2 == string.Empty)
+					string storedTime = csPlayerSecure.GetInstance().GetString("DieTimeIng_" + key);
+					storedTime = storedTime.Replace("Time_", string.Empty);
+					if (storedTime == string.Empty)
 					{
-						text2 = "0";
+						storedTime = "0";
 					}
-					int num2 = int.Parse(text2);
-					int time2 = csTimerCheckedUtill.GetInstance().GetTime();
-					int num3 = int.Parse(this.mHeroInfo[i]["DieServerTime"]);
-					time2 -= num3;
-					time2 -= num2;
+					int countedTime = int.Parse(storedTime);
+					int newElapsed = csTimerCheckedUtill.GetInstance().GetTime();
+					int dieServerTime = int.Parse(this.mHeroInfo[i]["DieServerTime"]);
+					newElapsed -= dieServerTime;
+					newElapsed -= countedTime;
 					// Only forward progress is added, so a clock that moved backwards never lowers
 					// the counted time.
-					if (time2 > 0)
+					if (newElapsed > 0)
 					{
-						num2 += time2;
+						countedTime += newElapsed;
 					}
-					csPlayerSecure.GetInstance().SetString("DieTimeIng_" + key, "Time_" + num2.ToString());
+					csPlayerSecure.GetInstance().SetString("DieTimeIng_" + key, "Time_" + countedTime.ToString());
 				}
 			}
 		}
