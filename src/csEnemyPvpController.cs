@@ -412,26 +412,26 @@ public class csEnemyPvpController : csHeroBase
                         {
                             List<GameObject> pvpListRenak = mMainController.mPvpController.mEnemyObj;
 
-                            int num = 0;
+                            int lowestHpIndex = 0;
 
                             for (int i = 1; i < pvpListRenak.Count; i++)
                             {
                                 int tMaxHp = pvpListRenak[i].GetComponent<csHeroBase>().mMaxHp;
                                 int tCurrHp = pvpListRenak[i].GetComponent<csHeroBase>().mCurrHp;
 
-                                int tMaxHp_1 = pvpListRenak[num].GetComponent<csHeroBase>().mMaxHp;
-                                int tCurrHp_1 = pvpListRenak[num].GetComponent<csHeroBase>().mCurrHp;
+                                int tMaxHp_1 = pvpListRenak[lowestHpIndex].GetComponent<csHeroBase>().mMaxHp;
+                                int tCurrHp_1 = pvpListRenak[lowestHpIndex].GetComponent<csHeroBase>().mCurrHp;
 
                                 float temp1 = (float)tCurrHp / (float)tMaxHp;
                                 float temp2 = (float)tCurrHp_1 / (float)tMaxHp_1;
 
                                 if (temp1 < temp2)
                                 {
-                                    num = i;
+                                    lowestHpIndex = i;
                                 }
                             }
 
-                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, pvpListRenak[num], tAtt, mHealerHealAdd, this, mWantedState);
+                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, pvpListRenak[lowestHpIndex], tAtt, mHealerHealAdd, this, mWantedState);
                         }
                         else if (mSkillKey == "Skill_37")
                         {
@@ -658,26 +658,26 @@ public class csEnemyPvpController : csHeroBase
                         {
                             List<GameObject> pvpListRenak = mMainController.mPvpController.mEnemyObj;
 
-                            int num = 0;
+                            int lowestHpIndex = 0;
 
                             for (int i = 1; i < pvpListRenak.Count; i++)
                             {
                                 int tMaxHp = pvpListRenak[i].GetComponent<csHeroBase>().mMaxHp;
                                 int tCurrHp = pvpListRenak[i].GetComponent<csHeroBase>().mCurrHp;
 
-                                int tMaxHp_1 = pvpListRenak[num].GetComponent<csHeroBase>().mMaxHp;
-                                int tCurrHp_1 = pvpListRenak[num].GetComponent<csHeroBase>().mCurrHp;
+                                int tMaxHp_1 = pvpListRenak[lowestHpIndex].GetComponent<csHeroBase>().mMaxHp;
+                                int tCurrHp_1 = pvpListRenak[lowestHpIndex].GetComponent<csHeroBase>().mCurrHp;
 
                                 float temp1 = (float)tCurrHp / (float)tMaxHp;
                                 float temp2 = (float)tCurrHp_1 / (float)tMaxHp_1;
 
                                 if (temp1 < temp2)
                                 {
-                                    num = i;
+                                    lowestHpIndex = i;
                                 }
                             }
 
-                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, pvpListRenak[num], tAtt, mHealerHealAdd, this, mWantedState);
+                            mMainController.mPvpSkillController.ActionSkillHeal(mSkillKey, pvpListRenak[lowestHpIndex], tAtt, mHealerHealAdd, this, mWantedState);
                         }
                         else if (mSkillKey == "Skill_37")
                         {
@@ -1240,14 +1240,14 @@ public class csEnemyPvpController : csHeroBase
 
             if (capTarget.Count > 0)
             {
-                int num = 0;
+                int targetIndex = 0;
 
                 // FindEnemy chooses among candidates by distance and returns an index into
                 // capTarget, which maps back into the opponent list.
                 int selectID = FindEnemy(selectDis, capTarget, 0);
-                num = capTarget[selectID];
+                targetIndex = capTarget[selectID];
 
-                mSelectEnemy = pvpListRenak[num];
+                mSelectEnemy = pvpListRenak[targetIndex];
                 mMoveState = false;
                 mRandomMoveState = false;
 
