@@ -119,8 +119,8 @@ public class csHeroPvpController : csHeroBase
 								}
 								else if(mSkillKey == "Skill_33") // 보호막의 인장 : 보호막이 이미 껴져있으면 스킬발동이 되지않는다.
 								{
-									// These skills fire only while their effect is already active;
-									// the comparisons are kept as written.
+									// mTinaShield stays true while no shield is up, so the seal fires
+									// only then.
 									if(mTinaShield == true)
 									{
 										mIsSkill = true;
