@@ -11,7 +11,6 @@ public class csHeroDragonSkillController : MonoBehaviour {
 	public float mResistDown = 0;
 	int mShieldTime = 0;
 	List<GameObject> mShieldObj = new List<GameObject>(); //광쿡이 보호막
-	GameObject mAngelShieldObj;	//어쌔신 보호막
 	public bool mHealResist;
 	public bool mHealResistCoolState;
 	int mSkill_71_Att = 0;
@@ -990,7 +989,6 @@ public class csHeroDragonSkillController : MonoBehaviour {
 				GameObject shield =  csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("skill/Shield", "");
 				shield.transform.parent = heroCtrl.mShieldPosition;
 				shield.transform.localPosition = Vector3.zero;
-				mAngelShieldObj = shield;
 				heroCtrl.mAngelShieldObj = shield;
 			}
 			
@@ -1007,13 +1005,6 @@ public class csHeroDragonSkillController : MonoBehaviour {
 			// before the latest SkillTime has run out.
 			Destroy(heroCtrl.mAngelShieldObj, time);
 		}
-	}
-	
-	/// <summary>
-	/// Destroys only the most recently created angel shield.
-	/// </summary>
-	private void AngelShieldEnd() {
-		Destroy(mAngelShieldObj);
 	}
 	
 

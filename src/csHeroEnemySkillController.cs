@@ -30,7 +30,6 @@ public class csHeroEnemySkillController : MonoBehaviour {
     int mShieldTime;
     int mWantedShieldTime;
     GameObject mWantedShieldObj;
-    GameObject mAngelShieldObj;
 
     string mThunderObj = string.Empty;
     int mThunderCount;
@@ -1293,7 +1292,6 @@ public class csHeroEnemySkillController : MonoBehaviour {
                 BansaObj.transform.parent = obj1.mShieldPosition;
                 BansaObj.transform.localPosition = Vector3.zero;
 
-                mAngelShieldObj = BansaObj;
                 obj1.mAngelShieldObj = BansaObj;
             }
 
@@ -1307,15 +1305,6 @@ public class csHeroEnemySkillController : MonoBehaviour {
             int time = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillTime"));
             Destroy(obj1.mAngelShieldObj, (float)time);
         }
-    }
-
-    /// <summary>
-    /// Destroys only the last marker created by this component. The hero's mAngelShieldObj field is
-    /// left as it is.
-    /// </summary>
-    void AngelShieldEnd()
-    {
-        Destroy(mAngelShieldObj);
     }
 
     //etc

@@ -20,7 +20,6 @@ public class csHeroSkillController : MonoBehaviour {
 	//보호막 지속시간
 	int mShieldTime;
 
-	GameObject mAngelShieldObj;
 
 	//회복스킬 저항 무시
 	public bool mHealResist = false;
@@ -1226,7 +1225,6 @@ public class csHeroSkillController : MonoBehaviour {
 				_tinaObj.transform.parent = _heroBase.mShieldPosition;
 				_tinaObj.transform.localPosition =Vector3.zero;
 				
-				mAngelShieldObj = _tinaObj;
 				_heroBase.mAngelShieldObj = _tinaObj;
 			}
 			
@@ -1244,11 +1242,6 @@ public class csHeroSkillController : MonoBehaviour {
 		}
 	}
 	
-	//타겟어그로 회피율 증가 종료
-	void AngelShieldEnd()
-	{
-		Destroy (mAngelShieldObj);
-	}
 
 
 	//-------------------------------------기타 스킬 -------------------------------------//

@@ -22,8 +22,6 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
     public float mResistDown;
     private int mShieldTime;
     private int mWantedShieldTime;
-    private UnityEngine.GameObject mAngelShieldObj;
-    public UnityEngine.GameObject mEnemyAngelShieldObj;
     public bool mHealResist;
     public bool mHealResistCoolState;
     public bool mEnemyHealResist;
@@ -1067,24 +1065,13 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
                 }
             }
             csHeroBase heroScript = _hero.GetComponent<csHeroBase>();
-            if(!_wanted){
-                // No second shield is created if the hero already has one, but the timer below is
-                // still scheduled again.
-                if (heroScript.mAngelShieldObj == null) {
-                    UnityEngine.GameObject angelShield = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("skill/Shield");
-                    angelShield.transform.parent = heroScript.mShieldPosition;
-                    angelShield.transform.localPosition = UnityEngine.Vector3.zero;
-                    mAngelShieldObj = angelShield;
-                    heroScript.mAngelShieldObj = angelShield;
-                }
-            }else{
-                if (heroScript.mAngelShieldObj == null) {
-                    UnityEngine.GameObject angelShield = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("skill/Shield");
-                    angelShield.transform.parent = heroScript.mShieldPosition;
-                    angelShield.transform.localPosition = UnityEngine.Vector3.zero;
-                    mEnemyAngelShieldObj = angelShield;
-                    heroScript.mAngelShieldObj = angelShield;
-                }
+            // No second shield is created if the hero already has one, but the timer below is
+            // still scheduled again.
+            if (heroScript.mAngelShieldObj == null) {
+                UnityEngine.GameObject angelShield = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("skill/Shield");
+                angelShield.transform.parent = heroScript.mShieldPosition;
+                angelShield.transform.localPosition = UnityEngine.Vector3.zero;
+                heroScript.mAngelShieldObj = angelShield;
             }
             float skillPer = float.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillPer"));
             skillPer *= .01f;
@@ -1093,16 +1080,6 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
             int skillTime = int.Parse(csGameInfoController.GetInstance().GetItemXmlInfo("Skill", _type, "SkillTime"));
             UnityEngine.Object.Destroy(heroScript.mAngelShieldObj, skillTime);
         }
-    }
-    /// <summary>
-    /// Only the most recently stored own-side shield is destroyed. The hero's mAngelShieldObj field
-    /// is not cleared here.
-    /// </summary>
-    private void AngelShieldEnd() {
-        UnityEngine.Object.Destroy(mAngelShieldObj);
-    }
-    private void EnemyAngelShieldEnd() {
-        UnityEngine.Object.Destroy(mEnemyAngelShieldObj);
     }
     /// <summary>
     /// Skill_27 and Skill_28 deal _att, then heal the caster. Skill_42 raises attack for a whole
