@@ -1388,9 +1388,9 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
     private void AbsoluteDestroy() {
         System.Collections.Generic.List<UnityEngine.GameObject> _heroList = new System.Collections.Generic.List<UnityEngine.GameObject>(mPvpController.mHeroObj);
         for (int i = 0; i < _heroList.Count; i++) {
-            // The component is read only after the entry has passed the null check.
-            UnityEngine.GameObject absoluteObj = _heroList[i] != null ? _heroList[i].GetComponent<csHeroBase>().mAbsoluteObj : null;
-            if (_heroList[i] != null && absoluteObj != null) {
+            if (_heroList[i] == null) continue;
+            UnityEngine.GameObject absoluteObj = _heroList[i].GetComponent<csHeroBase>().mAbsoluteObj;
+            if (absoluteObj != null) {
                 UnityEngine.Object.Destroy(absoluteObj);
             }
         }
@@ -1407,8 +1407,9 @@ public class csPvpSkillController : UnityEngine.MonoBehaviour {
     private void WantedAbsoluteDestroy() {
         System.Collections.Generic.List<UnityEngine.GameObject> _heroList = new System.Collections.Generic.List<UnityEngine.GameObject>(mPvpController.mEnemyObj);
         for (int i = 0; i < _heroList.Count; i++) {
-            UnityEngine.GameObject absoluteObj = _heroList[i] != null ? _heroList[i].GetComponent<csHeroBase>().mAbsoluteObj : null;
-            if (_heroList[i] != null && absoluteObj != null) {
+            if (_heroList[i] == null) continue;
+            UnityEngine.GameObject absoluteObj = _heroList[i].GetComponent<csHeroBase>().mAbsoluteObj;
+            if (absoluteObj != null) {
                 UnityEngine.Object.Destroy(absoluteObj);
             }
         }
