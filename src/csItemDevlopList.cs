@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Globalization;
 
 public class csItemDevlopList : MonoBehaviour {
 
@@ -254,9 +253,9 @@ public class csItemDevlopList : MonoBehaviour {
 				}
 			}else if( Temp["ValueType"] == "Float" )
 			{
-				tempFloatValue = float.Parse(Temp["Value"], CultureInfo.InvariantCulture);
+				tempFloatValue = float.Parse(Temp["Value"]);
 				tempFloatSumValue = tempFloatValue;
-				float addValue = float.Parse(Temp["Value_Add"], CultureInfo.InvariantCulture);
+				float addValue = float.Parse(Temp["Value_Add"]);
 				if( tempIndex != 0 )
 				{
 					tempFloatValue += (tempIndex - 1 )* addValue;
@@ -460,9 +459,9 @@ public class csItemDevlopList : MonoBehaviour {
 			}
 		}else if( Temp["ValueType"] == "Float" )
 		{
-			tempFloatValue = float.Parse(Temp["Value"], CultureInfo.InvariantCulture);
+			tempFloatValue = float.Parse(Temp["Value"]);
 			tempFloatSumValue = tempFloatValue;
-			float addValue = float.Parse(Temp["Value_Add"], CultureInfo.InvariantCulture);
+			float addValue = float.Parse(Temp["Value_Add"]);
 			if( tempIndex != 0 )
 			{
 				tempFloatValue += (tempIndex - 1 )* addValue;
