@@ -274,17 +274,23 @@ public class ShopTests
 		}
 	}
 
+	/// <summary>The house with 25 gems and the quartz event on; its popup opened. Returns the mine's path.</summary>
+	static string OpenQuartzMine(GameDriver game)
+	{
+		EnterHouse(game, "CurrentGem", "Cash_25");
+		Set("EVENT_QUARTZ", "Y");
+		Set("EVENT_QUARTZ_EndTime", "2099-12-31");
+		game.Run("call MainController ButtonActionEventPopup\nwait 1");
+		return Center + "QuartzminePanel(Clone)";
+	}
+
 	[Fact]
 	public void M18_QuartzMineSellsCrystalsForTenGems()
 	{
 		using (GameDriver game = new GameDriver())
 		{
-			EnterHouse(game, "CurrentGem", "Cash_25");
-			Set("EVENT_QUARTZ", "Y");
-			Set("EVENT_QUARTZ_EndTime", "2099-12-31");
-			string mine = Center + "QuartzminePanel(Clone)";
-			string shown = game.Run("call MainController ButtonActionEventPopup\nwait 1\n"
-				+ "call " + mine + " ButtonActionQuartzmineBuy\ncall " + Yes + " ButtonAction\nwait 1\n"
+			string mine = OpenQuartzMine(game);
+			string shown = game.Run("call " + mine + " ButtonActionQuartzmineBuy\ncall " + Yes + " ButtonAction\nwait 1\n"
 				+ "call " + mine + " ButtonActionQuartzmineBuy\ncall " + Yes + " ButtonAction\nwait 1\n"
 				+ "call " + mine + " ButtonActionQuartzmineBuy\nshow MainController/mAnchor_Center\nshow MainController/mGemLabel");
 
@@ -300,11 +306,7 @@ public class ShopTests
 	{
 		using (GameDriver game = new GameDriver())
 		{
-			EnterHouse(game, "CurrentGem", "Cash_25");
-			Set("EVENT_QUARTZ", "Y");
-			Set("EVENT_QUARTZ_EndTime", "2099-12-31");
-			string mine = Center + "QuartzminePanel(Clone)";
-			game.Run("call MainController ButtonActionEventPopup\nwait 1");
+			string mine = OpenQuartzMine(game);
 			string shown;
 			try
 			{
