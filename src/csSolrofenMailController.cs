@@ -37,7 +37,7 @@ public class csSolrofenMailController : MonoBehaviour
             WWWForm _form = new WWWForm();
             _form.AddField("userId", key);
             _form.AddField("device", device_type);
-            StartCoroutine(GetMailFromServer(new WWW("http://api.game.example:8888/mail/load", _form), _listener));
+            StartCoroutine(GetMailFromServer(new WWW("https://api.game.example:8888/mail/load", _form), _listener));
         }
 
         else
