@@ -2175,8 +2175,8 @@ public class csHeroBase : csCharacterBase
             // keeps that from happening twice.
             for (int i = 0; i < tList.Count; i++)
             {
-                // Unlike the other loops, there is no null check here, so a destroyed entry in
-                // tList throws.
+                if (tList[i] == null)
+                    continue;
                 if (tList[i].GetComponent<csHeroBase>().mSkillKey_1 == "Skill_45" || tList[i].GetComponent<csHeroBase>().mSkillKey_2 == "Skill_45")
                 {
                     if (!tList[i].Equals(this.gameObject))
