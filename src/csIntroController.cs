@@ -418,6 +418,10 @@ public class csIntroController : csEventReceiver
                     CheckEventHero();
                 }
             }
+            else
+            {
+                CheckEventHero();
+            }
         }
         else
         {
@@ -458,8 +462,8 @@ public class csIntroController : csEventReceiver
 
             }
             Debug.Log("EventHero Server End");
-            CheckEvent();
         }
+        CheckEvent();
     }
 
     public void CheckEvent()
@@ -514,9 +518,8 @@ public class csIntroController : csEventReceiver
             {
 
             }
-
-            CheckNickName();
         }
+        CheckNickName();
     }
 
     public void CheckNickName()
@@ -568,9 +571,8 @@ public class csIntroController : csEventReceiver
                     csPlayerSecure.GetInstance().SetString("UserNickName", "NoName");
                 }
             }
-
-            RankEndTime();
         }
+        RankEndTime();
     }
 
     public void RankEndTime()
@@ -632,8 +634,8 @@ public class csIntroController : csEventReceiver
                     }
                 }
             }
-            WantedHeroCheck();
         }
+        WantedHeroCheck();
     }
 
     public void WantedHeroCheck()
@@ -691,8 +693,8 @@ public class csIntroController : csEventReceiver
             else if (Status == "-1")
             {
             }
-            WeekQuest();
         }
+        WeekQuest();
     }
 
     public void WeekQuest()
@@ -745,8 +747,8 @@ public class csIntroController : csEventReceiver
             {
 
             }
-            CheckTime();
         }
+        CheckTime();
     }
 
     public void CheckTime()

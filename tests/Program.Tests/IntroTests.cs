@@ -107,6 +107,30 @@ public class IntroTests
 	}
 
 	[Fact]
+	public void I2_BootGoesOnPastEventRankWantedAndQuestChecksThatGetNoAnswer()
+	{
+		using (GameDriver game = new GameDriver())
+		{
+			ReturningPlayer("intro-no-answer-user", "Quiet");
+			int from = game.Server.Requests.Count;
+			try
+			{
+				// The game server cannot be reached for the first seven checks of the boot (one a frame).
+				Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1");
+				for (int i = 0; i < 7; i++) UnityEngine.Host.Step();
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_SERVER_URL", game.Server.BaseUrl);
+			}
+			string shown = game.Run("wait 3\nshow IntroController/mLoading\ncall IntroController ButtonActionStart\nwait 1\nscene");
+			Assert.Equal(new[] { "/check/gameVersion", "/util/time", "/pet/getPets" }, PathsSince(game, from));
+			Assert.DoesNotContain("mLoadingObj", shown);
+			Assert.EndsWith("SceneHouse" + Environment.NewLine, shown);
+		}
+	}
+
+	[Fact]
 	public async Task I3_ReturningPlayerTapsStartIntoTheHouseWithTheNickTheServerKeptAcrossRuns()
 	{
 		string folder = Path.Combine(Path.GetTempPath(), "program-tests-intro-server-" + Guid.NewGuid().ToString("N"));
