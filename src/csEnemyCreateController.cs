@@ -5279,7 +5279,7 @@ public class csEnemyCreateController : csEventReceiver
 	public bool EventBossCreate()
 	{
 		if(mMapNumber != 7 && mMapNumber != 8 && mMapNumber != 11 
-		&& mMapNumber != 12 && mMapNumber != 20 && mMapNumber != 30)
+		&& mMapNumber != 12 && mMapNumber != 20 && mMapNumber != 30 && mMapNumber != 40)
 		{
 			mBossStage			= true;		
 			mBossProgressbar.gameObject.SetActive(false);

@@ -440,6 +440,20 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void Rules_AnEventBossIsRefusedInTheGoldTopAndSpendsNoEventCount()
+	{
+		using (GameDriver game = BattleField("ChristmasBossCount", "Count_10"))
+		{
+			game.Run("call " + Maps + "/mMapPanel/mGoldTopButton ButtonAction\ncall " + Anchor + "/GoldTopPanel(Clone) ButtonActionEnter\nwait 2");
+			Set("EVENT_CHRISTMAS", "Y");
+			string refused = game.Run("call " + Spawner + " EventBossCreate\nshow " + Message);
+			Assert.Equal("Number_40", Get("MapNumber"));
+			Assert.Contains("\"The event boss cannot appear now.\"", refused);
+			Assert.Equal("Count_10", Get("ChristmasBossCount"));
+		}
+	}
+
+	[Fact]
 	public void B11_AfterTheBossTheWavesGoOnFullPursesPayOutAndHero36HealsTheField()
 	{
 		using (GameDriver game = BattleField())
