@@ -513,6 +513,13 @@ public class csHeroHouseList : csEventReceiver
         }
         else if( _tag == "DispatchOutYes" )
         {
+            // With no open party slot the hero stays dispatched: SlotToMove only shows its
+            // message, and the count and countdown are left as they are.
+            if( csPlayerSecure.GetInstance().GetString("OpenHeroButtonSlot_"+csPlayerInfoManager.GetInstance().GetHeroCount().ToString()) != "Y" )
+            {
+                SlotToMove();
+                return;
+            }
             string _count = csPlayerSecure.GetInstance().GetString("DispatchCount");    
             _count = _count.Replace("Count_", string.Empty);
             if( _count == string.Empty )

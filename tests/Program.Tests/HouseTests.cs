@@ -179,6 +179,24 @@ public class HouseTests
 	}
 
 	[Fact]
+	public void DispatchCancelWithTheFullPartyKeepsTheHeroDispatchedAndCounted()
+	{
+		long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		string stored = StoredHeroes.Replace("</root>", "<item><Key>Hero_22</Key><Level>2</Level><HeroCount>0</HeroCount><HeroUpGradeCount>0</HeroUpGradeCount><Class>B</Class><ImageIndex>1</ImageIndex><DieTimeAddCount>0</DieTimeAddCount>" +
+			"<DispatchStartTime>" + start + "</DispatchStartTime><DispatchIngTime>0</DispatchIngTime><DispatchEndTime>3600</DispatchEndTime><DispatchSelectTime>1</DispatchSelectTime><DispatchState>Y</DispatchState></item></root>");
+		using (GameDriver game = ReturningPlayer("HousePopupInfo", stored, "DispatchCount", "Count_1", "YearSalary", "Cash_1200000000"))
+		{
+			string p = Anchor + "/HeroHousePanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionHeroHouse\ncall " + p + "/mList_0 ButtonActionMoveToSlot\ncall " + p + "/mList_0 ButtonActionMoveToSlot\n" +
+				"call " + p + "/mList_0 ButtonActionMoveToSlot\ncall " + Anchor + "/SlotExtendPanel(Clone)/mYesButton ButtonAction\nshow " + Message + "\nshow " + p + "/mDispatchCountLabel");
+			Assert.Contains("\"Hero slots are full.\"", shown);
+			Assert.Contains("mDispatchCountLabel \"Dispatch (1/10)\"", shown);
+			Assert.Equal("Count_1", Get("DispatchCount"));
+			Assert.Contains("<DispatchState>Y</DispatchState>", Get("HousePopupInfo"));
+		}
+	}
+
+	[Fact]
 	public void FinishedDispatchPaysItsGoldWhenCollected()
 	{
 		long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 20000;
