@@ -43,6 +43,9 @@ public class csHeroHouseList : csEventReceiver
     {
         mHeroInfo = _info;
         mIndex = _index;
+        // Rows shift when a hero leaves, so the countdown of the hero this row showed before
+        // stops here; a dispatched hero starts its own below.
+        CancelInvoke("RefreshDispatchTime");
         
         if( _state == "Hero" )
         {

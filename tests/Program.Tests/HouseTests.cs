@@ -178,12 +178,17 @@ public class HouseTests
 		}
 	}
 
+	/// <summary>A stored hero with a one-hour dispatch that started _ago seconds back, in state _state.</summary>
+	static string DispatchedHero(string _key, long _ago, string _ingTime, string _state)
+	{
+		return "<item><Key>" + _key + "</Key><Level>2</Level><HeroCount>0</HeroCount><HeroUpGradeCount>0</HeroUpGradeCount><Class>B</Class><ImageIndex>1</ImageIndex><DieTimeAddCount>0</DieTimeAddCount>" +
+			"<DispatchStartTime>" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - _ago) + "</DispatchStartTime><DispatchIngTime>" + _ingTime + "</DispatchIngTime><DispatchEndTime>3600</DispatchEndTime><DispatchSelectTime>1</DispatchSelectTime><DispatchState>" + _state + "</DispatchState></item>";
+	}
+
 	[Fact]
 	public void DispatchCancelWithTheFullPartyKeepsTheHeroDispatchedAndCounted()
 	{
-		long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		string stored = StoredHeroes.Replace("</root>", "<item><Key>Hero_22</Key><Level>2</Level><HeroCount>0</HeroCount><HeroUpGradeCount>0</HeroUpGradeCount><Class>B</Class><ImageIndex>1</ImageIndex><DieTimeAddCount>0</DieTimeAddCount>" +
-			"<DispatchStartTime>" + start + "</DispatchStartTime><DispatchIngTime>0</DispatchIngTime><DispatchEndTime>3600</DispatchEndTime><DispatchSelectTime>1</DispatchSelectTime><DispatchState>Y</DispatchState></item></root>");
+		string stored = StoredHeroes.Replace("</root>", DispatchedHero("Hero_22", 0, "0", "Y") + "</root>");
 		using (GameDriver game = ReturningPlayer("HousePopupInfo", stored, "DispatchCount", "Count_1", "YearSalary", "Cash_1200000000"))
 		{
 			string p = Anchor + "/HeroHousePanel(Clone)";
@@ -193,6 +198,18 @@ public class HouseTests
 			Assert.Contains("mDispatchCountLabel \"Dispatch (1/10)\"", shown);
 			Assert.Equal("Count_1", Get("DispatchCount"));
 			Assert.Contains("<DispatchState>Y</DispatchState>", Get("HousePopupInfo"));
+		}
+	}
+
+	[Fact]
+	public void CollectedDispatchStaysCollectedWhenTheRowsShiftUnderARunningOne()
+	{
+		string stored = "<root>" + DispatchedHero("Hero_48", 90000, "3600", "N") + DispatchedHero("Hero_21", 3570, "0", "Y") + DispatchedHero("Hero_22", 90000, "3600", "N") + "</root>";
+		using (GameDriver game = ReturningPlayer("HousePopupInfo", stored, "DispatchCount", "Count_1", "YearSalary", "Cash_1200000000"))
+		{
+			string p = Anchor + "/HeroHousePanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionHeroHouse\ncall " + p + "/mList_0 ButtonActionMoveToSlot\nwait 60\nshow " + p + "/mList_1/mOpenObj/mHeroObj/mDispatchButton");
+			Assert.Contains("mDispatchLabel \"Dispatch\"", shown);
 		}
 	}
 
