@@ -1377,8 +1377,8 @@ public class csMailPopupController : csPopupBase
 	/// <summary>
 	/// Gives hero _key. Below 12 heroes, the slot stored under "OpenHeroButtonSlot_&lt;count&gt;"
 	/// must be "Y". At 12 or more, only a hero already owned somewhere can be given, as an extra
-	/// copy or as currency. A hero already at its cap is paid out by HeroGet, while the popup here
-	/// shows 5000 Honor. Returns whether anything was given.
+	/// copy or as currency. A hero already at its cap is paid out by HeroGet, and the popup here
+	/// shows that price. Returns whether anything was given.
 	/// </summary>
 	private bool HeroGetSetting(string _key)
 	{
@@ -1412,9 +1412,8 @@ public class csMailPopupController : csPopupBase
 				}
 				else
 				{
-					csCashItemInfoManager.GetInstance().AddItemCount("CurrentHonor", "5000", false);
 					mMainController.RefreshCharge();
-					mGetPopup.ShowGetPopup("Honor", "5000", mSelectMail["Desc"]);
+					mGetPopup.ShowGetPopup(_checkType, csPlayerInfoManager.GetInstance().GetXmlData("Hero", _key, "BuyPrice"), mSelectMail["Desc"]);
 				}
 				
 				return true;
@@ -1438,9 +1437,8 @@ public class csMailPopupController : csPopupBase
 				}
 				else
 				{
-					csCashItemInfoManager.GetInstance().AddItemCount("CurrentHonor", "5000", false);
 					mMainController.RefreshCharge();
-					mGetPopup.ShowGetPopup("Honor", "5000", mSelectMail["Desc"]);
+					mGetPopup.ShowGetPopup(_checkType, csPlayerInfoManager.GetInstance().GetXmlData("Hero", _key, "BuyPrice"), mSelectMail["Desc"]);
 				}
 				return true;
 			}

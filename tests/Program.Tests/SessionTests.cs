@@ -151,6 +151,23 @@ public class SessionTests
 	}
 
 	[Fact]
+	public void M13_AHeroMailForAHeroAtItsCapPaysTheHerosPriceOnce()
+	{
+		using (GameDriver game = FirstLaunch())
+		{
+			game.Server.AddMail(Get("UniqueKeyCloud"), "A hero", "Hero 30 for you", "Hero", "Hero_30", "1");
+			// Hero_30 (GradeMax 4) holds 1 + 2 + 3 + 4 = 10 copies at most; at the cap its BuyPrice, 1500 Honor, is paid.
+			Relaunch(game, false, "HeroInfo", Get("HeroInfo").Replace("<HeroCount>0</HeroCount>", "<HeroCount>10</HeroCount>"));
+			string mail = Anchor + "/MailPanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionMail\nwait 1\ncall " + mail + "/mListObj_0 ButtonActionRead\n" +
+				"call " + mail + " ButtonActionGetItem\nshow " + mail + "/mGetPopup\nshow MainController/mHonorLabel");
+			Assert.Contains("mMoneyCountLabel \"1500\"", shown);
+			Assert.Contains("mHonorLabel \"1500\"", shown);
+			Assert.Equal("Cash_1500", Get("CurrentHonor"));
+		}
+	}
+
+	[Fact]
 	public void M14_OptionsToggleRedeemACouponOnceRestoreAndChangeTheLanguage()
 	{
 		using (GameDriver game = FirstLaunch())
