@@ -167,7 +167,7 @@ namespace GameServer
                         if (!r.Has("userId"))
                             return new { status = "1", result = board.Take(5).Select((p, i) => new { RANK = (i + 1).ToString(), USER_NICK = p.Value.Nick, POINT = p.Value.Point.ToString() }) };
                         int at = board.FindIndex(p => p.Key == r["userId"]);
-                        if (at < 0) return new { status = "2", result = new[] { new { POINT = "0", PERSENTAGE = 0.0, GRADE_KEY = "1", RANK = "-" } } };
+                        if (at < 0) return new { status = "2", result = new object[0] };
                         return new { status = "1", result = new[] { new { POINT = board[at].Value.Point.ToString(), PERSENTAGE = Percent(at, board.Count), GRADE_KEY = Grade(board[at].Value.Point).ToString(), RANK = (at + 1).ToString() } } };
                     }
 
