@@ -383,7 +383,7 @@ public class csRankPopupController : csPopupBase
 
         JSONObject JsonTemp = new JSONObject(www.text);
 
-        Dictionary<string, string> Info = JsonTemp.GetField("result")[0].ToDictionary();
+        Dictionary<string, string> Info = JsonTemp.GetField("result").list.Count > 0 ? JsonTemp.GetField("result")[0].ToDictionary() : null;
 
         string State = JsonTemp.GetField("status").ToString().Replace("\"", "");
 

@@ -232,6 +232,21 @@ public class SessionTests
 	}
 
 	[Fact]
+	public void M15_PvpTabOfAPlayerWithoutPvpRankShowsNoRank()
+	{
+		using (GameDriver game = FirstLaunch())
+		{
+			Post(game, "/user/nick", "userId=" + Get("UniqueKeyCloud") + "&userNick=Rookie");
+			Relaunch(game, false, "UserNickName", "Rookie");
+			string rank = Anchor + "/RankPanel(Clone)";
+			string shown = game.Run("call MainController ButtonActionOption\ncall " + Anchor + "/OptionPanel(Clone) ButtonActionRankPopup\nwait 1\n" +
+				"call " + rank + " ButtonActionPvpTap\nwait 1\nshow " + rank);
+			Assert.Contains("mMyCountLabel \"0P\"", shown);
+			Assert.Contains("mMyPerLabel \"In Top -\"", shown);
+		}
+	}
+
+	[Fact]
 	public void M16_SessionOpensWithTheEventsThenTheLoginStampAndTheNewPlayersLastDay()
 	{
 		using (GameDriver game = FirstLaunch())
