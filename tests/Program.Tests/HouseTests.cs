@@ -216,9 +216,7 @@ public class HouseTests
 	[Fact]
 	public void FinishedDispatchPaysItsGoldWhenCollected()
 	{
-		long start = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 20000;
-		string stored = "<root><item><Key>Hero_21</Key><Level>3</Level><HeroCount>0</HeroCount><HeroUpGradeCount>0</HeroUpGradeCount><Class>B</Class><ImageIndex>2</ImageIndex><DieTimeAddCount>0</DieTimeAddCount>" +
-			"<DispatchStartTime>" + start + "</DispatchStartTime><DispatchIngTime>0</DispatchIngTime><DispatchEndTime>3600</DispatchEndTime><DispatchSelectTime>1</DispatchSelectTime><DispatchState>Y</DispatchState></item></root>";
+		string stored = "<root>" + DispatchedHero("Hero_21", 20000, "0", "Y") + "</root>";
 		using (GameDriver game = ReturningPlayer("HousePopupInfo", stored, "DispatchCount", "Count_1"))
 		{
 			string p = Anchor + "/HeroHousePanel(Clone)";
